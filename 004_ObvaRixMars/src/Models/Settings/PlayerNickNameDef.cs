@@ -1,0 +1,10 @@
+using Newtonsoft.Json;
+
+namespace ObvaRix.Mars.Models.Settings
+{
+	public class PlayerNickNameDef : IJsonSerializable
+	{
+		[JsonProperty("nickname")]
+		public string Nickname { get; set; }
+	}
+}

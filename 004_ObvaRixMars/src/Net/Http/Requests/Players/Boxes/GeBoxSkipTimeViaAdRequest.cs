@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using ObvaRix.Mars.Models.Meta.RequestModels;
+using ObvaRix.Mars.Net.Http.Attributes;
+
+namespace ObvaRix.Mars.Net.Http.Requests.Players.Boxes
+{
+	/// <summary>
+	/// Skips the box timer through an ad; the box index fills the {idx} path placeholder.
+	/// </summary>
+	[Path("/box/{idx}/skip/ad")]
+	[Emits(typeof(OpenBoxDef))]
+	public class GeBoxSkipTimeViaAdRequest : BaseAuthorizedRequest
+	{
+		private const string BoxIdxKey = "idx";
+
+		private readonly string boxIdx;
+
+		public GeBoxSkipTimeViaAdRequest(string boxIdx)
+		{
+			this.boxIdx = boxIdx;
+		}
+
+		protected override string Method => "GET";
+
+		protected override Dictionary<string, string> PathVariables => new Dictionary<string, string>
+		{
+			{BoxIdxKey, boxIdx}
+		};
+	}
+}

@@ -1,0 +1,18 @@
+using System;
+
+namespace UTNotifications
+{
+    /// <summary>
+    /// The tag values start at 1, so an all-zero tag byte matches no member.
+    /// </summary>
+    public enum JSONBinaryTag
+    {
+        Array = 1,
+        Class = 2,
+        Value = 3,
+        IntValue = 4,
+        DoubleValue = 5,
+        BoolValue = 6,
+        FloatValue = 7,
+    }
+}
