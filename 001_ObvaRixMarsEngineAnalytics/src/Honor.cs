@@ -82,7 +82,7 @@ namespace ObvaRix.Mars.Engine.Analytics
             // to seconds before comparing with 90.
             var conditions = new List<int>
             {
-                kills.PositionOf(identity) / kills.ActorsCount >= 0.75f ? 1 : 0,
+                (float) kills.PositionOf(identity) / kills.ActorsCount >= 0.75f ? 1 : 0,
                 kills.KillsOf(identity) > 0 ? 1 : 0,
                 tracker.Get(identity, Keys.Damage) >= 500 ? 1 : 0,
                 kills.LifeTimeOf(identity) / 1000 >= 90 ? 1 : 0,
@@ -97,7 +97,7 @@ namespace ObvaRix.Mars.Engine.Analytics
             // seconds alive.
             var conditions = new List<int>
             {
-                kills.PositionOf(identity) / kills.ActorsCount >= 0.5f ? 1 : 0,
+                (float) kills.PositionOf(identity) / kills.ActorsCount >= 0.5f ? 1 : 0,
                 kills.KillsOf(identity) >= 1 ? 1 : 0,
                 tracker.Get(identity, Keys.Damage) >= 1500 ? 1 : 0,
                 kills.LifeTimeOf(identity) / 1000 >= 180 ? 1 : 0,

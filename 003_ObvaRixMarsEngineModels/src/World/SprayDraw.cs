@@ -8,6 +8,7 @@ namespace ObvaRix.Mars.Engine.Models.World
 	/// <summary>
 	/// Members use ProtoMember numbers 1 to 3.
 	/// </summary>
+	[ProtoContract]
 	public class SprayDraw : ICompactSerializable, IJsonSerializable
 	{
 		[UsedImplicitly]

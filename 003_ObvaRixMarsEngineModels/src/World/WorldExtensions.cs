@@ -14,7 +14,7 @@ namespace ObvaRix.Mars.Engine.Models.World {
     /// </summary>
     public static class WorldExtensions {
         [CanBeNull]
-        public static Actor FindActor(this Models.World world, byte identity) {
+        public static Actor FindActor(this World world, byte identity) {
             // Null or empty actors yield null instead of throwing; a duplicate identity returns
             // the first match.
             return world.Actors.IsNullOrEmpty()
@@ -23,34 +23,34 @@ namespace ObvaRix.Mars.Engine.Models.World {
         }
 
         [CanBeNull]
-        public static Item FindItem(this Models.World world, string id) {
+        public static Item FindItem(this World world, string id) {
             // Null Items yields null; Boxes below behaves the same way.
             return world.Items?.FirstOrDefault(i => i.Id == id);
         }
 
         [CanBeNull]
-        public static DropBox FindBox(this Models.World world, string dropBoxId) {
+        public static DropBox FindBox(this World world, string dropBoxId) {
             return world.Boxes?.FirstOrDefault(b => b.Id == dropBoxId);
         }
 
         /// <summary>
         /// Start is creation time plus the hive delay, e.g. 10_000 + 5_000 = 15_000.
         /// </summary>
-        public static long StartsAt(this Models.World world) {
+        public static long StartsAt(this World world) {
             return world.CreatedAt + world.Hive.DelayTime;
         }
 
         /// <summary>
         /// Clamped at zero, so after start this is always 0 instead of negative.
         /// </summary>
-        public static long StartsAfter(this Models.World world, long currentMillis) {
+        public static long StartsAfter(this World world, long currentMillis) {
             return Math.Max(world.StartsAt() - currentMillis, 0);
         }
 
         /// <summary>
         /// Milliseconds elapsed since start, clamped at zero before start; mirrors StartsAfter.
         /// </summary>
-        public static long TimeShift(this Models.World world, long currentMillis) {
+        public static long TimeShift(this World world, long currentMillis) {
             return Math.Max(currentMillis - world.StartsAt(), 0);
         }
 
@@ -59,13 +59,13 @@ namespace ObvaRix.Mars.Engine.Models.World {
         /// and readyDelay = 3_000, CreatedAt drops by 5_000, and the new StartsAfter is 3_000. Once
         /// started, it simply adds readyDelay.
         /// </summary>
-        public static void ShiftReady(this Models.World world, int readyDelay, long currentMillis) {
+        public static void ShiftReady(this World world, int readyDelay, long currentMillis) {
             var shiftCreatedAt = world.CreatedAt - world.StartsAfter(currentMillis) + readyDelay;
             world.CreatedAt = shiftCreatedAt;
         }
         
         [CanBeNull]
-        public static Wave ActiveWave(this Models.World world, long currentMillis) {
+        public static Wave ActiveWave(this World world, long currentMillis) {
             // Integer division truncates, so 2_999 ms counts as second 2.
             var shiftSeconds = world.TimeShift(currentMillis) / 1000;
             var waveFilter = new Func<Wave, bool>(w => w.StartsAfter <= shiftSeconds);
@@ -75,7 +75,7 @@ namespace ObvaRix.Mars.Engine.Models.World {
         }
         
         [CanBeNull]
-        public static Stage ActiveStage(this Models.World world, long currentMillis) {
+        public static Stage ActiveStage(this World world, long currentMillis) {
             var shiftSeconds = world.TimeShift(currentMillis) / 1000;
             var stages = world.Hive.Stages.OrderBy(s => s.StartsAfter).ToList();
             // Both bounds are inclusive, so at a shared boundary second the earlier stage wins.
@@ -84,7 +84,7 @@ namespace ObvaRix.Mars.Engine.Models.World {
         }
         
         [CanBeNull]
-        public static Wave NextWave(this Models.World world, long currentMillis) {
+        public static Wave NextWave(this World world, long currentMillis) {
             // Null before any wave is active, even if a first wave is pending.
             var current = world.ActiveWave(currentMillis);
             if (current != null) {
@@ -104,7 +104,7 @@ namespace ObvaRix.Mars.Engine.Models.World {
         }
 
         [CanBeNull]
-        public static Stage NextStageDef(this Models.World world, long currentMillis, Stage currentOpt = null) {
+        public static Stage NextStageDef(this World world, long currentMillis, Stage currentOpt = null) {
             // An explicit currentOpt overrides time-based lookup; it must be in Hive.Stages by Id
             // or the result is null.
             var current = currentOpt ?? world.ActiveStage(currentMillis);
@@ -122,7 +122,7 @@ namespace ObvaRix.Mars.Engine.Models.World {
         }
 
         [CanBeNull]
-        public static Stage PreviousStageDef(this Models.World world, long currentMillis, Stage currentOpt = null) {
+        public static Stage PreviousStageDef(this World world, long currentMillis, Stage currentOpt = null) {
             var current = currentOpt ?? world.ActiveStage(currentMillis);
             if (current != null) {
                 var stages = world.Hive.Stages.OrderBy(w => w.StartsAfter).ToList();
@@ -142,7 +142,7 @@ namespace ObvaRix.Mars.Engine.Models.World {
         /// Builds a new world holding only what the viewer in args may see. Null collections become
         /// empty lists, and the source world is not modified.
         /// </summary>
-        public static Models.World Occlude(this Models.World world, OccludeArgs args) {
+        public static World Occlude(this World world, OccludeArgs args) {
             var actors = world.Actors != null ? world.Actors.ToList() : new List<Actor>();
             var items = world.Items != null ? world.Items.ToList() : new List<WorldItem>();
             var boxes = world.Boxes != null ? world.Boxes.ToList() : new List<DropBox>();
@@ -207,7 +207,7 @@ namespace ObvaRix.Mars.Engine.Models.World {
             // actors.
             var occludeEffects = world.OccludeEffects(occludeActors, args.CurrentMillis);
 
-            return new Models.World {
+            return new World {
                 Actors = occludeActors,
                 Items = occludeItems,
                 Boxes = occludeBoxes,
@@ -221,7 +221,7 @@ namespace ObvaRix.Mars.Engine.Models.World {
         /// Identities within distance of the given actor, including the actor itself at distance 0.
         /// Returns an empty list if the identity is absent.
         /// </summary>
-        public static List<byte> Nearby(this Models.World world, byte identity, float distance) {
+        public static List<byte> Nearby(this World world, byte identity, float distance) {
             var occludeActors = new List<byte>();
             // Unlike FindActor, this throws if Actors is null.
             var source = world.Actors.FirstOrDefault(a => a.Identity == identity);
@@ -240,7 +240,7 @@ namespace ObvaRix.Mars.Engine.Models.World {
             return occludeActors;
         }
         
-        private static List<Effect> OccludeEffects(this Models.World world, List<Actor> actors, long currentMillis) {
+        private static List<Effect> OccludeEffects(this World world, List<Actor> actors, long currentMillis) {
             var result = new List<Effect>();
             var effects = world.Effects != null ? world.Effects.ToList() : new List<Effect>();
             // Effects whose definition is not found are dropped.
