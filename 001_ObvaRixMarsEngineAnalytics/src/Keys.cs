@@ -12,6 +12,7 @@ namespace ObvaRix.Mars.Engine.Analytics
         public const int Resource1 = 6;
         public const int Resource2 = 7;
         public const int Kill = 8;
+        public const int Hit = 9;
 
         public const int AssembleWeapon = 33;
         public const int AssembleConsumable = 34;

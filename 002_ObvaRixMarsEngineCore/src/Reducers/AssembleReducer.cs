@@ -80,7 +80,7 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
                     });
                     // First throws if the output item definition is not in the settings.
                     var outputItemDef = current.World.SettingsDef.Items.First(i => i.Id == formula.OutputItemDefId);
-                    Item outputItem = Hive.Db.Assemble(formula, frameItem, outputItemDef);
+                    Item outputItem = Models.World.Hive.Db.Assemble(formula, frameItem, outputItemDef);
                     if (frameItem != null)
                     {
                         oldInventory.RemoveAll(i => i.Id == frameItem.Id);
@@ -103,8 +103,10 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
                             if (f.OutputItemDefId == "2000" && f.Count != 0)
                             {
                                 // Count is clamped at zero; formulas with a count of 0 are skipped
-                                // and not tracked.
-                                f.Count = Math.Max(f.Count - 1, 0);
+                                // and not tracked. The count is kept on the hive actor's consumable,
+                                // which the formula is fetched from anew on every call.
+                                var consumable = current.Db.Hive.Actors.First(a => a.Identity == action.Identity).Consumables.First(c => c.Id == f.Id);
+                                consumable.Count = Math.Max(f.Count - 1, 0);
                                 current.Tracker.Increment(action.Identity, 34, 1);
                             }
                         });

@@ -6,6 +6,7 @@ using ObvaRix.Mars.Engine.Core.Triggers;
 using ObvaRix.Mars.Engine.Models.Commons;
 using ObvaRix.Mars.Engine.Models.World;
 using ObvaRix.Mars.Engine.Utils;
+using Consume = ObvaRix.Mars.Engine.Models.Packets.Items.Consume;
 
 namespace ObvaRix.Mars.Engine.Core.Reducers
 {
@@ -50,10 +51,10 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
             if (maxHealth == actor.Health)
             {
                 // No consumption needed
-                var args = new ConsumeTrigger.ConsumeTriggerArgs(action.Identity, ConsumeAction.States.Cancelling, action.ItemId);
+                var args = new ConsumeTrigger.ConsumeTriggerArgs(action.Identity, Consume.Interrupt, action.ItemId);
                 trigger.Next(args);
             }
-            else if (ConsumeAction.States.Consuming == action.State)
+            else if (Consume.Start == action.State)
             {
                 var item = new Item { Id = action.ItemId };
                 var itemDef = current.Db.FindItemDef(item);
@@ -66,18 +67,18 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
                 // lookup below must still find that id when the timer fires.
                 var timer = Engine.Timer(TimeSpan.FromSeconds(itemDef.ConsumeTime), () =>
                 {
-                    current.Dispatch(new ConsumeAction(action.Identity, ConsumeAction.States.Consumed, action.ItemId));
+                    current.Dispatch(new ConsumeAction(action.Identity, Consume.Complete, action.ItemId));
                 });
 
                 consumeDisposables[action.Identity] = timer;
 
                 trigger.Next(new ConsumeTrigger.ConsumeTriggerArgs(action.Identity, action.State, action.ItemId));
             }
-            else if (ConsumeAction.States.Cancelling == action.State)
+            else if (Consume.Interrupt == action.State)
             {
                 trigger.Next(new ConsumeTrigger.ConsumeTriggerArgs(action.Identity, action.State, action.ItemId));
             }
-            else if (ConsumeAction.States.Consumed == action.State)
+            else if (Consume.Complete == action.State)
             {
                 // When the actor has no inventory, this fallback list is empty, so the lookup
                 // finds nothing and the method returns.
@@ -109,20 +110,20 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
                 var isLast = stackSize <= 1;
                 if (isLast)
                 {
-                    doll.RemoveAll(i => i.DollType == DollItem.ItemDolls.Hand);
+                    doll.RemoveAll(i => i.DollType == ActorDefines.DollConsumable);
                     inventory.RemoveAll(i => i.Id == itemForConsume.Id);
                 }
                 else
                 {
-                    doll.RemoveAll(i => i.DollType == DollItem.ItemDolls.Hand);
+                    doll.RemoveAll(i => i.DollType == ActorDefines.DollConsumable);
                     inventory.RemoveAll(i => i.Id == itemForConsume.Id);
 
                     // Only when more of the stack remains is the hand slot re-equipped through a
                     // separate action.
-                    current.Dispatch(new EquipAction(action.Identity, DollItem.ItemDolls.Hand));
+                    current.Dispatch(new EquipAction(action.Identity, ActorDefines.DollConsumable, null, true));
                 }
 
-                trigger.Next(new ConsumeTrigger.ConsumeTriggerArgs(action.Identity, ConsumeAction.States.Consumed, action.ItemId));
+                trigger.Next(new ConsumeTrigger.ConsumeTriggerArgs(action.Identity, Consume.Complete, action.ItemId));
             }
         }
     }

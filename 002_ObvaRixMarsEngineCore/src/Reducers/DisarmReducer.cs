@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ObvaRix.Mars.Engine.Core.Actions;
 using ObvaRix.Mars.Engine.Core.Triggers;
 using ObvaRix.Mars.Engine.Models.World;
+using Disarm = ObvaRix.Mars.Engine.Models.Packets.Items.Disarm;
 
 namespace ObvaRix.Mars.Engine.Core.Reducers
 {
@@ -34,22 +35,22 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
                 disarmDisposables.Remove(action.Identity);
             }
 
-            if (DisarmAction.States.Disarming == action.State)
+            if (Disarm.Start == action.State)
             {
                 // The new timer replaces the one disposed above, so repeated Disarming restarts
                 // the full delay instead of stacking.
                 disarmDisposables[action.Identity] = Engine.Timer(DisarmDelay, () =>
                 {
-                    current.Dispatch(new DisarmAction(action.Identity, DisarmAction.States.Disarmed, action.Id));
+                    current.Dispatch(new DisarmAction(action.Identity, Disarm.Complete, action.Id));
                 });
 
                 trigger.Next(new DisarmTrigger.DisarmTriggerArgs(action.Identity, action.State, action.Id));
             }
-            else if (DisarmAction.States.Cancelling == action.State)
+            else if (Disarm.Interrupt == action.State)
             {
                 trigger.Next(new DisarmTrigger.DisarmTriggerArgs(action.Identity, action.State, action.Id));
             }
-            else if (DisarmAction.States.Disarmed == action.State)
+            else if (Disarm.Complete == action.State)
             {
                 trigger.Next(new DisarmTrigger.DisarmTriggerArgs(action.Identity, action.State, action.Id));
             }

@@ -106,7 +106,7 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
                 // This filter also drops every doll entry with a null Item.
                 var dollNext = doll.Where(kv => null != kv.Item && kv.Item.Id != itemId);
                 actor.Doll = dollNext.ToList();
-                engine.Dispatch(new EquipAction(actor.Identity, dollType));
+                engine.Dispatch(new EquipAction(actor.Identity, dollType, null, true));
             }
         }
     }

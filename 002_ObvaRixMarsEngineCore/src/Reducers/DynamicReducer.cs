@@ -4,6 +4,7 @@ using ObvaRix.Mars.Engine.Core.Actions;
 using ObvaRix.Mars.Engine.Core.Triggers;
 using ObvaRix.Mars.Engine.Models.Commons;
 using ObvaRix.Mars.Engine.Models.Packets;
+using ObvaRix.Mars.Engine.Models.Settings;
 using ObvaRix.Mars.Engine.Models.World;
 
 namespace ObvaRix.Mars.Engine.Core.Reducers

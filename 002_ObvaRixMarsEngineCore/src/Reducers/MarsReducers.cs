@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
+using ObvaRix.Mars.Engine.Analytics;
 using ObvaRix.Mars.Engine.Core.Actions;
 using ObvaRix.Mars.Engine.Core.Reducers;
 using ObvaRix.Mars.Engine.Core.Triggers;
@@ -291,7 +292,7 @@ namespace ObvaRix.Mars.Engine.Core.Reducers {
                     int damage = (int)effectDef.Value;
                     target.Damage(damage);
                     
-                    current.Tracker.Increment(action.Identity, (ushort)TrackType.HitsCount, 1);
+                    current.Tracker.Increment(action.Identity, Keys.Hit, 1);
                     current.Tracker.IncrementIncome(targetIdentity, action.Identity, damage);
                     
                     // The lock keeps a target that is already dead, or caught by two blasts, from
@@ -299,7 +300,7 @@ namespace ObvaRix.Mars.Engine.Core.Reducers {
                     // cleared here.
                     if (target.Dead() && !killLockIdentities.Contains(targetIdentity)) {
                         killLockIdentities.Add(targetIdentity);
-                        current.Tracker.Increment(action.Identity, (ushort)TrackType.KillsCount, 1);
+                        current.Tracker.Increment(action.Identity, Keys.Kill, 1);
                         KillTrigger killTrigger = current.GetTrigger<KillTrigger>();
                         killTrigger.Next(new KillTrigger.KillTriggerArgs(action.Identity, targetIdentity, explosor));
                     }               
@@ -327,7 +328,7 @@ namespace ObvaRix.Mars.Engine.Core.Reducers {
                 byte identity = action.Identity;
                 KillTrigger killTrigger = current.GetTrigger<KillTrigger>();
                 killLockIdentities.Add(action.Identity);
-                killTrigger.Next(new KillTrigger.KillTriggerArgs(action.Killer, identity));
+                killTrigger.Next(new KillTrigger.KillTriggerArgs(action.Killer, identity, null));
             }
         }
     }
@@ -372,14 +373,15 @@ namespace ObvaRix.Mars.Engine.Core.Reducers {
             int damage = (int)System.Math.Round(effectDef.Value * itemDef.DamageMultiplier);
             
             target.Damage(damage);
-            current.Tracker.Increment(action.Identity, (ushort)TrackType.HitsCount, 1);
+            current.Tracker.Increment(action.Identity, Keys.Hit, 1);
             current.Tracker.IncrementIncome(action.TargetIdentity, action.Identity, damage);
             
             ProjectileTrigger projectileTrigger = current.GetTrigger<ProjectileTrigger>();
             projectileTrigger.Next(new ProjectileTrigger.ProjectileTriggerArgs(
                 action.Identity,
                 action.TargetIdentity,
-                damage
+                damage,
+                false
             ));
             
             if (target.Dead() && !killLockIdentities.Contains(action.TargetIdentity)) {
@@ -388,7 +390,7 @@ namespace ObvaRix.Mars.Engine.Core.Reducers {
                 KillTrigger killTrigger = current.GetTrigger<KillTrigger>();
                 killLockIdentities.Add(targetIdentity);
                 
-                current.Tracker.Increment(action.Identity, (ushort)TrackType.KillsCount, 1);
+                current.Tracker.Increment(action.Identity, Keys.Kill, 1);
                 killTrigger.Next(new KillTrigger.KillTriggerArgs(identity, targetIdentity, item));
             }
         }
@@ -423,7 +425,7 @@ namespace ObvaRix.Mars.Engine.Core.Reducers {
             // they reach a whole unit. Distance is truncated: a move of 2.7 counts as 2, and the
             // baseline still jumps to the new position.
             if (distance >= 1) {
-                current.Tracker.Increment(action.Identity, (ushort)TrackType.Distance, (int)distance);
+                current.Tracker.Increment(action.Identity, Keys.Distance, (int)distance);
                 lastTrackPositions[action.Identity] = newPosition;
             }
             
@@ -456,7 +458,7 @@ namespace ObvaRix.Mars.Engine.Core.Reducers {
                 foreach (Projectile projectile in buffer.Projectiles) {
                     // Only projectiles typed as Actor carry a target; any other type is dispatched
                     // with target identity 0.
-                    byte targetIdentity = projectile.Type == (sbyte)ProjectileType.Actor ?
+                    byte targetIdentity = projectile.Type == Projectile.Actor ?
                         projectile.ActorIdentity : (byte) 0;
                     
                     // Only the first projectile of an angled batch is dispatched with the flag

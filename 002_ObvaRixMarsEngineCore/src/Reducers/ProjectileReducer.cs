@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
+using ObvaRix.Mars.Engine.Analytics;
 using ObvaRix.Mars.Engine.Core.Actions;
 using ObvaRix.Mars.Engine.Core.Triggers;
+using ObvaRix.Mars.Engine.Models.Packets.Projectiles;
 using ObvaRix.Mars.Engine.Models.Settings;
 using ObvaRix.Mars.Engine.Models.World;
 using System.Collections.Generic;
@@ -22,7 +24,7 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
 
         public override void Reduce(Engine current, ProjectileAction action)
         {
-            if (ProjectileDef.ImplementationType.Actor == action.Projectile.Type)
+            if (Projectile.Actor == action.Projectile.Type)
             {
                 ReduceActor(current, action);
             }
@@ -68,12 +70,12 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
             {
                 damage += (int)(damage * weaponDef.CriticalHitFactorRate);
             }
-            damage = (int)(damage * action.Projectile.ReductionRate);
+            damage = (int)(damage * (1 - action.Projectile.ReductionRate));
             target.Damage(damage);
-            current.Tracker.Increment(action.Emitter, Stats.DamageDone, damage);
+            current.Tracker.Increment(action.Emitter, Keys.Damage, damage);
             current.Tracker.IncrementIncome(action.Target, action.Emitter, damage);
             var trigger = current.GetTrigger<ProjectileTrigger>();
-            trigger.Next(new ProjectileTrigger.ProjectileTriggerArgs(action.Emitter, action.Target, damage));
+            trigger.Next(new ProjectileTrigger.ProjectileTriggerArgs(action.Emitter, action.Target, damage, action.Projectile.Critical));
             
             // Damage and income are already recorded for this hit; only the kill itself is counted
             // once.
@@ -87,7 +89,7 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
             // Lock is added before the trigger fires, so a kill raised again from inside the
             // trigger's handlers is not counted twice.
             killLockIdentities.Add(action.Target);
-            current.Tracker.Increment(action.Emitter, Stats.Kills);
+            current.Tracker.Increment(action.Emitter, Keys.Kill);
             killTrigger.Next(new KillTrigger.KillTriggerArgs(identity, targetIdentity, weapon));
         }
 
@@ -114,7 +116,7 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
                 return;
             }
             var trigger = current.GetTrigger<ProjectileTrigger>();
-            trigger.Next(new ProjectileTrigger.ProjectileTriggerArgs(action.Emitter, action.Target, 0));
+            trigger.Next(new ProjectileTrigger.ProjectileTriggerArgs(action.Emitter, action.Target, 0, false));
         }
     }
 }

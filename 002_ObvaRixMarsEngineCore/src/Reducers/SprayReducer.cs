@@ -4,6 +4,7 @@ using ObvaRix.Mars.Engine.Core.Actions;
 using ObvaRix.Mars.Engine.Core.Triggers;
 using ObvaRix.Mars.Engine.Models.World;
 using ObvaRix.Mars.Engine.Utils;
+using Spray = ObvaRix.Mars.Engine.Models.Packets.Items.Spray;
 
 namespace ObvaRix.Mars.Engine.Core.Reducers
 {
@@ -34,25 +35,25 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
                 sprayDisposables[action.Identity].Dispose();
                 sprayDisposables.Remove(action.Identity);
             }
-            if (SprayAction.Null == action.State)
+            if (Spray.Start == action.State)
             {
                 // The timer dispatches a Clear action back through the engine rather than editing
                 // the world here.
                 var disposable = Engine.Timer(Delay, () =>
                 {
-                    current.Dispatch(new SprayAction(action.Identity, SprayAction.Clear, action.Position));
+                    current.Dispatch(new SprayAction(action.Identity, Spray.Complete, action.Position));
                 });
                 sprayDisposables[action.Identity] = disposable;
                 sprayTrigger.Next(new SprayTrigger.SprayTriggerArgs(action.Identity, action.State, action.Position));
                 return;
             }
-            if (SprayAction.Action == action.State)
+            if (Spray.Interrupt == action.State)
             {
                 sprayTrigger.Next(new SprayTrigger.SprayTriggerArgs(action.Identity, action.State, action.Position));
                 return;
             }
             // States other than Null, Action and Clear are ignored.
-            if (SprayAction.Clear != action.State)
+            if (Spray.Complete != action.State)
             {
                 return;
             }

@@ -117,14 +117,14 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
                     // Without a definition the item stays taken, but no stat, trigger or equip
                     // follows.
                     if (itemDef == null) return;
-                    current.Tracker.Increment(action.Identity, (byte) StatType.ItemsPicked, 1);
+                    current.Tracker.Increment(action.Identity, Keys.Take, 1);
                     trigger.Next(new TakeTrigger.TakeTriggerArgs(ResultApply, action.Identity, action.ItemId, action.DropBoxId, dynamicItemDef));
                     if (itemDef.Kind == "weapon")
                     {
                         // When a right hand item is already held, the new weapon is equipped into
                         // a free slot without becoming active. With no free slot, it just stays in
                         // the inventory.
-                        var activeWeaponEmpty = dollItems.FirstOrDefault(i => i.DollType == Doll.RightHand) == null;
+                        var activeWeaponEmpty = dollItems.FirstOrDefault(i => i.DollType == ActorDefines.DollWeapon) == null;
                         var emptyWeaponIndex = NextEmptyWeapon(actor);
                         if (emptyWeaponIndex != 0)
                         {
@@ -135,17 +135,17 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
                     {
                         // Only non-health consumables reach this point; health is used up in Add
                         // and never enters the inventory.
-                        current.Dispatch(new EquipAction(action.Identity, Doll.HealthCell, worldItem.Id, false, false));
+                        current.Dispatch(new EquipAction(action.Identity, ActorDefines.DollConsumable, worldItem.Id, false, false));
                     }
-                    else if (itemDef.Kind == "throwable" && dollItems.FirstOrDefault(i => i.DollType == Doll.GrenadeCell) == null)
+                    else if (itemDef.Kind == "throwable" && dollItems.FirstOrDefault(i => i.DollType == ActorDefines.DollThrowable) == null)
                     {
-                        var activeWeaponEmpty = dollItems.FirstOrDefault(i => i.DollType == Doll.RightHand) == null;
-                        var equip = new EquipAction(action.Identity, Doll.GrenadeCell, worldItem.Id, false, !activeWeaponEmpty);
+                        var activeWeaponEmpty = dollItems.FirstOrDefault(i => i.DollType == ActorDefines.DollWeapon) == null;
+                        var equip = new EquipAction(action.Identity, ActorDefines.DollThrowable, worldItem.Id, false, !activeWeaponEmpty);
                         current.Dispatch(equip);
                     }
-                    else if (itemDef.Kind == "trap" && dollItems.FirstOrDefault(i => i.DollType == Doll.TrapCell) == null)
+                    else if (itemDef.Kind == "trap" && dollItems.FirstOrDefault(i => i.DollType == ActorDefines.DollTrap) == null)
                     {
-                        var equip = new EquipAction(action.Identity, Doll.TrapCell, worldItem.Id, false, true);
+                        var equip = new EquipAction(action.Identity, ActorDefines.DollTrap, worldItem.Id, false, true);
                         current.Dispatch(equip);
                     }
                 }
@@ -311,8 +311,8 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
             // These totals have no cap, so resources are always taken.
             actor.Resource1 += itemDef.Resource1;
             actor.Resource2 += itemDef.Resource2;
-            tracker.Increment(actor.Identity, (byte) StatType.ResourcesPicked, itemDef.Resource1);
-            tracker.Increment(actor.Identity, (byte) StatType.ResourcesOrbitalPicked, itemDef.Resource2);
+            tracker.Increment(actor.Identity, Keys.Resource1, itemDef.Resource1);
+            tracker.Increment(actor.Identity, Keys.Resource2, itemDef.Resource2);
             return ResultApply;
         }
 

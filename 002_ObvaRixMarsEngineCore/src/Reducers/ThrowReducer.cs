@@ -26,10 +26,10 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
                 // The grenade moves from the inventory into the thrown buffer, and the grenade
                 // cell is cleared before the empty equip is sent.
                 actorInventory.RemoveAll(i => i.Id == action.ItemId);
-                doll.RemoveAll(i => i.DollType == Doll.GrenadeCell);
+                doll.RemoveAll(i => i.DollType == ActorDefines.DollThrowable);
                 throwables.Add(throwable);
                 trigger.Next(new ThrowTrigger.ThrowTriggerArgs(true, action.Identity, action.ItemId, action.Position));
-                var throwEquip = new EquipAction(action.Identity, Doll.GrenadeCell, null, true, false);
+                var throwEquip = new EquipAction(action.Identity, ActorDefines.DollThrowable, null, true, false);
                 current.Dispatch(throwEquip);
                 var itemDef = current.Db.FindItemDef(throwable);
                 if (itemDef != null)

@@ -79,10 +79,10 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
                     inventory.RemoveAll(i => i.Id == action.ItemId);
 
                     // Remove from doll
-                    doll.RemoveAll(i => i.DollType == (byte)Misc.Doll.Weapon);
-                    // The weapon slot is emptied locally first, then an equip of no item with
+                    doll.RemoveAll(i => i.DollType == ActorDefines.DollTrap);
+                    // The trap slot is emptied locally first, then an equip of no item with
                     // autoResolve lets the equip handling settle the slot.
-                    current.Dispatch(new Actions.EquipAction(action.Identity, (byte)Misc.Doll.Weapon, null, true));
+                    current.Dispatch(new Actions.EquipAction(action.Identity, ActorDefines.DollTrap, null, true));
 
                     // Add to the trap queue
                     if (null == current.World.Traps)

@@ -44,7 +44,7 @@ namespace ObvaRix.Mars.Engine.Core.Triggers
                 var itemIds = inventory.Select(i => i.Id).ToList();
                 if (!itemIds.IsNullOrEmpty())
                 {
-                    engine.Dispatch(new DropAction(actor.Identity, itemIds, shallow: true));
+                    engine.Dispatch(new DropAction(actor.Identity, itemIds, dropResources: true));
                 }
                 Subject.OnNext(actor.Identity);
             }

@@ -28,7 +28,7 @@ namespace ObvaRix.Mars.Engine.Core.Triggers
             }
             
             var actors = engine.World.Actors.ToList();
-            if (Time.UnixTime() >= endsAt)
+            if (engine.CurrentMillis() >= endsAt)
             {
                 Subject.OnNext(0);
                 Off = true;

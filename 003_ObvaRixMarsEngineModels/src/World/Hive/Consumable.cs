@@ -7,6 +7,6 @@ namespace ObvaRix.Mars.Engine.Models.World.Hive {
     /// </summary>
     public class Consumable : FormulaDef {
         [JsonProperty("count")]
-        public int Count { get; private set; }
+        public int Count { get; set; }
     }
 }

@@ -40,8 +40,8 @@ namespace ObvaRix.Mars.Engine.Models.World.Hive {
                     ? itemDefs.FirstOrDefault(itemDef => itemDef.Id == assembleIds.OutputItemDefId)
                     : null;
             } else {
-                // Only the first entry of Hive.Items is searched, and this throws if it is empty.
-                var item = Hive.Items.First().Value.FirstOrDefault(hiveItem => hiveItem.Id == itemId);
+                // The items of every wave are searched.
+                var item = Hive.Items.SelectMany(wave => wave.Value).FirstOrDefault(hiveItem => hiveItem.Id == itemId);
                 // An unknown hive item gives null rather than a def with a matching Id.
                 var foundDef = itemDefs.FirstOrDefault(itemDef => item != null && itemDef.Id == item.ItemDefId);
                 if (foundDef != null) {
