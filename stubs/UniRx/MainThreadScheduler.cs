@@ -28,7 +28,7 @@ namespace UniRx
                     inner.Disposable = action(this, state);
                 }
             });
-            return new CompositeDisposable(cancel, inner);
+            return new System.Reactive.Disposables.CompositeDisposable(cancel, inner);
         }
 
         public IDisposable Schedule<TState>(TState state, TimeSpan dueTime, Func<IScheduler, TState, IDisposable> action)
@@ -40,7 +40,7 @@ namespace UniRx
 
             var inner = new SingleAssignmentDisposable();
             var timer = PlayerLoop.PostAt(Time.time + (float) dueTime.TotalSeconds, () => inner.Disposable = action(this, state));
-            return new CompositeDisposable(timer, inner);
+            return new System.Reactive.Disposables.CompositeDisposable(timer, inner);
         }
 
         public IDisposable Schedule<TState>(TState state, DateTimeOffset dueTime, Func<IScheduler, TState, IDisposable> action)
