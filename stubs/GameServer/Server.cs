@@ -1,0 +1,250 @@
+// Stand-in of the HTTP game server (not a rebuild): answers each method and path of the game's requests with
+// the answer file kept for it under answers/ (answers/<path segments>/<METHOD>.json or .txt; a {name} folder
+// matches any segment), fills "$player" in an answer with the caller's player, and keeps what PUT /player and
+// PUT /player/nickname send, so that later answers read it back. Errors go out as the game reads them:
+// {"name", "typeError", "failureId"}.
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading.Tasks;
+
+namespace GameServer
+{
+    public sealed class Server : IDisposable
+    {
+        private const string Bearer = "Bearer ";
+        private const string TokenPrefix = "stand-in.";
+
+        /// <summary>The answer files that the game asks for without an account.</summary>
+        private static readonly string[] Anonymous = {"/settings", "/settings/refresh", "/messages"};
+
+        private static readonly string Answers = Path.Combine(AppContext.BaseDirectory, "answers");
+        private static readonly string NewPlayer = Path.Combine(AppContext.BaseDirectory, "player.json");
+
+        private readonly HttpListener listener = new HttpListener();
+        private readonly ConcurrentDictionary<string, JsonObject> players = new ConcurrentDictionary<string, JsonObject>();
+        private readonly string minVersion;
+        private readonly TextWriter log;
+
+        private Server(int port, string minVersion, TextWriter log)
+        {
+            Url = $"http://127.0.0.1:{port}";
+            this.minVersion = minVersion;
+            this.log = log;
+            listener.Prefixes.Add(Url + "/");
+        }
+
+        public string Url { get; }
+
+        /// <summary>Versions below this are answered "false" by the version check.</summary>
+        public static Server Start(int port, string minVersion = "0", TextWriter log = null)
+        {
+            var server = new Server(port, minVersion, log);
+            server.listener.Start();
+            Task.Run(server.Listen);
+            return server;
+        }
+
+        public void Dispose() => listener.Close();
+
+        private async Task Listen()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = await listener.GetContextAsync();
+                }
+                catch (Exception) when (!listener.IsListening)
+                {
+                    return;
+                }
+
+                _ = Task.Run(() => Handle(context));
+            }
+        }
+
+        private void Handle(HttpListenerContext context)
+        {
+            var request = context.Request;
+            var path = "/" + request.Url.AbsolutePath.Trim('/');
+            (int status, string body, string type) answer;
+            try
+            {
+                answer = Answer(request.HttpMethod, path, request);
+            }
+            catch (Exception e)
+            {
+                answer = Error(500, "InternalError", e.GetType().Name);
+            }
+
+            var bytes = Encoding.UTF8.GetBytes(answer.body);
+            var response = context.Response;
+            response.StatusCode = answer.status;
+            response.ContentType = answer.type;
+            response.ContentLength64 = bytes.Length;
+            response.OutputStream.Write(bytes, 0, bytes.Length);
+            response.Close();
+            log?.WriteLine($"{request.HttpMethod} {request.Url.PathAndQuery} {answer.status}");
+        }
+
+        private (int, string, string) Answer(string method, string path, HttpListenerRequest request)
+        {
+            var query = request.QueryString;
+            switch (path)
+            {
+                case "/settings/check_version":
+                    return (200, Compare(query["version"] ?? "", minVersion) >= 0 ? "true" : "false", "text/plain");
+                case "/utils/time/current":
+                    return (200, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds().ToString(), "text/plain");
+                case "/settings/test":
+                    return Error(int.Parse(query["code"] ?? "500"), "TestError", "TEST", query["code"]);
+                case "/auth/anonymous":
+                    var deviceId = query["deviceId"];
+                    if (string.IsNullOrEmpty(deviceId))
+                    {
+                        return Error(400, "ValidationError", "DEVICE_ID_REQUIRED");
+                    }
+
+                    var id = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(deviceId)), 0, 12).ToLowerInvariant();
+                    return Json(new JsonObject {["player"] = Copy(PlayerOf(id)), ["token"] = TokenPrefix + id});
+            }
+
+            JsonObject player = null;
+            if (!Anonymous.Contains(path))
+            {
+                var authorization = request.Headers["Authorization"] ?? "";
+                if (!authorization.StartsWith(Bearer + TokenPrefix) || authorization.Length == Bearer.Length + TokenPrefix.Length)
+                {
+                    return Error(401, "JsonWebTokenError", "UNAUTHORIZED");
+                }
+
+                player = PlayerOf(authorization.Substring(Bearer.Length + TokenPrefix.Length));
+            }
+
+            if (method == "PUT" && (path == "/player" || path == "/player/nickname"))
+            {
+                string text;
+                using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
+                {
+                    text = reader.ReadToEnd();
+                }
+
+                lock (player)
+                {
+                    foreach (var field in JsonNode.Parse(text).AsObject())
+                    {
+                        player[field.Key] = field.Value?.DeepClone();
+                    }
+
+                    if (path == "/player/nickname")
+                    {
+                        player["nicknameChangeCount"] = (player["nicknameChangeCount"]?.GetValue<int>() ?? 0) + 1;
+                    }
+                }
+            }
+
+            var file = Find(Answers, path.Split('/', StringSplitOptions.RemoveEmptyEntries), 0, method);
+            if (file == null)
+            {
+                return Error(404, "NotFound", "NOT_FOUND", method + " " + path);
+            }
+
+            var answer = File.ReadAllText(file);
+            if (file.EndsWith(".txt"))
+            {
+                return (200, answer, "text/plain");
+            }
+
+            var node = JsonNode.Parse(answer);
+            if (player != null)
+            {
+                Fill(node, player);
+            }
+
+            return Json(node);
+        }
+
+        /// <summary>The answer file of a path: a folder named as the segment first, else a {name} folder.</summary>
+        private static string Find(string folder, string[] segments, int index, string method)
+        {
+            if (index == segments.Length)
+            {
+                return new[] {".json", ".txt"}.Select(e => Path.Combine(folder, method + e)).FirstOrDefault(File.Exists);
+            }
+
+            var exact = Path.Combine(folder, segments[index]);
+            var found = Directory.Exists(exact) ? Find(exact, segments, index + 1, method) : null;
+            return found ?? Directory.GetDirectories(folder, "{*}")
+                .Select(d => Find(d, segments, index + 1, method))
+                .FirstOrDefault(f => f != null);
+        }
+
+        private JsonObject PlayerOf(string id) => players.GetOrAdd(id, _ =>
+        {
+            var player = JsonNode.Parse(File.ReadAllText(NewPlayer)).AsObject();
+            player["id"] = id;
+            player["code"] = id.Substring(0, 8).ToUpperInvariant();
+            return player;
+        });
+
+        private static JsonNode Copy(JsonObject player)
+        {
+            lock (player)
+            {
+                return player.DeepClone();
+            }
+        }
+
+        private static void Fill(JsonNode node, JsonObject player)
+        {
+            bool IsPlayer(JsonNode n) => n is JsonValue v && v.TryGetValue<string>(out var text) && text == "$player";
+            if (node is JsonObject obj)
+            {
+                foreach (var key in obj.Select(p => p.Key).ToList())
+                {
+                    if (IsPlayer(obj[key])) obj[key] = Copy(player);
+                    else Fill(obj[key], player);
+                }
+            }
+            else if (node is JsonArray array)
+            {
+                for (var i = 0; i < array.Count; i++)
+                {
+                    if (IsPlayer(array[i])) array[i] = Copy(player);
+                    else Fill(array[i], player);
+                }
+            }
+        }
+
+        private static (int, string, string) Json(JsonNode node) => (200, node.ToJsonString(), "application/json");
+
+        private static (int, string, string) Error(int status, string name, string typeError, string failureId = null) =>
+            (status, new JsonObject {["name"] = name, ["typeError"] = typeError, ["failureId"] = failureId}.ToJsonString(),
+                "application/json");
+
+        /// <summary>Compares versions such as "0.11.0-110" number by number.</summary>
+        private static int Compare(string a, string b)
+        {
+            long[] Parts(string v) => v.Split('.', '-').Select(p => long.TryParse(p, out var n) ? n : 0).ToArray();
+            var x = Parts(a);
+            var y = Parts(b);
+            for (var i = 0; i < Math.Max(x.Length, y.Length); i++)
+            {
+                var c = (i < x.Length ? x[i] : 0).CompareTo(i < y.Length ? y[i] : 0);
+                if (c != 0)
+                {
+                    return c;
+                }
+            }
+
+            return 0;
+        }
+    }
+}
