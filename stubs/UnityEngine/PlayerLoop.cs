@@ -1,6 +1,7 @@
 // Part of the Unity engine stand-in: runs the frames that the Unity player would run. A program
 // calls Run (real time); a test calls Step with the frame's length. Work posted from any thread runs
-// on the next frame on the thread that steps the loop, which stands for Unity's main thread.
+// on the next frame on the thread that steps the loop, which stands for Unity's main thread. After the
+// posted work, the timers and the Frame event, each frame runs the scripts (see Lifecycle).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -16,7 +17,7 @@ namespace UnityEngine
         private static readonly ConcurrentQueue<Action> Posted = new ConcurrentQueue<Action>();
         private static readonly List<Timer> Timers = new List<Timer>();
 
-        /// <summary>Runs once in every frame, after the posted work and the timers.</summary>
+        /// <summary>Runs once in every frame, after the posted work and the timers, before the scripts.</summary>
         public static event Action Frame;
 
         /// <summary>Runs the work on the loop's thread in the next frame.</summary>
@@ -64,6 +65,7 @@ namespace UnityEngine
             }
 
             Frame?.Invoke();
+            Lifecycle.RunFrame();
         }
 
         /// <summary>Runs frames of the given length for the given number of seconds.</summary>

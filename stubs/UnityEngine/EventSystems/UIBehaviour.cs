@@ -1,0 +1,8 @@
+// Part of the Unity engine stand-in: UnityEngine.EventSystems.UIBehaviour, the base of the UI components.
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        public virtual bool IsActive() => isActiveAndEnabled;
+    }
+}

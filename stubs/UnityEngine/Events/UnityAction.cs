@@ -1,0 +1,7 @@
+// Part of the Unity engine stand-in: the listener delegates of UnityEvent.
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public delegate void UnityAction<T0>(T0 arg0);
+}

@@ -1,0 +1,30 @@
+// Part of the Unity engine stand-in: UnityEngine.Rect, a rectangle by its corner and size.
+namespace UnityEngine
+{
+    public struct Rect
+    {
+        public Rect(float x, float y, float width, float height)
+        {
+            this.x = x;
+            this.y = y;
+            this.width = width;
+            this.height = height;
+        }
+
+        public float x { get; set; }
+
+        public float y { get; set; }
+
+        public float width { get; set; }
+
+        public float height { get; set; }
+
+        public Vector2 size => new Vector2(width, height);
+
+        public Vector2 center => new Vector2(x + width / 2f, y + height / 2f);
+
+        public bool Contains(Vector2 point) => point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
+
+        public override string ToString() => $"(x:{x:F2}, y:{y:F2}, width:{width:F2}, height:{height:F2})";
+    }
+}
