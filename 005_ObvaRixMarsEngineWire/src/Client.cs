@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ExitGames.Client.Photon;
 using ExitGames.Client.Photon.LoadBalancing;
+using ObvaRix.Mars.Engine.Utils;
 using UniRx;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 

@@ -1,6 +1,7 @@
 using System;
 using ExitGames.Client.Photon;
 using ExitGames.Client.Photon.LoadBalancing;
+using ObvaRix.Mars.Engine.Utils;
 using UniRx;
 
 namespace ObvaRix.Mars.Engine.Wire {

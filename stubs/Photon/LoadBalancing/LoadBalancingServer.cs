@@ -1,0 +1,169 @@
+// Stand-in of the realtime server (Photon stand-in): it lives in this process and holds the rooms. An
+// operation reaches it at once; what it sends back waits in the client's peer until that client's next
+// Service(). Times are this machine's clock.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ExitGames.Client.Photon.LoadBalancing
+{
+    public static class LoadBalancingServer
+    {
+        private const byte Data = 245;
+        private static readonly object Sync = new object();
+        private static readonly Dictionary<string, Room> Rooms = new Dictionary<string, Room>();
+        private static readonly List<LoadBalancingPeer> Peers = new List<LoadBalancingPeer>();
+
+        /// <summary>
+        /// Closes every connection of the user as a failing network would; each client learns it on
+        /// its next Service(), and its place in a room waits for the room's PlayerTtl.
+        /// </summary>
+        public static void Drop(string userId)
+        {
+            lock (Sync)
+                foreach (var peer in Peers.FindAll(p => p.Client.UserId == userId))
+                    Close(peer, StatusCode.DisconnectByServer);
+        }
+
+        internal static void Open(LoadBalancingPeer peer)
+        {
+            lock (Sync)
+            {
+                peer.IsOpen = true;
+                Peers.Add(peer);
+                peer.Receive(StatusCode.Connect);
+            }
+        }
+
+        internal static void Close(LoadBalancingPeer peer, StatusCode status)
+        {
+            lock (Sync)
+            {
+                if (!Peers.Remove(peer)) return;
+                peer.IsOpen = false;
+                Deactivate(peer, false);
+                peer.Receive(status);
+            }
+        }
+
+        internal static void Authenticate(LoadBalancingPeer peer)
+        {
+            lock (Sync)
+            {
+                Purge();
+                // A token from an earlier connection takes the client back into the room it lost.
+                var player = peer.Token == null
+                                 ? null
+                                 : Rooms.Values.SelectMany(r => r.Players).FirstOrDefault(p => p.Peer == null && p.Token == peer.Token);
+                var token = peer.Token = peer.Token ?? Guid.NewGuid().ToString("N");
+                if (player != null) Activate(player, peer);
+                peer.Answer(() => peer.Client.OnAuthenticated(token, player));
+            }
+        }
+
+        internal static void JoinOrCreateRoom(LoadBalancingPeer peer, string name, RoomOptions options)
+        {
+            lock (Sync)
+            {
+                Purge();
+                if (!Rooms.TryGetValue(name, out var room))
+                    Rooms[name] = room = new Room(name, options);
+                var full = room.Options.MaxPlayers > 0 && room.Players.Count(p => p.Peer != null) >= room.Options.MaxPlayers;
+                Join(peer, full ? null : room.Add(peer.Client.UserId), $"room {name} is full");
+            }
+        }
+
+        internal static void ReJoinRoom(LoadBalancingPeer peer, string name)
+        {
+            lock (Sync)
+            {
+                Purge();
+                var player = Rooms.TryGetValue(name, out var room)
+                                 ? room.Players.Find(p => p.Peer == null && p.UserId == peer.Client.UserId)
+                                 : null;
+                Join(peer, player, $"no place to rejoin in room {name}");
+            }
+        }
+
+        internal static void LeaveRoom(LoadBalancingPeer peer)
+        {
+            lock (Sync)
+            {
+                Deactivate(peer, true);
+                peer.Answer(() => peer.Client.Enter(null));
+            }
+        }
+
+        internal static bool SetRoomProperties(LoadBalancingPeer peer, Hashtable properties)
+        {
+            lock (Sync)
+            {
+                if (peer.Player == null) return false;
+                foreach (var pair in properties)
+                    peer.Player.Room.CustomProperties[pair.Key] = pair.Value;
+                return true;
+            }
+        }
+
+        internal static bool RaiseEvent(LoadBalancingPeer peer, byte code, object content, RaiseEventOptions options)
+        {
+            lock (Sync)
+            {
+                var sender = peer.Player;
+                if (sender == null) return false;
+                var data = new EventData { Code = code, Parameters = new Dictionary<byte, object> { { Data, content } } };
+                foreach (var player in sender.Room.Players)
+                    if (player.Peer != null && (player != sender || options.Receivers == ReceiverGroup.All))
+                        player.Peer.Receive(data);
+                return true;
+            }
+        }
+
+        private static void Join(LoadBalancingPeer peer, Player player, string failure)
+        {
+            if (player != null) Activate(player, peer);
+            peer.Answer(() =>
+            {
+                if (player == null) peer.Report(DebugLevel.ERROR, failure);
+                peer.Client.Enter(player);
+            });
+        }
+
+        private static void Activate(Player player, LoadBalancingPeer peer)
+        {
+            player.Peer = peer;
+            player.Token = peer.Token;
+            peer.Player = player;
+            if (player.Room.MasterClientId == 0) player.Room.MasterClientId = player.ID;
+        }
+
+        /// <summary>
+        /// Takes the peer's player out of play: gone for good when it leaves, else waiting to rejoin.
+        /// The master client's part passes to the active member who joined first.
+        /// </summary>
+        private static void Deactivate(LoadBalancingPeer peer, bool leave)
+        {
+            var player = peer.Player;
+            if (player == null) return;
+            peer.Player = null;
+            player.Peer = null;
+            player.InactiveSince = Environment.TickCount64;
+            var room = player.Room;
+            if (leave) room.Players.Remove(player);
+            var active = room.Players.Where(p => p.Peer != null).ToList();
+            if (active.Count == 0) room.EmptySince = player.InactiveSince;
+            if (room.MasterClientId == player.ID) room.MasterClientId = active.Count == 0 ? 0 : active.Min(p => p.ID);
+        }
+
+        private static void Purge()
+        {
+            var now = Environment.TickCount64;
+            foreach (var room in Rooms.Values.ToList())
+            {
+                room.Players.RemoveAll(p => p.Peer == null && now - p.InactiveSince > room.Options.PlayerTtl);
+                if (room.Players.All(p => p.Peer == null) && now - room.EmptySince > room.Options.EmptyRoomTtl)
+                    Rooms.Remove(room.Name);
+            }
+        }
+    }
+}
