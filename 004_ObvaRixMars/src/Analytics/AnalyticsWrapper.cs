@@ -11,7 +11,7 @@ using ObvaRix.Mars.Models.Quests;
 using ObvaRix.Mars.Models.Settings;
 using ObvaRix.Mars.Models.World;
 using ObvaRix.Mars.Models.Shop;
-using ObvaRix.Mars.Services.UnityAdsBehaviour;
+using static ObvaRix.Mars.Services.UnityAdsBehaviour;
 using ObvaRix.Mars.Settings;
 using ObvaRix.Mars.Settings.Meta;
 using ObvaRix.Mars.Settings.Player;

@@ -52,10 +52,10 @@ namespace ObvaRix.Mars.Models.DailyRewards {
 				string str = string.Empty;
 				switch (Type) {
 					case WheelItem.WheelItemType.Hard:
-						str = string.Format("{0} {1}", Settings.Strings.GetFormatedNumber(Count ?? 0), _.GetString("Gold").ToUpper());
+						str = string.Format("{0} {1}", Mars.Settings.Strings.GetFormatedNumber(Count ?? 0), _.GetString("Gold").ToUpper());
 						break;
 					case WheelItem.WheelItemType.Soft:
-						str = string.Format("{0} {1}", Settings.Strings.GetFormatedNumber(Count ?? 0), _.GetString("Bucks").ToUpper());
+						str = string.Format("{0} {1}", Mars.Settings.Strings.GetFormatedNumber(Count ?? 0), _.GetString("Bucks").ToUpper());
 						break;
 					case WheelItem.WheelItemType.Fortune1:
 						str = _.GetString("Small lucky box").ToUpper();

@@ -394,7 +394,7 @@ namespace ObvaRix.Mars.Scenes.Hive
             }
             else if (Event.STAGE_TRIGGER == code)
             {
-                OnStageTrigger(packet.FromCompact<Stage>());
+                OnStageTrigger(packet.FromCompact<Engine.Models.Packets.Triggers.Stage>());
             }
             else if (Event.SQUEEZE_EVENT == code)
             {
@@ -534,7 +534,7 @@ namespace ObvaRix.Mars.Scenes.Hive
             uiBehaviour.RenderSqueezeDamage(squeeze);
         }
 
-        private void OnStageTrigger(Stage stageTrigger)
+        private void OnStageTrigger(Engine.Models.Packets.Triggers.Stage stageTrigger)
         {
             renderBehaviour.LayoutStage(stageTrigger);
             uiBehaviour.RenderStageNotify(stageTrigger);

@@ -51,7 +51,7 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
         [SerializeField] private Text consumeCountText;
 
         private RootFormula currentRootFormula;
-        private Actor currentActor;
+        private Engine.Models.World.Actor currentActor;
         private readonly ISubject<RootFormula> actionSubject = new Subject<RootFormula>();
 
         [UsedImplicitly]
@@ -171,13 +171,13 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
 
         public class AssembleListItemArgs
         {
-            public AssembleListItemArgs(Formula formula, Actor actor)
+            public AssembleListItemArgs(Formula formula, Engine.Models.World.Actor actor)
             {
                 Formula = formula;
                 Actor = actor;
             }
             public Formula Formula { get; private set; }
-            public Actor Actor { get; private set; }
+            public Engine.Models.World.Actor Actor { get; private set; }
         }
     }
 }

@@ -114,7 +114,7 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
         /// With dollOnly the inventory cells and formula list are not rebuilt, but the counter,
         /// gauge, craft indicator and doll still refresh.
         /// </summary>
-        public void Render(Actor actor, bool dollOnly = false)
+        public void Render(Engine.Models.World.Actor actor, bool dollOnly = false)
         {
             resource1Text.text = actor.Resource1.ToString();
             resource2Text.text = actor.Resource2.ToString();
@@ -157,7 +157,7 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
             dollBehaviour.Render(actor);
         }
 
-        public void UpdateResources(Actor actor)
+        public void UpdateResources(Engine.Models.World.Actor actor)
         {
             resource1Text.text = actor.Resource1.ToString();
             resource2Text.text = actor.Resource2.ToString();
@@ -168,7 +168,7 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
         /// <summary>
         /// Refreshes texts of equipped items only; empty doll slots are left untouched.
         /// </summary>
-        public void UpdateText(Actor actor)
+        public void UpdateText(Engine.Models.World.Actor actor)
         {
             DollItems.ForEach(item =>
                               {
@@ -215,7 +215,7 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
         /// <summary>
         /// Draws one cell per distinct item, then empty cells up to the actor's max size.
         /// </summary>
-        private void RenderInventory(Actor actor)
+        private void RenderInventory(Engine.Models.World.Actor actor)
         {
             rootInventoryListLayout.transform.ClearUnsafe();
             
@@ -281,7 +281,7 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
             }
         }
 
-        private void RenderInventoryCount(Actor actor)
+        private void RenderInventoryCount(Engine.Models.World.Actor actor)
         {
             var db = SimpleStorage.Instance.Db;
             
@@ -296,7 +296,7 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
             inventoryFullnessImage.fillAmount = (float) currentInventorySize / inventoryMaxSize;
         }
 
-        private void RenderAssemble(Actor actor)
+        private void RenderAssemble(Engine.Models.World.Actor actor)
         {
             rootAssembleListLayout.transform.ClearUnsafe();
             
@@ -343,7 +343,7 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
         /// Counts formulas the actor can craft now: a frame item held in doll or inventory and both
         /// resource costs met.
         /// </summary>
-        private void RenderAssmbleIndicator(Actor actor)
+        private void RenderAssmbleIndicator(Engine.Models.World.Actor actor)
         {
             var assemblingCount = 0;
             
@@ -411,7 +411,7 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
         /// Overlay mode shows only the inventory panel; otherwise crafting, doll and inventory
         /// panels all show.
         /// </summary>
-        public void Open(Actor actor, bool isOverlay = false)
+        public void Open(Engine.Models.World.Actor actor, bool isOverlay = false)
         {
             Opened = true;
             

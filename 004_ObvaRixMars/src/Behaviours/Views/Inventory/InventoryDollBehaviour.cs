@@ -82,7 +82,7 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
 
         public bool Selected { get; private set; }
 
-        private Actor currentActor;
+        private Engine.Models.World.Actor currentActor;
         
         private readonly ISubject<InventoryDollEvent> actionSubject = new Subject<InventoryDollEvent>();
         private readonly ISubject<string> unequipSubject = new Subject<string>();
@@ -215,7 +215,7 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
         /// Resets every slot to its default look first, so slots missing from actor.Doll or holding
         /// no item keep the default sprite with no count and no level.
         /// </summary>
-        public void Render(Actor actor)
+        public void Render(Engine.Models.World.Actor actor)
         {
             Empty();
             currentActor = actor;

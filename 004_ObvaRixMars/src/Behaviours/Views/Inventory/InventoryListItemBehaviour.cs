@@ -86,7 +86,7 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
         }
         #endregion
 
-        public void Render(Actor actor, Item item)
+        public void Render(Engine.Models.World.Actor actor, Item item)
         {
             GameObjects.Active(rarityIcon, typeText, projectilesCountText);
             GameObjects.NotActive(actionButton, dropButton, outlineImage);

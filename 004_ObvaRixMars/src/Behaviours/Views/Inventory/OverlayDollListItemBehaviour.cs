@@ -85,7 +85,7 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
             });
         }
 
-        public void Render(Actor actor, Item item)
+        public void Render(Engine.Models.World.Actor actor, Item item)
         {
             var storage = SimpleStorage.Instance;
             var db = storage.Db;
@@ -113,7 +113,7 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
         /// Refreshes only the count text, leaving icon and level as they are; nothing changes when
         /// the item has no definition.
         /// </summary>
-        public void UpdateText(Actor actor, Item item)
+        public void UpdateText(Engine.Models.World.Actor actor, Item item)
         {
             var storage = SimpleStorage.Instance;
             var db = storage.Db;

@@ -19,15 +19,15 @@ namespace ObvaRix.Mars.Scenes.Menu.LevelUp
 
         private void OnLevelUpdate(int newLevel)
         {
-            var previousLevel = Settings.Player.PlayerPreferencesManager.Instance.PlayerPreferences.PreviousLevel;
+            var previousLevel = Mars.Settings.Player.PlayerPreferencesManager.Instance.PlayerPreferences.PreviousLevel;
             // Zero counts as not yet known; with either level zero no screen is shown and the
             // stored level stays unchanged.
             if (newLevel != 0 && previousLevel != 0 && newLevel > previousLevel)
             {
                 levelUpScreenBehaviour.ShowRevards(newLevel);
                 // The new level is saved right away, so the same level-up is shown only once.
-                Settings.Player.PlayerPreferencesManager.Instance.PlayerPreferences.PreviousLevel = newLevel;
-                Settings.Player.PlayerPreferencesManager.Instance.Save();
+                Mars.Settings.Player.PlayerPreferencesManager.Instance.PlayerPreferences.PreviousLevel = newLevel;
+                Mars.Settings.Player.PlayerPreferencesManager.Instance.Save();
             }
         }
     }

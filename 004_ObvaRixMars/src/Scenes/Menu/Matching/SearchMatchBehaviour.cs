@@ -215,7 +215,7 @@ namespace ObvaRix.Mars.Scenes.Menu.Matching
                     HandlingSearchError);
         }
 
-        private void LoadHive(Hive hive, SettingsDef settingsDef)
+        private void LoadHive(Engine.Models.Hive hive, SettingsDef settingsDef)
         {
             string playerId = AuthorizationManager.Instance.CurrentAccount.Id;
             SimpleStorage storage = SimpleStorage.Instance;

@@ -38,13 +38,13 @@ namespace ObvaRix.Mars.Scenes.Menu.Slots
         {
             MainMenuBehaviour.Instance.SelectCardForSlot(this.Blueprint);
             this.infoSlot.gameObject.SetActive(false);
-            SoundsManagerBehaviour.PlaySoundNotDuplicate(Navigation.WxScene.Menu, SharedElements.Sounds.Sound.ButtonClick);
+            SoundsManagerBehaviour.PlaySoundNotDuplicate(Mars.Navigation.WxScene.Menu, SharedElements.Sounds.Sound.ButtonClick);
         }
 
         [UsedImplicitly]
         public void DeleteClick()
         {
-            SoundsManagerBehaviour.PlaySoundNotDuplicate(Navigation.WxScene.Menu, SharedElements.Sounds.Sound.ButtonClick);
+            SoundsManagerBehaviour.PlaySoundNotDuplicate(Mars.Navigation.WxScene.Menu, SharedElements.Sounds.Sound.ButtonClick);
             MainMenuBehaviour.Instance.RemoveCard(Blueprint);
         }
 

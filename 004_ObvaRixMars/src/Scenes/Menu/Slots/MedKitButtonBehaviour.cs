@@ -21,7 +21,7 @@ namespace ObvaRix.Mars.Scenes.Menu.Slots
 
         protected override void UpdatedPropertyValue(int value)
         {
-            medKitCountText.text = Settings.Strings.GetMedkitCountFormated(value);
+            medKitCountText.text = Mars.Settings.Strings.GetMedkitCountFormated(value);
         }
     }
 }

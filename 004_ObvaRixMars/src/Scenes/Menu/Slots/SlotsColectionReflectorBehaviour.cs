@@ -90,7 +90,7 @@ namespace ObvaRix.Mars.Scenes.Menu.Slots
             if (slot != null)
             {
                 // The click sound plays only for a real selection, not when clearing with null.
-                SoundsManagerBehaviour.PlaySoundNotDuplicate(Navigation.WxScene.Menu, SharedElements.Sounds.Sound.ButtonClick);
+                SoundsManagerBehaviour.PlaySoundNotDuplicate(Mars.Navigation.WxScene.Menu, SharedElements.Sounds.Sound.ButtonClick);
             }
             
             SelectedSlot = slot;

@@ -327,7 +327,7 @@ namespace ObvaRix.Mars.Assets.Sources.Scenes.Hive
         /// but draws nothing; First throws if the stage or its next stage is missing from the hive
         /// definitions.
         /// </summary>
-        public void LayoutStage(Stage stage)
+        public void LayoutStage(Engine.Models.Packets.Triggers.Stage stage)
         {
             if (!zoneObject.activeSelf)
             {

@@ -12,7 +12,7 @@ using ObvaRix.Mars.Navigation;
 using ObvaRix.Mars.Scenes.Menu.Navigation;
 using ObvaRix.Mars.Scenes.SharedElements.Sounds;
 using ObvaRix.Mars.Settings.Meta.MetaBehaviours;
-using ObvaRix.Mars.Settings.Strings;
+using static ObvaRix.Mars.Settings.Strings;
 using ObvaRix.Mars.Util;
 
 namespace ObvaRix.Mars.Scenes.Menu.Slots.WeaponInfo
