@@ -31,6 +31,7 @@ namespace UnityEngine
         public static int Min(int a, int b) => Math.Min(a, b);
         public static float Max(float a, float b) => Math.Max(a, b);
         public static int Max(int a, int b) => Math.Max(a, b);
+        public static float Log(float f, float p) => (float) Math.Log(f, p);
         public static float Sqrt(float f) => (float) Math.Sqrt(f);
         public static float Pow(float f, float p) => (float) Math.Pow(f, p);
         public static float Sin(float f) => (float) Math.Sin(f);

@@ -42,6 +42,24 @@ namespace UnityEngine
             return new Quaternion(n.x * s, n.y * s, n.z * s, (float) Math.Cos(half));
         }
 
+        /// <summary>The rotation that turns the first direction onto the second.</summary>
+        public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
+        {
+            var axis = Vector3.Cross(fromDirection, toDirection);
+            var angle = Vector3.Angle(fromDirection, toDirection);
+            if (axis.sqrMagnitude < 1e-10f)
+            {
+                if (angle < 90f)
+                {
+                    return identity;
+                }
+
+                axis = Vector3.Cross(fromDirection, Math.Abs(fromDirection.x) < 0.9f ? Vector3.right : Vector3.up);
+            }
+
+            return AngleAxis(angle, axis);
+        }
+
         public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 
         public static Quaternion LookRotation(Vector3 forward, Vector3 up)
