@@ -1,6 +1,5 @@
 using UnityEngine;
 using ObvaRix.Mars.Util;
-using ObvaRix.Mars.Models.Battlepass;
 
 namespace ObvaRix.Mars.Settings
 {

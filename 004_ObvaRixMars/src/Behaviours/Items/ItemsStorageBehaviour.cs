@@ -1,7 +1,6 @@
 using System.Linq;
 using JetBrains.Annotations;
 using UnityEngine;
-using ObvaRix.Mars.Events;
 using ObvaRix.Mars.Models.Meta;
 using ObvaRix.Mars.Engine.Models.Commons;
 using ObvaRix.Mars.Engine.Models.Settings;

@@ -1,7 +1,6 @@
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
-using ObvaRix.Mars.Behaviours.Actors;
 
 namespace ObvaRix.Mars.Behaviours.Noise
 {

@@ -3,7 +3,6 @@ using UniRx;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using ObvaRix.Mars.Behaviours.Foundation;
 using ObvaRix.Mars.Storage;
 using ObvaRix.Mars.Util;
 

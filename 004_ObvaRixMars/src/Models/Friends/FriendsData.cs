@@ -6,7 +6,6 @@ using UniRx;
 using UniRx.Async;
 using ObvaRix.Mars.Models.Friends.PartyModel;
 using ObvaRix.Mars.Models.Meta;
-using ObvaRix.Mars.Service;
 using ObvaRix.Mars.Storage;
 using ObvaRix.Mars.Util;
 

@@ -3,7 +3,6 @@ using System.Linq;
 using JetBrains.Annotations;
 using Newtonsoft.Json;
 using ObvaRix.Mars.Engine.Models;
-using ObvaRix.Mars.Engine.Models.Packets.Skins;
 using ObvaRix.Mars.Engine.Utils;
 using ObvaRix.Mars.Models.Meta;
 using ObvaRix.Mars.Models.Shop;

@@ -3,7 +3,6 @@ using JetBrains.Annotations;
 using UnityEngine;
 using ObvaRix.Mars.Behaviours;
 using ObvaRix.Mars.Behaviours.Actor;
-using ObvaRix.Mars.Behaviours.Game;
 using ObvaRix.Mars.Behaviours.Views;
 using ObvaRix.Mars.Storage;
 

@@ -17,7 +17,6 @@ using ObvaRix.Mars.Engine.Models.Settings;
 using ObvaRix.Mars.Engine.Models.World;
 using ObvaRix.Mars.Engine.Utils;
 using ObvaRix.Mars.Engine.Wire;
-using ObvaRix.Mars.Monads;
 using ObvaRix.Mars.Models.World;
 using ObvaRix.Mars.Navigation;
 using ObvaRix.Mars.Scenes.SharedElements.Sounds;

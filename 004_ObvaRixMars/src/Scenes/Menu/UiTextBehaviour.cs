@@ -1,15 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
-using ObvaRix.Mars.Stuff;
 using ObvaRix.Mars.Util;
-using ObvaRix.Mars.Data;
-using ObvaRix.Mars.Enums;
-using ObvaRix.Mars.Mechanic;
-using ObvaRix.Mars.Managers;
-using ObvaRix.Mars.Designs;
-using ObvaRix.Mars.Scenes.General;
-using ObvaRix.Mars.Scenes.Ingame;
 
 namespace ObvaRix.Mars.Scenes.Menu {
     /// <summary>

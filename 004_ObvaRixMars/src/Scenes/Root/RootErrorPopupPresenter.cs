@@ -1,12 +1,9 @@
 using System;
-using Engine.Models.Unity;
 using UniRx;
 using ObvaRix.Mars.Navigation;
 using ObvaRix.Mars.Net.Http;
-using ObvaRix.Mars.Scenes.Lobby;
 using ObvaRix.Mars.Scenes.SharedElements;
 using ObvaRix.Mars.Scenes.SharedElements.Popups;
-using ObvaRix.Mars.Scenes.Unsorted;
 using ObvaRix.Mars.Storage;
 using ObvaRix.Mars.Util;
 using static ObvaRix.Mars.Util._;

@@ -1,4 +1,3 @@
-using Engine.Utils;
 using JetBrains.Annotations;
 using Newtonsoft.Json;
 using UnityEngine;

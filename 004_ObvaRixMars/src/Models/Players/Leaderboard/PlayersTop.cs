@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using JetBrains.Annotations;
 using ObvaRix.Mars.Models.Meta;
-using ObvaRix.Mars.Settings.Players;
 using Newtonsoft.Json;
 
 namespace ObvaRix.Mars.Models.Players.Leaderboard

@@ -19,7 +19,6 @@ using ObvaRix.Mars.Navigation;
 using ObvaRix.Mars.Net.Http;
 using ObvaRix.Mars.Net.Http.Requests.Match;
 using ObvaRix.Mars.Scenes.Menu;
-using ObvaRix.Mars.Scenes.Menu.Items;
 using ObvaRix.Mars.Scenes.Menu.Matching;
 using ObvaRix.Mars.Scenes.Menu.Matching.MatchSetting;
 using ObvaRix.Mars.Scenes.Menu.Rank;

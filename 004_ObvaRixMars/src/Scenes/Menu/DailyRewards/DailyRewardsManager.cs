@@ -9,17 +9,13 @@ using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using ObvaRix.Mars.Analytics;
 using ObvaRix.Mars.Models.DailyRewards;
-using ObvaRix.Mars.Models.GameModels;
 using ObvaRix.Mars.Navigation;
 using ObvaRix.Mars.Net.Http;
 using ObvaRix.Mars.Net.Http.Requests.DailyRewards;
 using ObvaRix.Mars.Scenes.SharedElements;
 using ObvaRix.Mars.Scenes.SharedElements.Sounds;
-using ObvaRix.Mars.Scenes.SharedElements.Texts;
-using ObvaRix.Mars.Scenes.SharedElements.UiAnimations;
 using ObvaRix.Mars.Settings.Meta;
 using ObvaRix.Mars.Storage;
-using ObvaRix.Mars.Storage.Atavars;
 using ObvaRix.Mars.Util;
 using Random = System.Random;
 

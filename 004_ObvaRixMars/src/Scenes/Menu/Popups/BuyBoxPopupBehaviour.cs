@@ -2,7 +2,6 @@ using System;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
-using ObvaRix.Mars.Models.Presentation;
 using ObvaRix.Mars.Models.Shop;
 using ObvaRix.Mars.Navigation.UINavigation;
 using ObvaRix.Mars.Settings;

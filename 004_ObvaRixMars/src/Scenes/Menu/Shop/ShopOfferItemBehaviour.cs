@@ -7,7 +7,6 @@ using ObvaRix.Mars.Services.InAppPurchases;
 using ObvaRix.Mars.Navigation;
 using ObvaRix.Mars.Scenes.SharedElements.Sounds;
 using ObvaRix.Mars.Models.Shop;
-using ObvaRix.Mars.Services.DataService;
 using ObvaRix.Mars.Util;
 using System.Collections.Generic;
 using ObvaRix.Mars.Settings;

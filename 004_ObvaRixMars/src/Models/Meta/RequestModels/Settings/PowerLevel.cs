@@ -1,4 +1,3 @@
-using Engine.Models.Unity;
 using Newtonsoft.Json;
 
 namespace ObvaRix.Mars.Models.Meta.RequestModels.Settings

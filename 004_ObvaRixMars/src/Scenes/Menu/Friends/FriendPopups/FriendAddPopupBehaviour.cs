@@ -1,6 +1,5 @@
 using System;
 
-using Engine.Wire.Unity.InputBehavior;
 
 using UniRx;
 
@@ -12,7 +11,6 @@ using ObvaRix.Mars.Net.Http;
 using ObvaRix.Mars.Net.Http.Requests.Friends;
 using ObvaRix.Mars.Navigation;
 using ObvaRix.Mars.Navigation.UINavigation;
-using ObvaRix.Mars.Scenes.MetaMemory;
 using ObvaRix.Mars.Scenes.SharedElements;
 using ObvaRix.Mars.Scenes.SharedElements.Sounds;
 using ObvaRix.Mars.Settings.Meta;
@@ -23,7 +21,6 @@ using static ObvaRix.Mars.Util.@_;
 using IgnoredResult=ObvaRix.Mars.Util.Nothing;
 using ObvaRix.Mars.Util;
 using ObvaRix.Mars.Engine.Wire;
-using Engine.Wire.Unity.Extensions;
 
 namespace ObvaRix.Mars.Scenes.Menu.Friends.FriendPopups
 {

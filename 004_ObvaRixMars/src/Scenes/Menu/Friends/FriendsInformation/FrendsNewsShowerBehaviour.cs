@@ -7,7 +7,6 @@ using UniRx;
 using UnityEngine;
 using ObvaRix.Mars.Models.Meta;
 using ObvaRix.Mars.Scenes.Menu.Messages;
-using ObvaRix.Mars.Scenes.Menu.Statuses;
 using ObvaRix.Mars.Settings.Meta;
 
 using ProductFruit = Engine.Models.Unity.ProductFruit;

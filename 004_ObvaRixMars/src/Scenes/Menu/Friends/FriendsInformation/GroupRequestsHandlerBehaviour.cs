@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UniRx;
 
-using Engine.Models.Unity;
 
 using ObvaRix.Mars.Models.Friends;
 
@@ -23,7 +22,6 @@ using ObvaRix.Mars.Scenes.Menu.Matching;
 using ObvaRix.Mars.Models.Friends.PartyModel;
 using ObvaRix.Mars.Settings.Meta;
 using ObvaRix.Mars.Models.Meta;
-using ObvaRix.Mars.Services.KeyboardMouseInput;
 
 
 

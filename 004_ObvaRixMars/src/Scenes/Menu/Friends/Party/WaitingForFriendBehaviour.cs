@@ -7,7 +7,6 @@ using ObvaRix.Mars.Models.Meta;
 using ObvaRix.Mars.Navigation.UINavigation;
 using ObvaRix.Mars.Net.Http;
 using ObvaRix.Mars.Net.Http.Requests.Friends.Parties;
-using ObvaRix.Mars.Scenes.Gameplay.General;
 using ObvaRix.Mars.Settings;
 using ObvaRix.Mars.Util;
 using _ = ObvaRix.Mars.Util._;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ObvaRix.Mars.Models.Data;
 using ObvaRix.Mars.Models.Meta;
 using ObvaRix.Mars.Settings;
 using ObvaRix.Mars.Settings.Meta.MetaBehaviours;

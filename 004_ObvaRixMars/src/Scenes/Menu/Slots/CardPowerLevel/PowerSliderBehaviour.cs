@@ -1,7 +1,6 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using ObvaRix.Mars.Models.Data;
 using ObvaRix.Mars.Models.Meta;
 using ObvaRix.Mars.Settings.Meta.MetaBehaviours;
 using MetaSettings = ObvaRix.Mars.Settings.Meta.MetaSettings;
