@@ -48,11 +48,13 @@ namespace UnityEngine
                 Invoke(action);
             }
 
+            // A float clock summed frame by frame falls just short of a due time it should reach.
+            var now = Time.time + 1e-4f;
             List<Timer> due;
             lock (Timers)
             {
-                due = Timers.FindAll(t => t.At <= Time.time);
-                Timers.RemoveAll(t => t.At <= Time.time);
+                due = Timers.FindAll(t => t.At <= now);
+                Timers.RemoveAll(t => t.At <= now);
             }
 
             due.Sort((a, b) => a.At.CompareTo(b.At));
