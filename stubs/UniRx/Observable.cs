@@ -30,6 +30,8 @@ namespace UniRx
         /// </summary>
         public static IObservable<T> Throw<T>(Exception error) => new ThrowObservable<T>(error);
 
+        public static IObservable<T> Create<T>(Func<IObserver<T>, IDisposable> subscribe) => Rx.Create(subscribe);
+
         public static IObservable<T> FromEvent<T>(Action<Action<T>> addHandler, Action<Action<T>> removeHandler) =>
             Rx.Create<T>(observer =>
             {

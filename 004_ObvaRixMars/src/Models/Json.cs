@@ -24,7 +24,7 @@ namespace ObvaRix.Mars.Models
 		/// <summary>
 		/// Goes through a UTF-8 byte round trip, so the result is the same text as AsJson gives.
 		/// </summary>
-		public static string AsJsonString<T>(T value)
+		public static string AsJsonString<T>(this T value)
 			where T : IJsonSerializable =>
 			Encoding.UTF8.GetString(AsJson(value));
 
