@@ -14,7 +14,7 @@ namespace ObvaRix.Mars.Net.Http
     /// and is given up when that subscription is disposed. The answer, or the HttpException that
     /// stands for a failure, is handed on on the main thread.
     /// </summary>
-    public static class Executor
+    public static partial class Executor
     {
         private static readonly HttpClient Client = new HttpClient
         {

@@ -8,7 +8,7 @@ namespace ObvaRix.Mars.Net.Http.Requests.Friends
   /// Rejects a friend invite and returns that invite.
   /// </summary>
   [Path("/friends/invites/{id}/unconfirm")]
-  [Emits(typeof(Invite))]
+  [Emits(typeof(InviteStatus))]
   public class GetFriendsUnconfirmRequest : BaseAuthorizedRequest
   {
     private const string InvateIdKey = "id";

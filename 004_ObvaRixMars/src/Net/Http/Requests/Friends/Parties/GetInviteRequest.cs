@@ -8,7 +8,7 @@ namespace ObvaRix.Mars.Net.Http.Requests.Friends.Parties
   /// Fetches one party invite; DeletePartyInvitesRequest uses the same path.
   /// </summary>
   [Path("/party/invites/{id}")]
-  [Emits(typeof(SimplePartyInvate))]
+  [Emits(typeof(InvateStatus))]
   public class GetInviteRequest : BaseAuthorizedRequest
   {
     private const string PartyIdKey = "id";

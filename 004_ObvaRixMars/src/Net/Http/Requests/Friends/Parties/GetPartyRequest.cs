@@ -8,7 +8,7 @@ namespace ObvaRix.Mars.Net.Http.Requests.Friends.Parties
   /// Fetches a party.
   /// </summary>
   [Path("/party/{id}")]
-  [Emits(typeof(PartyObject))]
+  [Emits(typeof(PartyStatus))]
   public class GetPartyRequest : BaseAuthorizedRequest
   {
     private const string PartyIdKey = "id";
