@@ -8,7 +8,7 @@ namespace ObvaRix.Mars.Engine.Models
     /// </summary>
     public static class Compact
     {
-        public static byte[] AsCompact<T>(T obj) where T : ICompactSerializable
+        public static byte[] AsCompact<T>(this T obj) where T : ICompactSerializable
         {
             using (var buffer = new MemoryStream())
             {
@@ -21,7 +21,7 @@ namespace ObvaRix.Mars.Engine.Models
         /// Reads a whole array written by AsCompact for the same type; field numbers must match on
         /// both sides.
         /// </summary>
-        public static T FromCompact<T>(byte[] bytes) where T : ICompactSerializable
+        public static T FromCompact<T>(this byte[] bytes) where T : ICompactSerializable
         {
             using (var buffer = new MemoryStream(bytes))
             {

@@ -20,7 +20,19 @@ namespace ObvaRix.Mars.Engine.Models.Packets
             Aim = 1,
             Move = 1 << 4,
             Sprint = 1 << 5,
-            Walk = Move | Sprint
+            Walk = Move | Sprint,
+
+            /// <summary>
+            /// The names the client writes: it sends FORCE_HEAD while the aim stick is held,
+            /// FORCE_BODY while the move stick is pushed to a run and RESTORE_BODY while it walks,
+            /// and reads Aiming and Sprinting back from the actors of a frame.
+            /// </summary>
+            NONE = None,
+            FORCE_HEAD = Aim,
+            RESTORE_BODY = Move,
+            FORCE_BODY = Sprint,
+            Aiming = Aim,
+            Sprinting = Sprint
         }
         
         /// <summary>

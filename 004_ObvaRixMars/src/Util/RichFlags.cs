@@ -2,9 +2,9 @@ using UnityEngine;
 
 namespace ObvaRix.Mars.Util
 {
-    public class RichFlags
+    public static class RichFlags
     {
-        public static bool Has<T>(T flags, T flag) where T : struct
+        public static bool Has<T>(this T flags, T flag) where T : struct
         {
             // T must be an enum backed by int. Otherwise the unboxing casts throw
             // InvalidCastException.
@@ -14,7 +14,7 @@ namespace ObvaRix.Mars.Util
             return (flagsValue & flagValue) != 0;
         }
 
-        public static void Set<T>(ref T flags, T flag) where T : struct
+        public static void Set<T>(ref this T flags, T flag) where T : struct
         {
             int flagsValue = (int)(object)flags;
             int flagValue = (int)(object)flag;

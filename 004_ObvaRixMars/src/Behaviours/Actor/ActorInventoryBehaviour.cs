@@ -228,7 +228,7 @@ namespace ObvaRix.Mars.Behaviours.Actor {
         }
 
         public class OverlapItem {
-            public OverlapItem (Item item, DropBox dropBox) {
+            public OverlapItem (Item item, DropBox dropBox = null) {
                 Item = item;
                 DropBox = dropBox;
             }

@@ -13,6 +13,7 @@ using ObvaRix.Mars.Behaviours.Noise;
 using ObvaRix.Mars.Behaviours.Views;
 using ObvaRix.Mars.Behaviours.Views.Inventory;
 using ObvaRix.Mars.Engine.Models;
+using ObvaRix.Mars.Engine.Core.Triggers;
 using ObvaRix.Mars.Engine.Models.Commons;
 using ObvaRix.Mars.Engine.Models.Packets;
 using ObvaRix.Mars.Engine.Models.Packets.Meta;
@@ -121,7 +122,7 @@ namespace ObvaRix.Mars.Scenes.Hive
                 UpdateInventoryUi();
             });
 
-            assembleViewBehaviour.CancelListener.Subscribe(_ => { wireBehaviour.SendAssemble(AssembleState.Cancel); });
+            assembleViewBehaviour.CancelListener.Subscribe(_ => { wireBehaviour.SendAssemble(Engine.Models.Packets.Items.Assemble.Interrupt); });
 
             positionLayout.SelectListener.Subscribe(OnPositionSelect);
 
@@ -396,7 +397,7 @@ namespace ObvaRix.Mars.Scenes.Hive
             if (assemble.Identity == LocalIdentity)
             {
                 UpdateInventoryUi();
-                if (AssembleState.Assemble == assemble.State)
+                if (Engine.Models.Packets.Items.Assemble.Complete == assemble.State)
                 {
                     var db = SimpleStorage.Instance.Db;
                     var wxWorld = WorldProvider.Instance;
@@ -421,11 +422,11 @@ namespace ObvaRix.Mars.Scenes.Hive
 
                     assembleViewBehaviour.CloseAssemblePanel();
                 }
-                else if (AssembleState.Cancel == assemble.State)
+                else if (Engine.Models.Packets.Items.Assemble.Interrupt == assemble.State)
                 {
                     assembleViewBehaviour.CloseAssemblePanel();
                 }
-                else if (AssembleState.Start == assemble.State)
+                else if (Engine.Models.Packets.Items.Assemble.Start == assemble.State)
                 {
                     var db = SimpleStorage.Instance.Db;
                     var wxWorld = WorldProvider.Instance;
@@ -587,7 +588,7 @@ namespace ObvaRix.Mars.Scenes.Hive
 
             var actualStage = db.Hive.Stages.First(s => s.Id == stage.Id);
 
-            if (StageState.Wait == stage.State)
+            if (Stage.Start == stage.State)
             {
                 // Seconds to wait come from the difference of the stage's two offsets, for example
                 // ShrinksAfter 90 and StartsAfter 30 give 60.
@@ -595,7 +596,7 @@ namespace ObvaRix.Mars.Scenes.Hive
 
                 NotifyLayout.Enqueue(string.Format(_.GetString("Proceed into marked zone in {0} seconds"), after));
             }
-            else if (StageState.Shrink == stage.State)
+            else if (Stage.Shrink == stage.State)
             {
                 SoundsManagerBehaviour.PlaySound(WxScene.Hive, Sound.AlarmClip);
 
@@ -620,11 +621,11 @@ namespace ObvaRix.Mars.Scenes.Hive
             {
                 NotifyLayout.Enqueue(victimLabel + ' ' + _.GetString("has died"));
             }
-            else if (KillExcludeIdentity.Out == kill.Killer)
+            else if (KillTrigger.KillTriggerArgs.KillerSqueeze == kill.Killer)
             {
                 NotifyLayout.Enqueue(victimLabel + ' ' + _.GetString("died outside of play zone"));
             }
-            else if (KillExcludeIdentity.Left == kill.Killer)
+            else if (KillTrigger.KillTriggerArgs.KillerDisconnect == kill.Killer)
             {
                 NotifyLayout.Enqueue(victimLabel + ' ' + _.GetString("left the game"));
             }
@@ -809,7 +810,7 @@ namespace ObvaRix.Mars.Scenes.Hive
 
         private void OnAssembleAction(RootFormula rootFormula)
         {
-            wireBehaviour.SendAssemble(AssembleState.Start, rootFormula.Id);
+            wireBehaviour.SendAssemble(Engine.Models.Packets.Items.Assemble.Start, rootFormula.Id);
             inventoryBehaviour.Close();
         }
 
@@ -841,11 +842,11 @@ namespace ObvaRix.Mars.Scenes.Hive
                     // position, and other slots equip it.
                     if (uiDollType == 2)
                     {
-                        wireBehaviour.SendConsume(UseState.Start, itemId);
+                        wireBehaviour.SendConsume(Engine.Models.Packets.Items.Consume.Start, itemId);
                     }
                     else if (uiDollType == 4)
                     {
-                        wireBehaviour.SendTrap(UseState.Start, itemId, position);
+                        wireBehaviour.SendTrap(Engine.Models.Packets.Items.Trap.Start, itemId, position);
                     }
                     else
                     {
@@ -1017,7 +1018,7 @@ namespace ObvaRix.Mars.Scenes.Hive
             var actor = wxWorld.FindActor(LocalIdentity);
             if (null != actor)
             {
-                wireBehaviour.SendSpray(UseState.Start, actor.Orientation.Position);
+                wireBehaviour.SendSpray(Engine.Models.Packets.Items.Spray.Start, actor.Orientation.Position);
             }
         }
 

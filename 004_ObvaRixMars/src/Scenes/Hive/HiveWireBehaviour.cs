@@ -223,10 +223,10 @@ namespace ObvaRix.Mars.Scenes.Hive
                 }
 
                 var orientation = From(transform.BodyTransform, flags);
-                var wrapper = Identity.New(LocalIdentity, CoreType.ORIENTATION, orientation).AsCompact();
+                var wrapper = Identity.New(LocalIdentity, Codes.Orientation, orientation).AsCompact();
                 // Orientation goes out on the unreliable channel every tick, because a lost sample
                 // is replaced by the next one; the one-off actions below use Reliable.
-                localWire.Event(Event.LOCAL, wrapper, false);
+                localWire.Event(Codes.Identity, wrapper, false);
             }
         }
 
@@ -238,87 +238,87 @@ namespace ObvaRix.Mars.Scenes.Hive
                 return;
             }
 
-            var identity = Identity.New(LocalIdentity, CoreType.PROJECTILES_BUFFER, buffer);
+            var identity = Identity.New(LocalIdentity, Codes.ProjectilesBuffer, buffer);
             var wrapper = identity.AsCompact();
-            localWire.Reliable(Event.LOCAL, wrapper, false);
+            localWire.Reliable(Codes.Identity, wrapper, false);
         }
 
         public void SendTake(string whatId, string dropBoxId = "")
         {
             var itemTake = new ItemPackets.Take(whatId, dropBoxId);
-            var identity = Identity.New(LocalIdentity, CoreType.ITEM_TAKE, itemTake);
+            var identity = Identity.New(LocalIdentity, Codes.Take, itemTake);
             var wrapper = identity.AsCompact();
-            localWire.Reliable(Event.LOCAL, wrapper, false);
+            localWire.Reliable(Codes.Identity, wrapper, false);
         }
 
-        public void SendEquip(byte doll, string whatId, bool autoResolve, bool shallow)
+        public void SendEquip(byte doll, string whatId, bool autoResolve = false, bool shallow = false)
         {
-            var identity = Identity.New(LocalIdentity, CoreType.ITEM_EQUIP,
+            var identity = Identity.New(LocalIdentity, Codes.Equip,
                 new ItemPackets.Equip(whatId, doll, autoResolve, shallow));
             var wrapper = identity.AsCompact();
-            localWire.Reliable(Event.LOCAL, wrapper, false);
+            localWire.Reliable(Codes.Identity, wrapper, false);
         }
 
         public void SendMelee(byte targetIdentity)
         {
-            var identity = Identity.New(LocalIdentity, CoreType.MELEE,
+            var identity = Identity.New(LocalIdentity, Codes.Melee,
                 new Melee(targetIdentity));
             var wrapper = identity.AsCompact();
-            localWire.Reliable(Event.LOCAL, wrapper, false);
+            localWire.Reliable(Codes.Identity, wrapper, false);
         }
 
         public void SendThrow(string itemId, Position position, int delay)
         {
             var itemThrow = new ItemPackets.Throw(itemId, position, delay);
-            var identity = Identity.New(LocalIdentity, CoreType.ITEM_THROW, itemThrow);
+            var identity = Identity.New(LocalIdentity, Codes.Throw, itemThrow);
             var wrapper = identity.AsCompact();
-            localWire.Reliable(Event.LOCAL, wrapper, false);
+            localWire.Reliable(Codes.Identity, wrapper, false);
         }
 
         public void SendDrop(List<string> itemIds)
         {
-            var identity = Identity.New(LocalIdentity, CoreType.ITEM_DROP, new ItemPackets.Drop(itemIds));
+            var identity = Identity.New(LocalIdentity, Codes.Drop, new ItemPackets.Drop(itemIds));
             var wrapper = identity.AsCompact();
-            localWire.Reliable(Event.LOCAL, wrapper, false);
+            localWire.Reliable(Codes.Identity, wrapper, false);
         }
 
-        public void SendConsume(byte state, string itemId)
+        public void SendConsume(byte state, string itemId = null)
         {
             var itemConsume = new ItemPackets.Consume(state, itemId);
-            var identity = Identity.New(LocalIdentity, CoreType.ITEM_CONSUME, itemConsume);
+            var identity = Identity.New(LocalIdentity, Codes.Consume, itemConsume);
             var wrapper = identity.AsCompact();
-            localWire.Reliable(Event.LOCAL, wrapper, false);
+            localWire.Reliable(Codes.Identity, wrapper, false);
         }
 
         public void SendTrap(byte state, string itemId = null, Position position = null)
         {
             var itemTrap = new ItemPackets.Trap(itemId, state, position);
-            var identity = Identity.New(LocalIdentity, CoreType.ITEM_TRAP, itemTrap);
+            var identity = Identity.New(LocalIdentity, Codes.Trap, itemTrap);
             var wrapper = identity.AsCompact();
-            localWire.Reliable(Event.LOCAL, wrapper, false);
+            localWire.Reliable(Codes.Identity, wrapper, false);
         }
 
         public void SendPosition(Position target)
         {
-            var identity = Identity.New(LocalIdentity, CoreType.POSITION, target);
+            var identity = Identity.New(LocalIdentity, Codes.Position, target);
             var wrapper = identity.AsCompact();
-            localWire.Reliable(Event.LOCAL, wrapper, false);
+            localWire.Reliable(Codes.Identity, wrapper, false);
         }
 
         public void SendAssemble(byte state, string formulaId = null)
         {
             var assemble = new ItemPackets.Assemble(state, formulaId);
-            var identity = Identity.New(LocalIdentity, CoreType.ASSEMBLE, assemble);
+            var identity = Identity.New(LocalIdentity, Codes.Assemble, assemble);
             var wrapper = identity.AsCompact();
-            localWire.Reliable(Event.LOCAL, wrapper, false);
+            localWire.Reliable(Codes.Identity, wrapper, false);
         }
 
         public void SendSpray(byte state, Position position = null)
         {
             var itemSpray = new ItemPackets.Spray(state, position);
-            var identity = Identity.New(LocalIdentity, CoreType.ITEM_SPRAY, itemSpray);
+            var identity = Identity.New(LocalIdentity, Codes.Spray, itemSpray);
             var wrapper = identity.AsCompact();
-            localWire.Reliable(Event.LOCAL, wrapper, false);
+            localWire.Reliable(Codes.Identity, wrapper, false);
         }
 
         private void OnWireEvent(EventData e)
@@ -337,77 +337,77 @@ namespace ObvaRix.Mars.Scenes.Hive
 
         private void OnWirePacket(byte code, byte[] packet)
         {
-            if (Event.LOCAL == code)
+            if (Codes.Identity == code)
             {
                 var wire = packet.FromCompact<Identity>();
                 // Projectile and melee events from the local player are dropped, because the local
                 // client already shows its own actions.
-                if ((CoreType.PROJECTILES_BUFFER == wire.PayloadType) && (LocalIdentity != wire.Who))
+                if ((Codes.ProjectilesBuffer == wire.PayloadType) && (LocalIdentity != wire.Who))
                 {
                     renderBehaviour.RenderProjectileBuffer(wire.Who, wire.GetBytesAs<ProjectilesBuffer>());
                 }
-                else if ((CoreType.MELEE == wire.PayloadType) && (LocalIdentity != wire.Who))
+                else if ((Codes.Melee == wire.PayloadType) && (LocalIdentity != wire.Who))
                 {
                     renderBehaviour.RenderMelee(wire.Who, wire.GetBytesAs<Melee>());
                 }
             }
-            else if (Event.FRAME_WRAPPER == code)
+            else if (Codes.FrameWrapper == code)
             {
                 OnWireFrameWarapper(packet.FromCompact<FrameWrapper>());
             }
-            else if (Event.THROW_TRIGGER == code)
+            else if (Codes.ThrowTrigger == code)
             {
                 OnWireThrowTrigger(packet.FromCompact<Throw>());
             }
-            else if (Event.EXPLODE_TRIGGER == code)
+            else if (Codes.ExplodeTrigger == code)
             {
                 OnWireExplodeTrigger(packet.FromCompact<Explode>());
             }
-            else if (Event.ASSEMBLE_TRIGGER == code)
+            else if (Codes.AssembleTrigger == code)
             {
                 OnWireAssembleTrigger(packet.FromCompact<Assemble>());
             }
-            else if (Event.CONSUME_TRIGGER == code)
+            else if (Codes.ConsumeTrigger == code)
             {
                 OnWireConsumeTrigger(packet.FromCompact<Consume>());
             }
-            else if (Event.DAMAGE_TRIGGER == code)
+            else if (Codes.ProjectileTrigger == code)
             {
                 OnWireProjectileTrigger(packet.FromCompact<Damage>());
             }
-            else if (Event.DEATH_TRIGGER == code)
+            else if (Codes.DeathTrigger == code)
             {
                 OnDeathTrigger(packet.FromCompact<Death>());
             }
-            else if (Event.KILL_TRIGGER == code)
+            else if (Codes.KillTrigger == code)
             {
                 OnKillTrigger(packet.FromCompact<Kill>());
             }
-            else if (Event.START_TRIGGER == code)
+            else if (Codes.StartTrigger == code)
             {
                 OnStartTrigger();
             }
-            else if (Event.END_TRIGGER == code)
+            else if (Codes.EndTrigger == code)
             {
                 OnEndTrigger(packet.FromCompact<End>());
             }
-            else if (Event.STAGE_TRIGGER == code)
+            else if (Codes.StageTrigger == code)
             {
                 OnStageTrigger(packet.FromCompact<Engine.Models.Packets.Triggers.Stage>());
             }
-            else if (Event.SQUEEZE_EVENT == code)
+            else if (Codes.Squeeze == code)
             {
                 OnSqueeze(packet.FromCompact<Squeeze>());
             }
-            else if (Event.TAKE_TRIGGER == code)
+            else if (Codes.TakeTrigger == code)
             {
                 OnTakeTrigger(packet.FromCompact<Take>());
             }
-            else if (Event.TRAP_TRIGGER == code)
+            else if (Codes.TrapTrigger == code)
             {
                 OnTrapTrigger(packet.FromCompact<Trap>());
             }
-            else if (Event.SPRAY_TRIGGER == code)
+            else if (Codes.SprayTrigger == code)
             {
                 OnSprayTrigger(packet.FromCompact<Spray>());
             }
@@ -467,7 +467,7 @@ namespace ObvaRix.Mars.Scenes.Hive
             var storage = SimpleStorage.Instance;
             var db = storage.Db;
             var formulaDef = db.SettingsDef.Formulas
-                .FirstOrDefault(f => f.Id == trigger.FormulaId && f.RootItemDefId == Protocol.MEDKIT);
+                .FirstOrDefault(f => f.Id == trigger.FormulaId && f.RootItemDefId == ItemDef.MedkitDefId);
             // The medkit count goes down only for a medkit formula in state 3, and it is clamped
             // at zero so it never turns negative.
             if (null != formulaDef && 3 == trigger.State)

@@ -56,9 +56,9 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
                 var temp = Instantiate(cellPrefab, Vector3.zero, Quaternion.identity);
                 temp.transform.SetParent(listLayout,false);
                 var component = temp.GetComponent<BoxInventoryListItemBehaviour>();
-                // Each item must carry an ActorInventoryBehaviour on its transform; otherwise the
-                // cell gets a null inventory.
-                component.Render(new BoxInventoryListItemBehaviour.BoxInventoryListArgs(i.Transform.GetComponent<ActorInventoryBehaviour>()));
+                // An item on the ground goes under the reserved unboxed id, one in a box under the
+                // box's id.
+                component.Render(i.Boxed ? i.DropBox.Id : BoxInventoryListItemBehaviour.BoxInventoryListArgs.UnboxedId, i.Item);
                 // Each cell's actions are forwarded through one panel stream, so callers subscribe
                 // once rather than per cell.
                 component.ActionListener.Subscribe(args => { actionSubject.OnNext(args); });

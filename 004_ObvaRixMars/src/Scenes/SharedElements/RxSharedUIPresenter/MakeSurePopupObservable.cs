@@ -20,7 +20,7 @@ namespace ObvaRix.Mars.Scenes.SharedElements.RxSharedUIPresenter
         /// Passing true to the base means subscription always happens on the current thread, since
         /// there is no source to inherit this from.
         /// </summary>
-        public MakeSurePopupObservable(WxScene scene, Action<PopupBehaviour> initPopupAction, string makeShureButtonName) : base(true)
+        public MakeSurePopupObservable(WxScene scene, Action<PopupBehaviour> initPopupAction, string makeShureButtonName = null) : base(true)
         {
             this.makeShureButtonName = makeShureButtonName;
             this.initPopupAction = initPopupAction;

@@ -1214,7 +1214,7 @@ namespace ObvaRix.Mars.Assets.Sources.Scenes.Hive
             {
                 if (uiBehaviour.Assembling)
                 {
-                    wireBehaviour.SendAssemble(whoState: 2);
+                    wireBehaviour.SendAssemble(state: 2);
                 }
 
                 if (Consuming)
