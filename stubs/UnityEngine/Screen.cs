@@ -1,0 +1,22 @@
+// Part of the Unity engine stand-in: UnityEngine.Screen, the player's window held as values (a phone's
+// landscape screen to begin with); SetResolution changes them.
+namespace UnityEngine
+{
+    public static class Screen
+    {
+        public static int width { get; private set; } = 1920;
+
+        public static int height { get; private set; } = 1080;
+
+        public static float dpi => 320f;
+
+        public static bool fullScreen { get; set; } = true;
+
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            Screen.width = width;
+            Screen.height = height;
+            fullScreen = fullscreen;
+        }
+    }
+}
