@@ -92,6 +92,7 @@ namespace UnityEngine.SceneManagement
             var previous = active;
             active = scene;
 
+            var existing = new HashSet<GameObject>(GameObject.All);
             Lifecycle.Hold++;
             try
             {
@@ -114,7 +115,7 @@ namespace UnityEngine.SceneManagement
                 active = previous;
             }
 
-            foreach (var root in scene.GetRootGameObjects())
+            foreach (var root in GameObject.All.Where(go => !existing.Contains(go) && go.transform.parent == null).ToArray())
             {
                 Lifecycle.WakeTree(root);
             }
