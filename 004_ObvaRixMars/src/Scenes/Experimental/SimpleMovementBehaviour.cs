@@ -1,5 +1,6 @@
 using System.Linq;
 using JetBrains.Annotations;
+using UniRx;
 using UnityEngine;
 using ObvaRix.Mars.Behaviours;
 using ObvaRix.Mars.Behaviours.Actor;

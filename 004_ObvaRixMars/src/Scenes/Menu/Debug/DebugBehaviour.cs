@@ -1,5 +1,6 @@
 using System;
 using JetBrains.Annotations;
+using UniRx;
 using UnityEngine;
 using ObvaRix.Mars.Accounts;
 using ObvaRix.Mars.Models.Meta;

@@ -1,4 +1,5 @@
 using System;
+using UniRx;
 using UnityEngine;
 using ObvaRix.Mars.Accounts;
 using ObvaRix.Mars.Analytics;
