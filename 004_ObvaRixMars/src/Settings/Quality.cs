@@ -1,4 +1,4 @@
-using Newtonsoft.Json.Utilities;
+using System;
 using UnityEngine;
 using ObvaRix.Mars.Util;
 using static ObvaRix.Mars.Util.RichUnity;
@@ -37,7 +37,7 @@ namespace ObvaRix.Mars.Settings
 
         private static int GetIndexByName(string name)
         {
-            return QualitySettings.names.IndexOf((string setting) => { return setting == name; });
+            return Array.FindIndex(QualitySettings.names, setting => setting == name);
         }
 
         private static string GetNameByIndex(int index)

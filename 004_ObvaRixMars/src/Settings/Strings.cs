@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ObvaRix.Mars.Models.Shop;
 using ObvaRix.Mars.Util;
-using AccountDef = ObvaRix.Mars.Models.Accounts.AccountDef;
 
 namespace ObvaRix.Mars.Settings
 {

@@ -28,8 +28,8 @@ namespace ObvaRix.Mars.Models.Extensions
         public static RarityToken Rarity(this Formula rootFormula)
         {
             var ownedItem = rootFormula.CurrentCardDef();
-            // Falls back to White when no owned card matches.
-            return ownedItem != null ? (RarityToken) ownedItem.Token.Rarity : RarityToken.White;
+            // Falls back to Common when no owned card matches.
+            return ownedItem != null ? (RarityToken) ownedItem.Token.Rarity : RarityToken.Common;
         }
     }
 }

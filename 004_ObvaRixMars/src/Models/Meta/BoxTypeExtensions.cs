@@ -55,7 +55,7 @@ namespace ObvaRix.Mars.Models.Meta
       return NamesDictionary.First(x => x.Value == boxType).Key;
     }
 
-    public static BoxType GetBoxTypeFromString(string stringBoxType)
+    public static BoxType GetBoxTypeFromString(this string stringBoxType)
     {
       // Initialized so a null key still returns None; TryGetValue would also reset it to default
       // on a miss.

@@ -26,7 +26,7 @@ namespace ObvaRix.Mars.Models.Meta
             return NamesDictionary.First(x => x.Value == boxType).Key;
         }
 
-        public static RarityToken GetRarityItemFromString(string stringBoxType)
+        public static RarityToken GetRarityItemFromString(this string stringBoxType)
         {
             // Throws KeyNotFoundException for a name not listed, including different casing.
             return NamesDictionary[stringBoxType];

@@ -138,7 +138,7 @@ namespace ObvaRix.Mars.Models.Meta
     /// An unknown or null-free but unmatched id is logged and yields default(TokenType), not an
     /// exception; a null id throws ArgumentNullException from TryGetValue.
     /// </summary>
-    public static TokenType GetCardTypeFromString(string stringCardType)
+    public static TokenType GetCardTypeFromString(this string stringCardType)
     {
       if (!IdsDictionary.TryGetValue(stringCardType, out TokenType result))
       {

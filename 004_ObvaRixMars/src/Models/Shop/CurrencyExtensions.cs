@@ -10,7 +10,7 @@ namespace ObvaRix.Mars.Models.Shop {
 		/// <summary>
 		/// Throws for strings other than "hard" or "real", and for null.
 		/// </summary>
-		public static Currency GetCurrencyFromString(string stringCardType) {
+		public static Currency GetCurrencyFromString(this string stringCardType) {
 			return namesDictionary[stringCardType];
 		}
 

@@ -143,9 +143,9 @@ public class NotificationsBehaviour : MonoBehaviour {
 
 	static void ScheduleDaylyRewardNotify () {
 		if (dailyRevardTime > DateTime.Now) {
-			int metricTime = ToInt ((MorningDaylyRevard - DateTime.Now).TotalSeconds);
+			int metricTime = RichNumber.ToInt ((MorningDaylyRevard - DateTime.Now).TotalSeconds);
 			// Second daily reminder lands exactly one day after the first.
-			int morningNotifyTime = metricTime + ToInt (TimeSpan.FromDays (1).TotalSeconds);
+			int morningNotifyTime = metricTime + RichNumber.ToInt (TimeSpan.FromDays (1).TotalSeconds);
 
 			string title = @_.GetString ("The Last Stand");
 			string message = @_.GetString ("Hey! Collect your daily reward!");
@@ -158,7 +158,7 @@ public class NotificationsBehaviour : MonoBehaviour {
 	static void ScheduleBoxNotify (NotificationsState state) {
 		// A null or past time becomes "now" and fails the check, so nothing is scheduled.
 		if ((state.BoxNotify ?? DateTime.Now) > DateTime.Now) {
-			int time = ToInt (((state.BoxNotify ?? DateTime.Now) - DateTime.Now).TotalSeconds);
+			int time = RichNumber.ToInt (((state.BoxNotify ?? DateTime.Now) - DateTime.Now).TotalSeconds);
 			time -= DelayBeforeBoxOpen;
 			if (time > 0) {
 				string title = @_.GetString ("The chest is almost open!");
@@ -176,13 +176,13 @@ public class NotificationsBehaviour : MonoBehaviour {
         	string message = @_.GetString ("Get your reward!");
 
 			var time = (state.RewardNotify ?? DateTime.Now) - DateTime.Now;
-			int firstTimeNotify = ToInt (time.TotalSeconds);
+			int firstTimeNotify = RichNumber.ToInt (time.TotalSeconds);
 			manager.ScheduleNotification (firstTimeNotify, title, message, RewardNotifySuffix + 1, null, null, 1);
 
 			// Adds an earlier reminder one day before the reward time, only if that moment is
 			// still ahead; e.g. 36 h left gives notifications at 12 h and 36 h.
 			if (time > SecondNotifyReward - FirstNotifyReward) {
-				int secondTimeNotify = ToInt ((time - (SecondNotifyReward - FirstNotifyReward)).TotalSeconds);
+				int secondTimeNotify = RichNumber.ToInt ((time - (SecondNotifyReward - FirstNotifyReward)).TotalSeconds);
 				manager.ScheduleNotification (secondTimeNotify, title, message, RewardNotifySuffix + 2, null, null, 1);
 			}
 		}
@@ -198,7 +198,7 @@ public class NotificationsBehaviour : MonoBehaviour {
 		// Between 05:00 and 13:00 one extra reminder is set for 16:00 today, and the ids after it
 		// shift up by one.
 		if (currentTime >= TimeSpan.FromHours (5) && currentTime <= TimeSpan.FromHours (13)) {
-			int timeToNextNotify = ToInt ((DateTime.Today + RetentionNotifyTime2 - DateTime.Now).TotalSeconds);
+			int timeToNextNotify = RichNumber.ToInt ((DateTime.Today + RetentionNotifyTime2 - DateTime.Now).TotalSeconds);
 			string message = GenerateRetentionNotify ();
 			manager.ScheduleNotification (timeToNextNotify, title, message, uniqueID);
 			
@@ -208,7 +208,7 @@ public class NotificationsBehaviour : MonoBehaviour {
 		// Then three reminders at 12:00 on each of the next three days, with consecutive ids.
 		DateTime datetime = DateTime.Today + RetentionNotifyTime1 + TimeSpan.FromDays (1);
 		for (var i = 0; i < 3; i++, uniqueID++, datetime += TimeSpan.FromDays (1)) {
-			int timeToNextNotify = ToInt ((datetime - DateTime.Now).TotalSeconds);
+			int timeToNextNotify = RichNumber.ToInt ((datetime - DateTime.Now).TotalSeconds);
 			string message = GenerateRetentionNotify ();
 			manager.ScheduleNotification (timeToNextNotify, title, message, uniqueID);
 		}

@@ -1,0 +1,10 @@
+// Stand-in of Unity IAP's InitializationFailureReason (billing stand-in).
+namespace UnityEngine.Purchasing
+{
+    public enum InitializationFailureReason
+    {
+        PurchasingUnavailable,
+        NoProductsAvailable,
+        AppNotKnown
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in of Unity IAP's PurchaseProcessingResult (billing stand-in).
+namespace UnityEngine.Purchasing
+{
+    public enum PurchaseProcessingResult
+    {
+        Complete,
+        Pending
+    }
+}
