@@ -73,7 +73,10 @@ namespace UnityEngine
 
                 foreach (var behaviour in t.gameObject.Components.OfType<Behaviour>().ToArray())
                 {
-                    Wake(behaviour);
+                    if (t.gameObject.activeInHierarchy)
+                    {
+                        Wake(behaviour);
+                    }
                 }
             }
         }
