@@ -1,8 +1,8 @@
 // Stand-in of the HTTP game server (not a rebuild): answers each method and path of the game's requests with
 // the answer file kept for it under answers/ (answers/<path segments>/<METHOD>.json or .txt; a {name} folder
-// matches any segment), fills "$player" in an answer with the caller's player, and keeps what PUT /player and
-// PUT /player/nickname send, so that later answers read it back. Errors go out as the game reads them:
-// {"name", "typeError", "failureId"}.
+// matches any segment), fills "$player" and "$playerId" in an answer with the caller's player and its id, and
+// keeps what PUT /player and PUT /player/nickname send, so that later answers read it back. Errors go out as
+// the game reads them: {"name", "typeError", "failureId"}.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -204,12 +204,18 @@ namespace GameServer
 
         private static void Fill(JsonNode node, JsonObject player)
         {
-            bool IsPlayer(JsonNode n) => n is JsonValue v && v.TryGetValue<string>(out var text) && text == "$player";
+            JsonNode Value(JsonNode n)
+            {
+                var text = n is JsonValue v && v.TryGetValue<string>(out var t) ? t : null;
+                return text == "$player" ? Copy(player) : text == "$playerId" ? JsonValue.Create(player["id"]?.GetValue<string>()) : null;
+            }
+
             if (node is JsonObject obj)
             {
                 foreach (var key in obj.Select(p => p.Key).ToList())
                 {
-                    if (IsPlayer(obj[key])) obj[key] = Copy(player);
+                    var value = Value(obj[key]);
+                    if (value != null) obj[key] = value;
                     else Fill(obj[key], player);
                 }
             }
@@ -217,7 +223,8 @@ namespace GameServer
             {
                 for (var i = 0; i < array.Count; i++)
                 {
-                    if (IsPlayer(array[i])) array[i] = Copy(player);
+                    var value = Value(array[i]);
+                    if (value != null) array[i] = value;
                     else Fill(array[i], player);
                 }
             }
