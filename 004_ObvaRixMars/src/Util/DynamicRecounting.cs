@@ -12,9 +12,9 @@ namespace ObvaRix.Mars.Util
 
        
         public static IEnumerator
-            Recounting(Text text, int endValue, int startValue = 0, TimeSpan duration = new TimeSpan(), Func<int, string> stringFormat = null, float delay = 0, bool isScaling = false)
+            Recounting(this Text text, int endValue, int startValue = 0, TimeSpan duration = new TimeSpan(), Func<int, string> f = null, float delay = 0, bool isScaling = false)
         {
-            stringFormat = stringFormat ?? (x => Strings.GetFormatedNumber(x));
+            f = f ?? (x => Strings.GetFormatedNumber(x));
             // A default (zero) duration means one second.
             if (duration == new TimeSpan())
             {
@@ -42,7 +42,7 @@ namespace ObvaRix.Mars.Util
                     nextValue = endValue;
                 }
 
-                text.text = stringFormat(RichNumber.ToInt(nextValue));
+                text.text = f(RichNumber.ToInt(nextValue));
 
                 if (isScaling)
                 {

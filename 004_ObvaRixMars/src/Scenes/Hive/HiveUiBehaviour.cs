@@ -485,7 +485,7 @@ namespace ObvaRix.Mars.Scenes.Hive
                 // indicator.
                 if (200 != damage.Health)
                 {
-                    SoundsManagerBehaviour.PlaySound(Sound.HitClip, fx, new[] {WxScene.Hive});
+                    SoundsManagerBehaviour.PlaySound(Sound.HitClip, fx, WxScene.Hive);
                 }
 
                 if (null != target)
@@ -738,7 +738,7 @@ namespace ObvaRix.Mars.Scenes.Hive
 
         public void ShowUnsafeNotify()
         {
-            NotifyLayout.Enqueue(_.GetString("You are outside of safe zone"), important: true, sound: true);
+            NotifyLayout.Enqueue(_.GetString("You are outside of safe zone"), isError: true);
             isSafeNotify = false;
         }
 

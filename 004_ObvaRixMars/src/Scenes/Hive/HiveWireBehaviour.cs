@@ -103,13 +103,13 @@ namespace ObvaRix.Mars.Scenes.Hive
             var playerName = first.DisplayName;
             var servers = Servers.Instance;
             var hiveInstance = storage.Db.Hive.Instance;
-            // Automatic mode joins the room named after the stored hive instance; otherwise, or
-            // when there is no instance, the configured realtime endpoint is used as the room
-            // name.
-            var roomName = (servers.AutomaticRealtime && null != hiveInstance)
-                ? hiveInstance.Name
+            // Automatic mode connects to the realtime server of the stored hive instance;
+            // otherwise, or when there is no instance, to the configured realtime endpoint. The
+            // room itself is named after the hive below.
+            var address = (servers.AutomaticRealtime && null != hiveInstance)
+                ? hiveInstance.Ipv4
                 : servers.RealtimeEndpoint;
-            localWire = new Wire(false, playerId, playerName, roomName);
+            localWire = new Wire(false, playerId, playerName, address);
             localWire.EventListener.Subscribe(OnWireEvent);
             localWire.InterruptListener.Subscribe(OnLocalInterrupt);
             // Every 75 ms the loop steps the wire and then sends the local orientation, in the

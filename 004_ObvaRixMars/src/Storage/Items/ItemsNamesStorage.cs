@@ -102,7 +102,7 @@ namespace ObvaRix.Mars.Storage.Items
         /// A null id yields an empty string; an id missing from the table throws
         /// KeyNotFoundException instead of returning a default.
         /// </summary>
-        public static string GetItemName(string rootId)
+        public static string GetItemName(this string rootId)
         {
             if (rootId == null)
             {

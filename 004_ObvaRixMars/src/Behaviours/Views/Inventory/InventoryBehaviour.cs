@@ -105,6 +105,12 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
                                           Close();
                                           SoundsManagerBehaviour.PlaySound(WxScene.Hive, Sound.ButtonClick);
                                       });
+
+            // The doll's and the overlay slots' own streams are handed on through this view's.
+            dollBehaviour.ActionListener.Subscribe(dollActionSubject.OnNext);
+            dollBehaviour.UnequipListener.Subscribe(dollUnequipSubject.OnNext);
+            dollBehaviour.DropListener.Subscribe(dollDropSubject.OnNext);
+            DollItems.ForEach(item => item.ClickListener.Subscribe(overlayDollSubject.OnNext));
         }
 
         /// <summary>
@@ -245,15 +251,15 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
                               go.transform.localPosition = new Vector3(x, y, 0f);
 
                               var box = go.GetComponent<InventoryListItemBehaviour>();
-                              box.Render(item);
+                              box.Render(actor, item);
                               
-                              box.SetupSellAction(() =>
+                              box.ActionListener.Subscribe(_ =>
                                             {
                                                 inventoryActionSubject.OnNext(item.Id);
                                                 SoundsManagerBehaviour.PlaySound(WxScene.Hive, Sound.ButtonClick);
                                             });
 
-                              box.SetupDropAction(() =>
+                              box.DropListener.Subscribe(_ =>
                                                   {
                                                       inventoryDropSubject.OnNext(item.Id);
                                                       SoundsManagerBehaviour.PlaySound(WxScene.Hive, Sound.ButtonClick);
@@ -324,7 +330,7 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
 
                       // Each cell's subscription lives as long as the cell, which is destroyed on
                       // the next rebuild.
-                      assembleBehaivour.AssembleListener
+                      assembleBehaivour.ActionListener
                                        .Subscribe(
                                            _ =>
                                            {

@@ -157,10 +157,9 @@ namespace ObvaRix.Mars.Scenes.Hive.Ui {
             var x = defaultTarget.x * MapDelta;
             var y = defaultTarget.z * MapDelta;
             landingPointer.localPosition = new Vector2(x, y);
-            // This stores map-scaled coordinates, while RenderPointer stores world coordinates
-            // (divided by MapDelta). A Ready press made before any map touch sends the scaled
-            // value.
-            current = new Position(x, 0, y);
+            // Stores world coordinates, as RenderPointer does, so a Ready press made before any
+            // map touch sends the default target itself.
+            current = new Position(defaultTarget.x, 0, defaultTarget.z);
             Initialized = true;
             timeToHelp = 0f;
             // Calling Initialize again replaces this subscription without disposing the previous
@@ -284,7 +283,7 @@ namespace ObvaRix.Mars.Scenes.Hive.Ui {
         /// Payload sent when the ready state changes. The position is in whatever coordinates
         /// `current` held at press time.
         /// </summary>
-        public class ReadyResult : IJsonSerializable {
+        public class ReadyResult : Models.IJsonSerializable {
             public ReadyResult(bool ready, Position position) {
                 Ready = ready;
                 Position = position;

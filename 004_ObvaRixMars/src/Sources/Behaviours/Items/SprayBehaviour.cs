@@ -1,5 +1,5 @@
+using System;
 using System.Collections;
-using Newtonsoft.Json.Utilities;
 using UnityEngine;
 using ObvaRix.Mars.Engine.Models.Packets;
 using Object = UnityEngine.Object;
@@ -37,7 +37,7 @@ namespace ObvaRix.Mars.Sources.Behaviours.Items
             var spray = Object.Instantiate(sprayBasePrefab, sprayPostion, transform.rotation);
 
             var renderer = spray.GetComponent<SprayRenderBehaviour>();
-            var overlay = sprayOverlays[sprayIds.IndexOf(sId => sId == sprayId)];
+            var overlay = sprayOverlays[Array.FindIndex(sprayIds, sId => sId == sprayId)];
             renderer.Initialize(overlay);
 
             // Reading material gives this renderer its own material instance, so animating the

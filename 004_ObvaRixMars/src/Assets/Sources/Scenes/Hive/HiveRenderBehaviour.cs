@@ -16,7 +16,6 @@ using ObvaRix.Mars.Engine.Models.Packets.Projectiles;
 using ObvaRix.Mars.Engine.Models.Packets.Triggers;
 using ObvaRix.Mars.Engine.Models.World;
 using ObvaRix.Mars.Engine.Models.World.Hive;
-using ObvaRix.Mars.Engine.Utils;
 using ObvaRix.Mars.Models.World;
 using ObvaRix.Mars.Navigation;
 using ObvaRix.Mars.Scenes.Hive;
@@ -382,8 +381,8 @@ namespace ObvaRix.Mars.Assets.Sources.Scenes.Hive
                     Sound.Spray,
                     source,
                     WxScene.Hive,
-                    isLoop: false,
-                    adjustDistance: 20f
+                    isMusic: false,
+                    distance: 20f
                 );
 
                 if (isLocalPlayer)
@@ -1468,7 +1467,7 @@ namespace ObvaRix.Mars.Assets.Sources.Scenes.Hive
             SoundsManagerBehaviour.PlayOneRandomSound(
                 source,
                 WxScene.Hive,
-                isLoop: false,
+                isMusic: false,
                 sounds: isLeft
                     ? stepOneSounds
                     : stepTwoSounds
