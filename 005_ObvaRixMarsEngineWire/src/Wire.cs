@@ -151,6 +151,14 @@ namespace ObvaRix.Mars.Engine.Wire {
     }
 
     /// <summary>
+    /// Reliable, to the members with the given actor numbers only.
+    /// </summary>
+    public bool Reliable(byte code, byte[] contents, int[] targetActors) {
+      var options = new RaiseEventOptions { TargetActors = targetActors };
+      return client.loadBalancingPeer.OpRaiseEvent(code, contents, true, options);
+    }
+
+    /// <summary>
     /// Set properties of current room.
     /// </summary>
     public bool Properties(Hashtable properties) {

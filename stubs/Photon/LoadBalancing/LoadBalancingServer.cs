@@ -54,7 +54,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
                 // A token from an earlier connection takes the client back into the room it lost.
                 var player = peer.Token == null
                                  ? null
-                                 : Rooms.Values.SelectMany(r => r.Players).FirstOrDefault(p => p.Peer == null && p.Token == peer.Token);
+                                 : Rooms.Values.SelectMany(r => r.Members).FirstOrDefault(p => p.Peer == null && p.Token == peer.Token);
                 var token = peer.Token = peer.Token ?? Guid.NewGuid().ToString("N");
                 if (player != null) Activate(player, peer);
                 peer.Answer(() => peer.Client.OnAuthenticated(token, player));
@@ -68,7 +68,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
                 Purge();
                 if (!Rooms.TryGetValue(name, out var room))
                     Rooms[name] = room = new Room(name, options);
-                var full = room.Options.MaxPlayers > 0 && room.Players.Count(p => p.Peer != null) >= room.Options.MaxPlayers;
+                var full = room.Options.MaxPlayers > 0 && room.Members.Count(p => p.Peer != null) >= room.Options.MaxPlayers;
                 Join(peer, full ? null : room.Add(peer.Client.UserId), $"room {name} is full");
             }
         }
@@ -79,7 +79,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
             {
                 Purge();
                 var player = Rooms.TryGetValue(name, out var room)
-                                 ? room.Players.Find(p => p.Peer == null && p.UserId == peer.Client.UserId)
+                                 ? room.Members.Find(p => p.Peer == null && p.UserId == peer.Client.UserId)
                                  : null;
                 Join(peer, player, $"no place to rejoin in room {name}");
             }
@@ -112,8 +112,11 @@ namespace ExitGames.Client.Photon.LoadBalancing
                 var sender = peer.Player;
                 if (sender == null) return false;
                 var data = new EventData { Code = code, Parameters = new Dictionary<byte, object> { { Data, content } } };
-                foreach (var player in sender.Room.Players)
-                    if (player.Peer != null && (player != sender || options.Receivers == ReceiverGroup.All))
+                // Target actors, where given, are the only receivers, the sender among them if named.
+                foreach (var player in sender.Room.Members)
+                    if (player.Peer != null && (options.TargetActors != null
+                                                    ? options.TargetActors.Contains(player.ID)
+                                                    : player != sender || options.Receivers == ReceiverGroup.All))
                         player.Peer.Receive(data);
                 return true;
             }
@@ -149,8 +152,8 @@ namespace ExitGames.Client.Photon.LoadBalancing
             player.Peer = null;
             player.InactiveSince = Environment.TickCount64;
             var room = player.Room;
-            if (leave) room.Players.Remove(player);
-            var active = room.Players.Where(p => p.Peer != null).ToList();
+            if (leave) room.Members.Remove(player);
+            var active = room.Members.Where(p => p.Peer != null).ToList();
             if (active.Count == 0) room.EmptySince = player.InactiveSince;
             if (room.MasterClientId == player.ID) room.MasterClientId = active.Count == 0 ? 0 : active.Min(p => p.ID);
         }
@@ -160,8 +163,8 @@ namespace ExitGames.Client.Photon.LoadBalancing
             var now = Environment.TickCount64;
             foreach (var room in Rooms.Values.ToList())
             {
-                room.Players.RemoveAll(p => p.Peer == null && now - p.InactiveSince > room.Options.PlayerTtl);
-                if (room.Players.All(p => p.Peer == null) && now - room.EmptySince > room.Options.EmptyRoomTtl)
+                room.Members.RemoveAll(p => p.Peer == null && now - p.InactiveSince > room.Options.PlayerTtl);
+                if (room.Members.All(p => p.Peer == null) && now - room.EmptySince > room.Options.EmptyRoomTtl)
                     Rooms.Remove(room.Name);
             }
         }

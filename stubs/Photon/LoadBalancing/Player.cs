@@ -6,7 +6,6 @@ namespace ExitGames.Client.Photon.LoadBalancing
     public class Player
     {
         internal readonly Room Room;
-        internal readonly string UserId;
         internal LoadBalancingPeer Peer;
         internal string Token;
         internal long InactiveSince;
@@ -19,6 +18,8 @@ namespace ExitGames.Client.Photon.LoadBalancing
         }
 
         public int ID { get; }
+
+        public string UserId { get; }
 
         public bool IsMasterClient => Room.MasterClientId == ID;
     }

@@ -7,5 +7,10 @@ namespace ExitGames.Client.Photon.LoadBalancing
         public static readonly RaiseEventOptions Default = new RaiseEventOptions();
 
         public ReceiverGroup Receivers { get; set; }
+
+        /// <summary>
+        /// The actor numbers of the only members to receive the event; null leaves it to Receivers.
+        /// </summary>
+        public int[] TargetActors { get; set; }
     }
 }

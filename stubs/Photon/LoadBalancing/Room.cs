@@ -1,6 +1,7 @@
 // Stand-in of the realtime client library's Room (Photon stand-in). The server and every member hold
 // the same Room, so its custom properties are shared.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ExitGames.Client.Photon.LoadBalancing
 {
@@ -8,7 +9,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
     {
         internal readonly string Name;
         internal readonly RoomOptions Options;
-        internal readonly List<Player> Players = new List<Player>();
+        internal readonly List<Player> Members = new List<Player>();
         internal int MasterClientId;
         internal long EmptySince;
         private int lastId;
@@ -23,10 +24,15 @@ namespace ExitGames.Client.Photon.LoadBalancing
 
         public Hashtable CustomProperties { get; } = new Hashtable();
 
+        /// <summary>
+        /// The members by their actor numbers, those waiting to rejoin among them.
+        /// </summary>
+        public Dictionary<int, Player> Players => Members.ToDictionary(p => p.ID);
+
         internal Player Add(string userId)
         {
             var player = new Player(this, ++lastId, userId);
-            Players.Add(player);
+            Members.Add(player);
             return player;
         }
     }
