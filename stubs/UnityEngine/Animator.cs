@@ -20,8 +20,6 @@ namespace UnityEngine
 
         public void ResetTrigger(string name) => parameters[name] = false;
 
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var value) && value is bool b && b;
-
         /// <summary>No clip plays, so there is no clip information.</summary>
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
     }

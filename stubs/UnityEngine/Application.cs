@@ -1,7 +1,7 @@
 // Part of the Unity engine stand-in: UnityEngine.Application. The version comes from the APP_VERSION
 // environment variable (default "1.0.0"); the platform is this machine's player (Windows, macOS or
 // Linux); the language is the current culture's. OpenURL records the address instead of opening it;
-// Quit sends OnApplicationQuit to the scripts and marks the player as quitting.
+// Quit sends OnApplicationQuit to the scripts (once) and saves PlayerPrefs.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -41,7 +41,7 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
 
-        public static bool isQuitting { get; private set; }
+        private static bool quitting;
 
         public static void OpenURL(string url)
         {
@@ -51,9 +51,9 @@ namespace UnityEngine
 
         public static void Quit()
         {
-            if (!isQuitting)
+            if (!quitting)
             {
-                isQuitting = true;
+                quitting = true;
                 Lifecycle.Broadcast("OnApplicationQuit");
                 PlayerPrefs.Save();
             }

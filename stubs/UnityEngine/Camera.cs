@@ -8,6 +8,6 @@ namespace UnityEngine
     {
         public float fieldOfView { get; set; } = 60f;
 
-        public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
+        public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.gameObject.tag == "MainCamera");
     }
 }

@@ -21,10 +21,8 @@ namespace UnityEngine
                     case "white": color = Color.white; return true;
                     case "black": color = Color.black; return true;
                     case "red": color = Color.red; return true;
-                    case "green": color = Color.green; return true;
                     case "blue": color = Color.blue; return true;
                     case "yellow": color = Color.yellow; return true;
-                    case "grey":
                     case "gray": color = Color.gray; return true;
                     default: return false;
                 }

@@ -15,14 +15,6 @@ namespace UnityEngine
 
         public Transform transform => gameObject?.transform;
 
-        public string tag
-        {
-            get => gameObject.tag;
-            set => gameObject.tag = value;
-        }
-
-        public bool CompareTag(string value) => gameObject.CompareTag(value);
-
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();

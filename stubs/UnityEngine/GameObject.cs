@@ -69,8 +69,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string value) => tag == value;
-
         public T AddComponent<T>() where T : Component => (T) AddComponent(typeof(T));
 
         public Component AddComponent(Type type)

@@ -40,8 +40,6 @@ namespace UnityEngine
 
         public override string ToString() => name ?? GetType().Name;
 
-        public int GetInstanceID() => base.GetHashCode();
-
         internal Object CloneShallow() => (Object) MemberwiseClone();
 
         public static T Instantiate<T>(T original) where T : Object => Cloning.Clone(original, null, false, null);

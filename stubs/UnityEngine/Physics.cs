@@ -1,5 +1,5 @@
 // Part of the Unity engine stand-in: UnityEngine.Physics, queries over the enabled colliders of active
-// GameObjects, each taken as a sphere (see Collider); pairs of layers can be set to ignore each other.
+// GameObjects, each taken as a sphere (see Collider).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -7,23 +7,10 @@ namespace UnityEngine
 {
     public static class Physics
     {
-        private static readonly HashSet<(int, int)> Ignored = new HashSet<(int, int)>();
-
+        /// <summary>Bodies do not collide here (there is no physics step), so there is nothing to ignore.</summary>
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
         {
-            var pair = layer1 < layer2 ? (layer1, layer2) : (layer2, layer1);
-            if (ignore)
-            {
-                Ignored.Add(pair);
-            }
-            else
-            {
-                Ignored.Remove(pair);
-            }
         }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) =>
-            Ignored.Contains(layer1 < layer2 ? (layer1, layer2) : (layer2, layer1));
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) =>
             Colliders(layerMask).Where(c => Vector3.Distance(c.transform.position, position) <= radius + c.radius).ToArray();

@@ -1,5 +1,5 @@
-// Part of the Unity engine stand-in: UnityEngine.Screen, the player's window held as values (a phone's
-// landscape screen to begin with); SetResolution changes them.
+// Part of the Unity engine stand-in: UnityEngine.Screen, the player's window size held as values (a
+// phone's landscape screen to begin with); SetResolution changes them.
 namespace UnityEngine
 {
     public static class Screen
@@ -8,15 +8,10 @@ namespace UnityEngine
 
         public static int height { get; private set; } = 1080;
 
-        public static float dpi => 320f;
-
-        public static bool fullScreen { get; set; } = true;
-
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             Screen.width = width;
             Screen.height = height;
-            fullScreen = fullscreen;
         }
     }
 }

@@ -62,8 +62,6 @@ namespace UnityEngine
 
         public Vector3 right => rotation * Vector3.right;
 
-        public Vector3 up => rotation * Vector3.up;
-
         public Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
 
         public Vector3 InverseTransformPoint(Vector3 point)
@@ -122,22 +120,6 @@ namespace UnityEngine
 
         public Transform GetChild(int index) => Children[index];
 
-        /// <summary>The child of that name, or at that path of names ("a/b") below this transform.</summary>
-        public Transform Find(string path)
-        {
-            var t = this;
-            foreach (var part in path.Split('/'))
-            {
-                t = t.Children.Find(c => c.name == part);
-                if (t == null)
-                {
-                    return null;
-                }
-            }
-
-            return t;
-        }
-
         public int GetSiblingIndex() => parentTransform == null ? 0 : parentTransform.Children.IndexOf(this);
 
         public void SetSiblingIndex(int index)
@@ -151,8 +133,6 @@ namespace UnityEngine
             siblings.Remove(this);
             siblings.Insert(Mathf.Clamp(index, 0, siblings.Count), this);
         }
-
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
 
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
@@ -168,8 +148,6 @@ namespace UnityEngine
         }
 
         public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-
-        public void Translate(Vector3 translation) => position += translation;
 
         public IEnumerator GetEnumerator() => Children.ToArray().GetEnumerator();
 

@@ -8,8 +8,6 @@ namespace UnityEngine.EventSystems
 
         public Vector2 position { get; set; }
 
-        public Vector2 delta { get; set; }
-
         public Camera pressEventCamera { get; set; }
     }
 }

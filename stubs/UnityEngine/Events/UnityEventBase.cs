@@ -9,8 +9,6 @@ namespace UnityEngine.Events
     {
         private readonly List<Delegate> listeners = new List<Delegate>();
 
-        public void RemoveAllListeners() => listeners.Clear();
-
         protected void Add(Delegate listener) => listeners.Add(listener);
 
         protected void Remove(Delegate listener) => listeners.Remove(listener);

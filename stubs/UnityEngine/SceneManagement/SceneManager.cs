@@ -1,6 +1,6 @@
 // Part of the Unity engine stand-in: UnityEngine.SceneManagement.SceneManager. Scenes are not written
 // here: the program registers, by name, what builds each scene's objects (Register), and an unregistered
-// scene loads empty. Loading a scene (Single) destroys the objects of the loaded scenes except those kept
+// scene loads empty. Loading a scene destroys the objects of the loaded scene except those kept
 // with DontDestroyOnLoad, then builds the new scene and wakes its objects once all are built (Awake,
 // OnEnable), as Unity does after reading a scene. LoadScene loads at the start of the next frame;
 // LoadSceneAsync moves its progress up over a few frames, holds it at 0.9 while allowSceneActivation is
@@ -13,41 +13,27 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        internal static readonly List<Scene> Loaded = new List<Scene>();
         internal static readonly Scene DontDestroyOnLoadScene = new Scene(-1, "DontDestroyOnLoad");
 
         private const int LoadingFrames = 3;
 
         private static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>();
-        private static readonly List<(string Name, LoadSceneMode Mode, AsyncOperation Operation)> Pending =
-            new List<(string, LoadSceneMode, AsyncOperation)>();
+        private static readonly List<(string Name, AsyncOperation Operation)> Pending = new List<(string, AsyncOperation)>();
 
         private static Scene active = new Scene(1, "Untitled");
         private static int lastHandle = 1;
-
-        static SceneManager() => Loaded.Add(active);
-
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
-
-        public static int sceneCount => Loaded.Count;
 
         /// <summary>Registers what builds the scene of that name: it creates the scene's GameObjects.</summary>
         public static void Register(string sceneName, Action build) => Builders[sceneName] = build;
 
         public static Scene GetActiveScene() => active;
 
-        public static Scene GetSceneByName(string name) => Loaded.FirstOrDefault(s => s.name == name);
+        public static void LoadScene(string sceneName) => Pending.Add((sceneName, null));
 
-        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => Pending.Add((sceneName, mode, null));
-
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+        public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             var operation = new AsyncOperation();
-            Pending.Add((sceneName, mode, operation));
+            Pending.Add((sceneName, operation));
             return operation;
         }
 
@@ -67,30 +53,22 @@ namespace UnityEngine.SceneManagement
                 }
 
                 Pending.Remove(load);
-                Load(load.Name, load.Mode);
+                Load(load.Name);
                 operation?.Complete();
             }
         }
 
-        private static void Load(string sceneName, LoadSceneMode mode)
+        private static void Load(string sceneName)
         {
-            if (mode == LoadSceneMode.Single)
+            foreach (var go in GameObject.All.ToArray())
             {
-                foreach (var go in GameObject.All.ToArray())
+                if (go.transform.parent == null && go.scene != DontDestroyOnLoadScene)
                 {
-                    if (go.transform.parent == null && go.scene != DontDestroyOnLoadScene)
-                    {
-                        Object.DestroyImmediate(go);
-                    }
+                    Object.DestroyImmediate(go);
                 }
-
-                Loaded.Clear();
             }
 
-            var scene = new Scene(++lastHandle, sceneName);
-            Loaded.Add(scene);
-            var previous = active;
-            active = scene;
+            active = new Scene(++lastHandle, sceneName);
 
             var existing = new HashSet<GameObject>(GameObject.All);
             Lifecycle.Hold++;
@@ -110,17 +88,10 @@ namespace UnityEngine.SceneManagement
                 Lifecycle.Hold--;
             }
 
-            if (mode == LoadSceneMode.Additive)
-            {
-                active = previous;
-            }
-
             foreach (var root in GameObject.All.Where(go => !existing.Contains(go) && go.transform.parent == null).ToArray())
             {
                 Lifecycle.WakeTree(root);
             }
-
-            sceneLoaded?.Invoke(scene, mode);
         }
     }
 }
