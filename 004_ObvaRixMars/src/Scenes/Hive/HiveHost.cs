@@ -95,8 +95,9 @@ namespace ObvaRix.Mars.Scenes.Hive
         /// </summary>
         private void Run(Db db)
         {
+            // The realtime server that HiveWireBehaviour connects the players to.
             var servers = Servers.Instance;
-            var address = servers.AutomaticRealtime && null != db.Hive.Instance ? db.Hive.Instance.Name : servers.RealtimeEndpoint;
+            var address = servers.AutomaticRealtime && null != db.Hive.Instance ? db.Hive.Instance.Ipv4 : servers.RealtimeEndpoint;
             wire = new Wire(false, roomName, roomName, address);
             wire.EventListener.Subscribe(OnWireEvent);
             loop = new Loop(LoopDelay, true);
