@@ -9,7 +9,6 @@ using ObvaRix.Mars.Models.Meta;
 using ObvaRix.Mars.Scenes.Menu.Messages;
 using ObvaRix.Mars.Settings.Meta;
 
-using ProductFruit = Engine.Models.Unity.ProductFruit;
 using ObvaRix.Mars.Models.Friends;
 
 

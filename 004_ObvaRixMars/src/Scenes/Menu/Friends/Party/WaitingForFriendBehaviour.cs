@@ -10,7 +10,6 @@ using ObvaRix.Mars.Net.Http.Requests.Friends.Parties;
 using ObvaRix.Mars.Settings;
 using ObvaRix.Mars.Util;
 using _ = ObvaRix.Mars.Util._;
-using Game = ObvaRix.Mars.Settings.Meta.Game;
 
 namespace ObvaRix.Mars.Scenes.Menu.Friends.Party
 {
