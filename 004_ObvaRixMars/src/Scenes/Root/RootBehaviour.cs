@@ -13,7 +13,7 @@ using ObvaRix.Mars.Navigation;
 using ObvaRix.Mars.Net.Http;
 using ObvaRix.Mars.Net.Http.Requests.Util;
 using ObvaRix.Mars.Scenes.SharedElements.Popups;
-using ObvaRix.Mars.Scenes.SharedElements.RxSharedUIPresenter;
+using static ObvaRix.Mars.Scenes.SharedElements.RxSharedUIPresenter;
 using ObvaRix.Mars.Scenes.SharedElements.Sounds;
 using ObvaRix.Mars.Settings;
 using ObvaRix.Mars.Settings.Meta;

@@ -5,8 +5,10 @@ using UnityEngine;
 using ObvaRix.Mars.Navigation;
 using ObvaRix.Mars.Scenes.SharedElements.Popups;
 
-namespace ObvaRix.Mars.Scenes.SharedElements.RxSharedUIPresenter
+namespace ObvaRix.Mars.Scenes.SharedElements
 {
+    public static partial class RxSharedUIPresenter
+    {
     /// <summary>
     /// Holds at most one popup per observer, creates it lazily and routes its button names to
     /// SupscribeOnPopup.
@@ -79,5 +81,6 @@ namespace ObvaRix.Mars.Scenes.SharedElements.RxSharedUIPresenter
         }
 
         protected abstract IDisposable SupscribeOnPopup(IObservable<string> buttonsObservable);
+    }
     }
 }

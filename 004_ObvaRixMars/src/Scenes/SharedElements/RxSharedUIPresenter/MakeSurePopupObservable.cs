@@ -4,8 +4,10 @@ using UniRx.Operators;
 using ObvaRix.Mars.Navigation;
 using ObvaRix.Mars.Scenes.SharedElements.Popups;
 
-namespace ObvaRix.Mars.Scenes.SharedElements.RxSharedUIPresenter
+namespace ObvaRix.Mars.Scenes.SharedElements
 {
+    public static partial class RxSharedUIPresenter
+    {
     /// <summary>
     /// Emits true when the button named makeShureButtonName is pressed and false for any other
     /// button.
@@ -105,5 +107,6 @@ namespace ObvaRix.Mars.Scenes.SharedElements.RxSharedUIPresenter
                 }
             }
         }
+    }
     }
 }

@@ -5,8 +5,10 @@ using ObvaRix.Mars.Scenes.SharedElements.Popups;
 using ObvaRix.Mars.Scenes.SharedElements.Sounds;
 using ObvaRix.Mars.Util;
 
-namespace ObvaRix.Mars.Scenes.SharedElements.RxSharedUIPresenter
+namespace ObvaRix.Mars.Scenes.SharedElements
 {
+	public static partial class RxSharedUIPresenter
+	{
 	public static class PopupObservable
 	{
 		public static void MakeSure(WxScene scene, Action<PopupBehaviour> initPopupAction, string positiveButtonName, Action positiveAction, Action negativeAction = null)
@@ -57,5 +59,6 @@ namespace ObvaRix.Mars.Scenes.SharedElements.RxSharedUIPresenter
 				})
 				.Select(x => Unit.Default);
 		}
+	}
 	}
 }

@@ -4,8 +4,10 @@ using UniRx.Operators;
 using ObvaRix.Mars.Navigation;
 using ObvaRix.Mars.Scenes.SharedElements.Popups;
 
-namespace ObvaRix.Mars.Scenes.SharedElements.RxSharedUIPresenter
+namespace ObvaRix.Mars.Scenes.SharedElements
 {
+    public static partial class RxSharedUIPresenter
+    {
     /// <summary>
     /// Re-subscribes to the source each time the retry button is pressed while a TException keeps
     /// one popup open; any other error or completion ends the sequence.
@@ -157,5 +159,6 @@ namespace ObvaRix.Mars.Scenes.SharedElements.RxSharedUIPresenter
                 }, OnError, OnCompleted);
             }
         }
+    }
     }
 }

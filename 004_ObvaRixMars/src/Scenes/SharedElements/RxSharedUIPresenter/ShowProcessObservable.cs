@@ -4,8 +4,10 @@ using UniRx.Operators;
 using UnityEngine;
 using ObvaRix.Mars.Navigation;
 
-namespace ObvaRix.Mars.Scenes.SharedElements.RxSharedUIPresenter
+namespace ObvaRix.Mars.Scenes.SharedElements
 {
+	public static partial class RxSharedUIPresenter
+	{
 	/// <summary>
 	/// Operator that shows the process indicator for a scene on subscribe and hides it when the
 	/// source ends, fails or yields its first value.
@@ -91,5 +93,6 @@ namespace ObvaRix.Mars.Scenes.SharedElements.RxSharedUIPresenter
 				SharedUiPresenterBehaviour.HideProcess(parent.scene, parent.isFindGame);
 			}
 		}		
+	}
 	}
 }

@@ -3,8 +3,10 @@ using ObvaRix.Mars.Navigation;
 using ObvaRix.Mars.Scenes.SharedElements.Popups;
 using UnityEngine;
 
-namespace ObvaRix.Mars.Scenes.SharedElements.RxSharedUIPresenter
+namespace ObvaRix.Mars.Scenes.SharedElements
 {
+	public static partial class RxSharedUIPresenter
+	{
 	/// <summary>
 	/// Allows one popup open at a time across all subclasses: opening a new one closes the last.
 	/// </summary>
@@ -44,5 +46,6 @@ namespace ObvaRix.Mars.Scenes.SharedElements.RxSharedUIPresenter
 				singlePopup = null;
 			}
 		}
+	}
 	}
 }
