@@ -23,7 +23,7 @@ namespace ObvaRix.Mars.Util
         /// </summary>
         public void Scale(float factor)
         {
-            Screen.SetResolution((int) (width * (1f - factor)), (int) (height * (1f - factor)), Screen.fullScreen);
+            Screen.SetResolution((int) (width * (1f - factor)), (int) (height * (1f - factor)), true);
         }
     }
 }

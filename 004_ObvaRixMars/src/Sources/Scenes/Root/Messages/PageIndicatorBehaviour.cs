@@ -47,7 +47,8 @@ namespace ObvaRix.Mars.Sources.Scenes.Root.Messages
             var from = dot.color;
             for (var t = 0f; t < 1f; t += Time.deltaTime / FadeSeconds)
             {
-                dot.color = Color.Lerp(from, color, t);
+                dot.color = new Color(Mathf.Lerp(from.r, color.r, t), Mathf.Lerp(from.g, color.g, t),
+                    Mathf.Lerp(from.b, color.b, t), Mathf.Lerp(from.a, color.a, t));
                 yield return null;
             }
 
