@@ -1,7 +1,8 @@
 // Stand-in of the HTTP game server (not a rebuild): answers each method and path of the game's requests with
 // the answer file kept for it under answers/ (answers/<path segments>/<METHOD>.json or .txt; a {name} folder
 // matches any segment), fills "$player" and "$playerId" in an answer with the caller's player and its id, and
-// keeps what PUT /player and PUT /player/nickname send, so that later answers read it back. Errors go out as
+// keeps what PUT /player and PUT /player/nickname send, and what an answer's {"$player": {changes}} does to the
+// player (the price taken, the reward given), so that later answers read it back. Errors go out as
 // the game reads them: {"name", "typeError", "failureId"}.
 using System;
 using System.Collections.Concurrent;
@@ -206,6 +207,12 @@ namespace GameServer
         {
             JsonNode Value(JsonNode n)
             {
+                if (n is JsonObject o && o["$player"] is JsonObject changes)
+                {
+                    Change(player, changes);
+                    return Copy(player);
+                }
+
                 var text = n is JsonValue v && v.TryGetValue<string>(out var t) ? t : null;
                 return text == "$player" ? Copy(player) : text == "$playerId" ? JsonValue.Create(player["id"]?.GetValue<string>()) : null;
             }
@@ -226,6 +233,22 @@ namespace GameServer
                     var value = Value(array[i]);
                     if (value != null) array[i] = value;
                     else Fill(array[i], player);
+                }
+            }
+        }
+
+        /// <summary>What an answer's {"$player": {...}} does to the player: numbers add to its numbers, other values replace.</summary>
+        private static void Change(JsonObject player, JsonObject changes)
+        {
+            lock (player)
+            {
+                foreach (var change in changes)
+                {
+                    var current = player[change.Key];
+                    player[change.Key] = change.Value is JsonValue by && by.TryGetValue<long>(out var add) &&
+                                         current is JsonValue was && was.TryGetValue<long>(out var number)
+                        ? JsonValue.Create(number + add)
+                        : change.Value?.DeepClone();
                 }
             }
         }

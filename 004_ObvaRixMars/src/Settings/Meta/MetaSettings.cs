@@ -33,7 +33,7 @@ namespace ObvaRix.Mars.Settings.Meta
             }
         }
 
-        public static IObservable<Account> InitDataAsync(Account account, bool errorWithPopup)
+        public static IObservable<Account> InitDataAsync(Account account, bool errorWithPopup = false)
         {
             // The stored hash is sent only when the cached settings look fully populated, judged
             // by a non-zero RareCardPower; otherwise an empty hash asks for a full config.

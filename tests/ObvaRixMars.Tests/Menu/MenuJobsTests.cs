@@ -1,0 +1,150 @@
+using System;
+using System.Linq;
+using ObvaRix.Mars.Accounts;
+using ObvaRix.Mars.Models.Meta;
+using ObvaRix.Mars.Models.Skins;
+using ObvaRix.Mars.Net.Tests;
+using ObvaRix.Mars.Scenes.Menu.Quests;
+using ObvaRix.Mars.Settings.Meta;
+using ObvaRix.Mars.Settings.Shop;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+namespace ObvaRix.Mars.Tests.Menu
+{
+    /// <summary>
+    /// The menu's jobs against the GameServer stand-in, as the game runs them after its boot.
+    /// </summary>
+    public class MenuJobsTests
+    {
+        private static MetaData Meta => MetaManager.Instance.MetaData;
+
+        /// <summary>
+        /// The boot's data steps, as RootBehaviour chains them, for a new player.
+        /// </summary>
+        private static void Boot()
+        {
+            AuthorizationManager.Instance.CurrentAccount = null;
+            var account = Ok(AuthorizationManager.Instance.Authorize());
+            Ok(MetaSettings.InitDataAsync(account));
+            Ok(MetaManager.Instance.InitDataAsync(account));
+            Ok(SkinsManager.Instance.Initialize());
+            ShopManager.Instance.ShopData.Items = null;
+            ShopManager.Instance.Init();
+            RunUntil(() => ShopManager.Instance.ShopData.Items != null);
+        }
+
+        private static T Ok<T>(IObservable<T> stream)
+        {
+            var (value, error) = GameServerFixture.Await(stream);
+            Assert.Null(error);
+            return value;
+        }
+
+        private static void RunUntil(Func<bool> done)
+        {
+            var until = DateTime.UtcNow.AddSeconds(10);
+            PlayerLoop.Run(() => done() || DateTime.UtcNow > until);
+            Assert.True(done());
+        }
+
+        [Fact]
+        public void The_boot_data_land_in_the_settings_the_meta_data_and_the_shop()
+        {
+            using (new GameServerFixture())
+            {
+                Boot();
+
+                Assert.Equal(10, MetaSettings.Settings.CommonSettings.CostForChangeNickname);
+                Assert.Equal("Player", Meta.UserName);
+                Assert.Equal(1000, Meta.Soft);
+                Assert.Equal(1, Meta.Cards.Single().Level);
+                Assert.Equal("Spray-Spray2", SkinsManager.Instance.FetchSkinsOfType(Skin.SprayType).Single().RawName);
+                Assert.Contains(ShopManager.Instance.ShopData.Items, x => x.Product.Id == "soft1");
+            }
+        }
+
+        [Fact]
+        public void Upgrading_a_card_takes_its_price_and_raises_its_level()
+        {
+            using (new GameServerFixture())
+            {
+                Boot();
+
+                Ok(MetaManager.Instance.UpdateCardAsync(Meta.Cards.Single()));
+
+                Assert.Equal(2, Meta.Cards.Single().Level);
+                Assert.Equal(900, Meta.Soft);
+            }
+        }
+
+        [Fact]
+        public void A_shop_item_is_bought_for_hard_currency_and_an_in_app_item_only_once_billing_pays()
+        {
+            using (new GameServerFixture())
+            {
+                Boot();
+                var items = ShopManager.Instance.ShopData.Items.Select(x => x.Product).ToArray();
+
+                ShopManager.Instance.BuyItem(items.Single(x => x.Id == "soft1"));
+                RunUntil(() => Meta.Soft == 1100);
+                Assert.Equal(90, Meta.Hard);
+
+                var inApp = items.Single(x => x.Id == "hard1");
+                ShopManager.Instance.BuyItem(inApp);
+                PlayerLoop.StepFor(1);
+                Assert.Equal(90, Meta.Hard);
+
+                StandInStore.Paying = true;
+                try
+                {
+                    ShopManager.Instance.BuyItem(inApp);
+                    RunUntil(() => Meta.Hard == 190);
+                }
+                finally
+                {
+                    StandInStore.Paying = false;
+                }
+            }
+        }
+
+        [Fact]
+        public void A_bought_skin_is_owned_and_paid()
+        {
+            using (new GameServerFixture())
+            {
+                Boot();
+                var skin = SkinsManager.Instance.Available.Single();
+                Assert.True(skin.IsPurchasable);
+
+                SkinsManager.Instance.Purchase(skin);
+
+                RunUntil(() => !skin.IsPurchasable);
+                Assert.True(skin.CanApply);
+                Assert.Equal(70, Meta.Hard);
+            }
+        }
+
+        [Fact]
+        public void A_quest_reward_is_claimed_into_the_meta_data()
+        {
+            using (new GameServerFixture())
+            {
+                Boot();
+                var quests = new GameObject("quests").AddComponent<QuestManagerBehaviour>();
+
+                // The claim is taken once the quests have loaded.
+                RunUntil(() => Meta.Soft == 1010 || Claim(quests));
+
+                UnityEngine.Object.Destroy(quests.gameObject);
+            }
+        }
+
+        private static bool Claim(QuestManagerBehaviour quests)
+        {
+            quests.GetQuestRevard();
+            return false;
+        }
+    }
+}
