@@ -1,0 +1,81 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UniRx;
+using UnityEngine;
+using UnityEngine.UI;
+using ObvaRix.Mars.Navigation;
+using ObvaRix.Mars.Scenes.SharedElements.Popups;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace ObvaRix.Mars.Scenes.SharedElements.Tests
+{
+    public class RxSharedUIPresenterTests
+    {
+        public RxSharedUIPresenterTests()
+        {
+            // The Menu scene's shared UI as the scene holds it: a presenter with a popup prefab.
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var button = Make<PopupButtonBehaviour>(prefabs.transform, "Button");
+            Set(button, "buttonText", Make<Text>(button.transform, "Text"));
+            Set(button, "button", button.gameObject.AddComponent<Button>());
+            Set(button, "background", button.gameObject.AddComponent<Image>());
+            Set(button, "textShadow", Make<Shadow>(button.transform, "Shadow"));
+            var popup = Make<PopupBehaviour>(prefabs.transform, "Popup");
+            var buttons = Make<PopupButtonsBehaviour>(popup.transform, "Buttons");
+            Set(buttons, "buttonPrefab", button.gameObject);
+            Set(popup, "buttonsBehaviour", buttons);
+            Set(popup, "spiner", Make<Image>(popup.transform, "Spiner"));
+            Set(popup, "titleText", Make<Text>(popup.transform, "Title"));
+            Set(popup, "bodyText", Make<Text>(popup.transform, "Body"));
+            Set(popup, "closeButton", Make<Button>(popup.transform, "Close"));
+            var presenter = new GameObject("SharedUi").AddComponent<SharedUiPresenterBehaviour>();
+            Set(presenter, "currentCanvasTransform", new GameObject("Canvas").transform);
+            Set(presenter, "scene", WxScene.Menu);
+            Set(presenter, "popupPrefab", popup.gameObject);
+        }
+
+        private static T Make<T>(Transform parent, string name) where T : Component
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            go.transform.SetParent(parent);
+            return go.AddComponent<T>();
+        }
+
+        private static void Set(object target, string field, object value) =>
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+
+        private static void Press(string buttonText) =>
+            Object.FindObjectsOfType<PopupButtonBehaviour>().First(b => b.ButtonText == buttonText).OnClick();
+
+        [Fact]
+        public void A_make_sure_popup_hands_the_chosen_button_back_and_closes()
+        {
+            bool? answer = null;
+            new RxSharedUIPresenter.MakeSurePopupObservable(WxScene.Menu, popup => popup.InitButtons("NO", "YES"), "YES")
+                .Subscribe(x => answer = x);
+
+            Press("YES");
+
+            Assert.True(answer);
+            Assert.Empty(Object.FindObjectsOfType<PopupBehaviour>());
+        }
+
+        [Fact]
+        public void An_error_shows_a_popup_that_hands_the_pressed_button_on_and_the_error_goes_on()
+        {
+            string pressed = null;
+            Exception error = null;
+            Observable.Throw<int>(new InvalidOperationException())
+                .OnErrorRetryWithPopup(WxScene.Menu, (popup, ex) => popup.InitButtons("RETRY"), name => pressed = name)
+                .Subscribe(_ => { }, ex => error = ex);
+
+            Press("RETRY");
+
+            Assert.Equal("RETRY", pressed);
+            Assert.IsType<InvalidOperationException>(error);
+        }
+    }
+}
