@@ -47,13 +47,13 @@ namespace ObvaRix.Mars.Scenes.Menu.Settings
         private void EffectSliderUpdated(bool value)
         {
             PrefsStorage.Instance.EffectsEnabled = value;
-            WxScene.Menu.PlaySoundNotDuplicate(Sound.ButtonClick);
+            SoundsManagerBehaviour.PlaySoundNotDuplicate(WxScene.Menu, Sound.ButtonClick);
         }
 
         private void ToggleSoundUpdated(bool isOn)
         {
             PrefsStorage.Instance.SoundEnabled = isOn;
-            WxScene.Menu.PlaySoundNotDuplicate(Sound.ButtonClick);
+            SoundsManagerBehaviour.PlaySoundNotDuplicate(WxScene.Menu, Sound.ButtonClick);
         }
     }
 }

@@ -92,12 +92,12 @@ namespace ObvaRix.Mars.Scenes.Menu.Slots.WeaponInfo
                 Manager.UpdateCardAsync(currentInfoBlueprint)
                     .DoOnCompleted(() => upgradeButton.enabled = true)
                     .Subscribe(
-                        x => WxScene.Menu.PlaySound(Sound.UpgradeDraft),
+                        x => SoundsManagerBehaviour.PlaySound(WxScene.Menu, Sound.UpgradeDraft),
                         ex => WxLogger.Err(ex)
                     );
                 // The click sound plays at once, before the request completes; the upgrade sound
                 // plays on success.
-                WxScene.Menu.PlaySoundNotDuplicate(Sound.ButtonClick);
+                SoundsManagerBehaviour.PlaySoundNotDuplicate(WxScene.Menu, Sound.ButtonClick);
             }
             else
             {
@@ -109,7 +109,7 @@ namespace ObvaRix.Mars.Scenes.Menu.Slots.WeaponInfo
         [UsedImplicitly]
         public void GoToByBox()
         {
-            WxScene.Menu.PlaySoundNotDuplicate(Sound.ButtonClick);
+            SoundsManagerBehaviour.PlaySoundNotDuplicate(WxScene.Menu, Sound.ButtonClick);
             var title = _.GetString("Go to shop?").ToUpper();
             var message = _.GetString("Do you want to go to shop to buy additional boxes?");
             navigationBehaviour.NavigateToShopViaPopup(ProductType.Chest, title, message);

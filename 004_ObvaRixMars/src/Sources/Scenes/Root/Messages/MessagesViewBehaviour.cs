@@ -103,7 +103,7 @@ namespace ObvaRix.Mars.Sources.Scenes.Root.Messages
                 buttonText.text = @_.GetString("Ok").ToUpper();
                 // Message mode reads only the first message of the wrapper; the release note
                 // entries are ignored.
-                infoText.text = wrapper.FirstMessage().GetLocalizedText();
+                infoText.text = MessagesWrapper.GetLocalizedText(wrapper.FirstMessage());
                 
                 GameObjects.NotActive(noteImage);
                 return;
@@ -116,7 +116,7 @@ namespace ObvaRix.Mars.Sources.Scenes.Root.Messages
             // the same length and share indices.
             wrapper.ReleaseNoteEntries.ForEach(releaseNote =>
             {
-                var note = new ReleaseNote(releaseNote.GetLocalizedText(), defaultSprite);
+                var note = new ReleaseNote(MessagesWrapper.GetLocalizedText(releaseNote), defaultSprite);
                 releaseNotes.Add(note);
 
                 var dot = Instantiate(dotPrefab, dotParentTransform);
