@@ -122,8 +122,9 @@ namespace ObvaRix.Mars.Scenes.Root
         private static IObservable<T> ContinueWithoutException<T>(Func<bool> condition, IObservable<T> observable)
         {
             // When the condition fails, the chain is ended with an error so that Subscribe's error
-            // handler runs the next attempt.
-            return (condition != null && condition()) ? observable : Observable.Throw<T>(null);
+            // handler runs the next attempt; when it holds, the step before has finished, and its
+            // part of the progress completes as the next step starts.
+            return (condition != null && condition()) ? observable.DoOnSubscribe(animator.CompleteCurrentStep) : Observable.Throw<T>(null);
         }
         private static void CompletedWithoutException(Func<bool> condition, Action observable)
         {
