@@ -1,6 +1,7 @@
 // Stand-in of the realtime server (Photon stand-in): it lives in this process and holds the rooms. An
 // operation reaches it at once; what it sends back waits in the client's peer until that client's next
-// Service(). Times are this machine's clock.
+// Service(). Times are this machine's clock. RoomOpened tells the server's own side (the match host) of
+// each room that a client opens.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,6 +14,9 @@ namespace ExitGames.Client.Photon.LoadBalancing
         private static readonly object Sync = new object();
         private static readonly Dictionary<string, Room> Rooms = new Dictionary<string, Room>();
         private static readonly List<LoadBalancingPeer> Peers = new List<LoadBalancingPeer>();
+
+        /// <summary>The name of a room that a client has just opened.</summary>
+        public static event Action<string> RoomOpened;
 
         /// <summary>
         /// Closes every connection of the user as a failing network would; each client learns it on
@@ -67,7 +71,10 @@ namespace ExitGames.Client.Photon.LoadBalancing
             {
                 Purge();
                 if (!Rooms.TryGetValue(name, out var room))
+                {
                     Rooms[name] = room = new Room(name, options);
+                    RoomOpened?.Invoke(name);
+                }
                 var full = room.Options.MaxPlayers > 0 && room.Members.Count(p => p.Peer != null) >= room.Options.MaxPlayers;
                 Join(peer, full ? null : room.Add(peer.Client.UserId), $"room {name} is full");
             }
