@@ -3,6 +3,7 @@ using UniRx;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using ObvaRix.Mars.Behaviours.Views.ProgressVisualization;
+using ObvaRix.Mars.Scenes.Root;
 using ObvaRix.Mars.Util;
 
 namespace ObvaRix.Mars.Navigation
@@ -21,9 +22,20 @@ namespace ObvaRix.Mars.Navigation
         /// </summary>
         public SliderShowProgresBehaviour ProgressShower { get; set; }
 
+        /// <summary>
+        /// reInit runs the root scene's start chain again from the beginning once the scene is in,
+        /// as a restart of the game needs (see RootBehaviour.ReInit).
+        /// </summary>
         public void LoadScene(WxScene scene, SliderShowProgresBehaviour progress = null, bool resetProgress = false, bool reInit = false)
         {
-            LoadSceneObservable(scene, progress != null ? progress : ProgressShower, resetProgress).FireAndForget();
+            LoadSceneObservable(scene, progress != null ? progress : ProgressShower, resetProgress)
+                .Subscribe(operation =>
+                {
+                    if (reInit)
+                    {
+                        operation.completed += loaded => RootBehaviour.ReInit();
+                    }
+                }, ex => WxLogger.Err(ex));
         }
 
         public void LoadSceneSync(WxScene scene)
