@@ -1,6 +1,9 @@
-using System.Text;
+using System;
+using System.Reflection;
 using ObvaRix.Mars.Net.Http;
 using ObvaRix.Mars.Net.Http.Requests.Util;
+using ObvaRix.Mars.Scenes.Root;
+using ObvaRix.Mars.Util;
 using Xunit;
 
 namespace ObvaRix.Mars.Net.Tests
@@ -8,15 +11,26 @@ namespace ObvaRix.Mars.Net.Tests
     public class ExecutorTests
     {
         [Fact]
-        public void The_version_check_reads_true_from_a_supported_version_and_false_from_an_older_one()
+        public void The_version_check_passes_a_supported_version_and_ends_an_older_one_in_InvalidVersionException()
         {
             using (new GameServerFixture("1.0"))
             {
-                var supported = GameServerFixture.Await(Executor.Execute(new GetVersionRequest("1.2.0")));
-                var older = GameServerFixture.Await(Executor.Execute(new GetVersionRequest("0.9")));
+                Assert.True(CheckVersion("1.2.0 beta").value);
+                Assert.IsType<InvalidVersionException>(CheckVersion("0.9").error);
+            }
+        }
 
-                Assert.Equal("true", Encoding.UTF8.GetString(supported.value.Bytes));
-                Assert.Equal("false", Encoding.UTF8.GetString(older.value.Bytes));
+        private static (bool value, Exception error) CheckVersion(string appVersion)
+        {
+            Environment.SetEnvironmentVariable("APP_VERSION", appVersion);
+            try
+            {
+                var check = typeof(RootBehaviour).GetMethod("CanWorkWithVersion", BindingFlags.NonPublic | BindingFlags.Static);
+                return GameServerFixture.Await((IObservable<bool>) check.Invoke(null, null));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("APP_VERSION", null);
             }
         }
 
@@ -30,7 +44,7 @@ namespace ObvaRix.Mars.Net.Tests
                 var exception = Assert.IsType<HttpException>(error);
                 Assert.False(exception.IsNetworkError);
                 Assert.Equal("TestError", exception.GetErrorMessage().Name);
-                Assert.Equal("503", exception.GetErrorMessage().FailureId);
+                Assert.Equal("Error (503)", exception.GetTextForPopup().title);
             }
         }
 

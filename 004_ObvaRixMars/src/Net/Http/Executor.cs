@@ -4,15 +4,20 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using UniRx;
+using UnityEngine.SceneManagement;
 using ObvaRix.Mars.Models;
+using ObvaRix.Mars.Navigation;
+using ObvaRix.Mars.Scenes.SharedElements;
 using ObvaRix.Mars.Settings;
+using ObvaRix.Mars.Util;
 
 namespace ObvaRix.Mars.Net.Http
 {
     /// <summary>
     /// Sends the requests to the meta server. A request is sent when its stream is subscribed,
     /// and is given up when that subscription is disposed. The answer, or the HttpException that
-    /// stands for a failure, is handed on on the main thread.
+    /// stands for a failure, is handed on on the main thread; with errorWithPopup a failure is also
+    /// shown in an error popup in the current scene.
     /// </summary>
     public static partial class Executor
     {
@@ -35,7 +40,7 @@ namespace ObvaRix.Mars.Net.Http
         /// </summary>
         public static IObservable<ResponseWrapper> Execute(this BaseHttpRequest request, bool errorWithPopup = false)
         {
-            return Observable.Create<ResponseWrapper>(observer =>
+            var answer = Observable.Create<ResponseWrapper>(observer =>
                 {
                     var cancel = new CancellationTokenSource();
                     SendAsync(request, cancel.Token).ContinueWith(task =>
@@ -57,6 +62,7 @@ namespace ObvaRix.Mars.Net.Http
                     return Disposable.Create(cancel.Cancel);
                 })
                 .ObserveOnMainThread();
+            return errorWithPopup ? answer.DoOnError(ShowErrorPopup) : answer;
         }
 
         /// <summary>
@@ -66,6 +72,13 @@ namespace ObvaRix.Mars.Net.Http
         {
             var response = await SendAsync(request, CancellationToken.None);
             return Encoding.UTF8.GetString(response.Bytes);
+        }
+
+        private static void ShowErrorPopup(Exception error)
+        {
+            var (title, body) = error.GetTextForPopup();
+            var scene = NavigationSceneExtentions.GetNavigationScene(SceneManager.GetActiveScene().name);
+            RxSharedUIPresenter.PopupObservable.ShowError(scene, title, body).Subscribe();
         }
 
         private static async Task<ResponseWrapper> SendAsync(BaseHttpRequest request, CancellationToken cancel)
