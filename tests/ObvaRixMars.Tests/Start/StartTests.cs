@@ -41,7 +41,8 @@ namespace ObvaRix.Mars.Scenes.Root.Tests
             {
                 AuthorizationManager.Instance.CurrentAccount = null;
 
-                Start(() => SceneManager.GetActiveScene().name == "Menu");
+                var root = false;
+                Start(() => (root |= SceneManager.GetActiveScene().name == "Root") && SceneManager.GetActiveScene().name == "Menu");
             }
 
             meta.PropertyChanged -= changed;
