@@ -1,13 +1,27 @@
+using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using ObvaRix.Mars.Behaviours.Views.ProgressVisualization;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace ObvaRix.Mars.Navigation.Tests
 {
-    public class NavigationManagerTests
+    public class NavigationManagerTests : IDisposable
     {
+        private SliderShowProgresBehaviour shower;
+
+        /// <summary>
+        /// Leaves an empty scene for the tests that come next.
+        /// </summary>
+        public void Dispose()
+        {
+            Object.Destroy(shower.gameObject);
+            SceneManager.LoadScene("Empty");
+            PlayerLoop.Step(0.025f);
+        }
+
         private class StartProbe : MonoBehaviour
         {
             public static bool Started;
@@ -23,7 +37,7 @@ namespace ObvaRix.Mars.Navigation.Tests
         {
             StartProbe.Started = false;
             SceneManager.Register("Menu", () => new GameObject("Menu").AddComponent<StartProbe>());
-            var shower = new GameObject("Root", typeof(Slider)).AddComponent<SliderShowProgresBehaviour>();
+            shower = new GameObject("Root", typeof(Slider)).AddComponent<SliderShowProgresBehaviour>();
             Object.DontDestroyOnLoad(shower.gameObject);
             var started = (WxScene?) null;
             NavigationManager.Instance.StartedLoadingScene += scene => started = scene;
