@@ -9,5 +9,6 @@ for project in stubs/GameServer/GameServer.csproj Player/Player.csproj; do
 done
 dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll "$PORT" &
 trap "kill $!" EXIT
+until (exec 3<>"/dev/tcp/127.0.0.1/$PORT") 2>/dev/null; do sleep 0.2; done
 export META_SERVERS="${META_SERVERS:-http://127.0.0.1:$PORT}"
 dotnet Player/bin/Debug/net10.0/Player.dll

@@ -2,8 +2,9 @@
 // Root scene's objects that the scripts look up (what the scene file holds: RootBehaviour with its
 // progress slider, and the scene's shared UI with the popup prefab), loads the Root scene, starts a match
 // host for each room that a client opens on the realtime stand-in (the realtime server's part), writes
-// the popups that the screen shows to the console, and runs the player loop until it is stopped (Ctrl+C).
-// The game finds the HTTP game server through the META_SERVERS setting (an environment variable).
+// what the screen shows (the scene and its popups) to the console, and runs the player loop until it is
+// stopped (Ctrl+C). The game finds the HTTP game server through the META_SERVERS setting (an environment
+// variable).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,12 +26,13 @@ namespace Player
     public static class Program
     {
         private static readonly HashSet<PopupBehaviour> Shown = new HashSet<PopupBehaviour>();
+        private static string scene = SceneManager.GetActiveScene().name;
 
         public static void Main()
         {
             Setup();
             LoadBalancingServer.RoomOpened += room => PlayerLoop.Post(() => new HiveHost(room));
-            PlayerLoop.Frame += ShowPopups;
+            PlayerLoop.Frame += Show;
             var stopped = false;
             Console.CancelKeyPress += (s, e) =>
             {
@@ -101,10 +103,16 @@ namespace Player
         }
 
         /// <summary>
-        /// Writes each popup that comes onto a canvas, once while it stays there.
+        /// Writes the scene that comes in, and each popup that comes onto a canvas, once while it
+        /// stays there.
         /// </summary>
-        private static void ShowPopups()
+        private static void Show()
         {
+            if (scene != (scene = SceneManager.GetActiveScene().name))
+            {
+                Console.WriteLine($"Scene: {scene}");
+            }
+
             var onScreen = Object.FindObjectsOfType<PopupBehaviour>()
                 .Where(p => p.gameObject.activeInHierarchy && p.transform.parent.GetComponent<Canvas>() != null)
                 .ToList();
