@@ -69,6 +69,9 @@ namespace ObvaRix.Mars.Scenes.Root.Tests
             }
 
             GameServerFixture.PointAt(null);
+            // The popup goes with its scene, so later tests find none.
+            SceneManager.LoadScene("Empty");
+            PlayerLoop.Step(0.02f);
         }
     }
 }
