@@ -37,7 +37,7 @@ namespace ObvaRix.Mars.Engine.Models
         /// Accepts any object, bypassing the IJsonSerializable constraint; still uses the shared
         /// settings.
         /// </summary>
-        public static string AsJsonStringUnsafe(object value, Formatting formatting = Formatting.None)
+        public static string AsJsonStringUnsafe(this object value, Formatting formatting = Formatting.None)
         {
             return JsonConvert.SerializeObject(value, formatting, DefaultSettings);
         }

@@ -46,6 +46,11 @@ namespace ObvaRix.Mars.Settings
         public const string MenuSoftCountInBoxFormatP2 = "{0}-{1}";
         public const string MenuCountBlueprintsInBoxFormatP1 = "x{0}";
 
+        public static string GetFormatedNumber(this int n)
+        {
+            return GetFormatedNumber((long) n);
+        }
+
         public static string GetFormatedNumber(long n)
         {
             // Custom format "### ### ### ### ###" prints nothing for zero, so zero falls back to

@@ -398,7 +398,7 @@ namespace ObvaRix.Mars.Behaviours.Actor
 
             var leftStepsBuffer = buffers.LeftStepsBuffer;
             var rightStepsBuffer = buffers.RightStepsBuffer;
-            var stepsBufferParent = buffers.StepsBufferParent;
+            var stepsBufferParent = buffers.StepsBufferParent.transform;
 
             // Called from animation events; a positive id means left foot, zero or negative means
             // right.

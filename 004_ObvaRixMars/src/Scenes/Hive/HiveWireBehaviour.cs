@@ -115,7 +115,7 @@ namespace ObvaRix.Mars.Scenes.Hive
             // Every 75 ms the loop steps the wire and then sends the local orientation, in the
             // order the steps were inserted.
             localLoop = new Loop(LoopDelay, true);
-            localLoop.Listener.DoOnError(WxLogger.Err);
+            localLoop.Listener.Subscribe(_ => { }, WxLogger.Err);
             localLoop.Insert(() => { localWire.Step(); });
             localLoop.Insert(SnapTransform);
             localLoop.Run();

@@ -22,6 +22,7 @@ using ObvaRix.Mars.Scenes.Menu;
 using ObvaRix.Mars.Scenes.Menu.Matching;
 using ObvaRix.Mars.Scenes.Menu.Matching.MatchSetting;
 using ObvaRix.Mars.Scenes.Menu.Rank;
+using ObvaRix.Mars.Scenes.SharedElements;
 using ObvaRix.Mars.Scenes.SharedElements.Sounds;
 using ObvaRix.Mars.Settings;
 using ObvaRix.Mars.Settings.Meta;
@@ -183,7 +184,7 @@ namespace ObvaRix.Mars.Scenes.Hive.Ui
             }
 
             var isCoop = Engine.Models.HiveExtensions.IsCoop(SimpleStorage.Instance.Db.Hive);
-            var matchMode = isCoop ? MatchMode.Coop : MatchMode.Battle;
+            var matchMode = isCoop ? MatchMode.Duo : MatchMode.Solo;
             var settings = MatchSettingsManagerBehaviour.Instance.LastValue.GetSettings(matchMode);
             // Turns the ad multiplier into a percent bonus, e.g. a coefficient of 1.25 gives (0.25
             // * 100) = 25, shown as "+25%".
@@ -204,7 +205,7 @@ namespace ObvaRix.Mars.Scenes.Hive.Ui
             var world = WorldProvider.Instance;
             var itemStorage = MenuItemStorageBehaviour.Instance;
             
-            SoundsManagerBehaviour.PlaySound(WxScene.Hive, isWin ? Sound.ConcordatForWinning : Sound.EndMode);
+            SoundsManagerBehaviour.PlaySound(WxScene.Hive, isWin ? Sound.WinSound : Sound.LoseSound);
             
             winLayout.SetActive(isWin);
             loseLayout.SetActive(!isWin);

@@ -1,0 +1,127 @@
+using System.Collections.Generic;
+using System.Linq;
+using ObvaRix.Mars.Behaviours.Views.Inventory;
+using ObvaRix.Mars.Engine.Models.Commons;
+using ObvaRix.Mars.Engine.Models.Packets;
+using ObvaRix.Mars.Engine.Models.Packets.Meta;
+using ObvaRix.Mars.Engine.Models.Packets.Triggers;
+using ObvaRix.Mars.Engine.Models.Settings;
+using ObvaRix.Mars.Engine.Models.World;
+using ObvaRix.Mars.Engine.Models.World.Hive;
+using ObvaRix.Mars.Models.World;
+using ObvaRix.Mars.Scenes.Hive.Ui;
+using UniRx;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using ItemPackets = ObvaRix.Mars.Engine.Models.Packets.Items;
+
+namespace ObvaRix.Mars.Tests.Hive
+{
+    public class HiveSceneTests
+    {
+        [Fact]
+        public void The_scene_connects_and_joins_the_room_named_after_its_hive()
+        {
+            using (var scene = new HiveScene())
+            {
+                var joined = false;
+                scene.Wire.JoinListener.Subscribe(_ => joined = true);
+                scene.Start();
+
+                Assert.True(joined);
+                // The room the player made is the one the room's side finds under the hive's name.
+                Assert.Equal("p1", scene.Room.CurrentProperties["id"]);
+            }
+        }
+
+        [Fact]
+        public void A_frame_becomes_the_current_world_and_its_actors_are_drawn_where_it_puts_them()
+        {
+            using (var scene = new HiveScene().Start())
+            {
+                scene.SendFrame(scene.World());
+
+                Assert.Equal(new byte[] {1, 2}, WorldProvider.Instance.CurrentWorld.Actors.Select(a => a.Identity));
+                Assert.Equal(new byte[] {1, 2}, scene.Render.Actors.Keys.OrderBy(k => k));
+                Assert.Equal(new Vector3(-5f, 0f, 3f), scene.Render.FindActor(2).transform.position);
+                Assert.Equal(new Vector3(10f, 0f, 20f), scene.Render.FindLocalActor().transform.position);
+            }
+        }
+
+        [Fact]
+        public void Picking_the_landing_spot_sends_its_position()
+        {
+            using (var scene = new HiveScene().Start())
+            {
+                scene.SendFrame(scene.World());
+
+                HiveScene.Get<Button>(scene.Ui.PositionLayout, "readyButton").onClick.Invoke();
+                PlayerLoop.StepFor(0.5f, 0.05f);
+
+                // Ready before touching the map picks the actor's own spot.
+                var position = scene.Received<Position>(Codes.Position).Single();
+                Assert.Equal(new Vector3(10f, 0f, 20f), position.ToVector());
+            }
+        }
+
+        [Fact]
+        public void Taking_equipping_dropping_and_consuming_send_their_packets()
+        {
+            using (var scene = new HiveScene().Start())
+            {
+                var world = scene.World();
+                var actor = world.FindActor(HiveScene.Local);
+                // A medkit lies at the player's feet, another sits in the consumable slot and the
+                // pistol is in the bag.
+                var medkit = new AssembleIds(ItemDef.MedkitDefId).ToString();
+                ((WorldItem) world.FindItem("i2")).Orientation = actor.Orientation;
+                actor.Doll.Add(new DollItem {DollType = ActorDefines.DollConsumable, Item = new Item {Id = medkit}});
+                actor.Inventory.Add(new Item {Id = "i1", CurrentClipSize = 3});
+                world.Items.RemoveAll(i => i.Id == "i1");
+                scene.SendFrame(world);
+                PlayerLoop.StepFor(0.5f, 0.05f);
+
+                var box = HiveScene.Get<BoxInventoryBehaviour>(scene.Ui, "boxInventoryBehaviour");
+                HiveScene.Get<Button>(box.GetComponentInChildren<BoxInventoryListItemBehaviour>(), "layoutButton").onClick.Invoke();
+                PlayerLoop.StepFor(0.5f, 0.05f);
+                Assert.Equal("i2", scene.Received<ItemPackets.Take>(Codes.Take).Single().ItemId);
+
+                HiveScene.Get<Button>(scene.Ui, "inventoryButton").onClick.Invoke();
+                var cell = scene.Root.GetComponentsInChildren<InventoryListItemBehaviour>().First();
+                HiveScene.Get<Button>(cell, "actionButton").onClick.Invoke();
+                var doll = scene.Root.GetComponentInChildren<InventoryDollBehaviour>();
+                HiveScene.Get<Button>(doll, "weaponButton").onClick.Invoke();
+                HiveScene.Get<Button>(cell, "dropButton").onClick.Invoke();
+                var consumable = scene.Root.GetComponentsInChildren<OverlayDollListItemBehaviour>(true).Single(i => i.DollType == OverlayDollListItemBehaviour.Consumable);
+                HiveScene.Get<Button>(consumable, "layoutButton").onClick.Invoke();
+                PlayerLoop.StepFor(0.5f, 0.05f);
+
+                var equip = scene.Received<ItemPackets.Equip>(Codes.Equip).Single();
+                Assert.Equal(ActorDefines.DollWeapon, equip.Doll);
+                Assert.Equal("i1", equip.ItemId);
+                Assert.Equal(new List<string> {"i1"}, scene.Received<ItemPackets.Drop>(Codes.Drop).Single().ItemIds);
+                var consume = scene.Received<ItemPackets.Consume>(Codes.Consume).Single();
+                Assert.Equal(ItemPackets.Consume.Start, consume.State);
+                Assert.Equal(medkit, consume.ItemId);
+            }
+        }
+
+        [Fact]
+        public void A_death_of_the_local_player_opens_the_results_it_carries()
+        {
+            using (var scene = new HiveScene().Start())
+            {
+                scene.SendFrame(scene.World());
+
+                scene.Send(Codes.DeathTrigger, new Death(HiveScene.Local, new HiveResults {Identity = HiveScene.Local, Place = 2, Kills = 3, Killer = 2}));
+                PlayerLoop.StepFor(2f, 0.05f);
+
+                var results = HiveScene.Get<ResultsLayoutBehaviour>(scene.Ui, "resultsLayout");
+                Assert.True(results.Layout.activeSelf);
+                Assert.Equal("2/2", HiveScene.Get<Text>(results, "placeText").text);
+                Assert.Equal("3", HiveScene.Get<Text>(results, "killsText").text);
+            }
+        }
+    }
+}
