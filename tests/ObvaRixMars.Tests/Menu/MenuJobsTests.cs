@@ -1,14 +1,20 @@
 using System;
 using System.Linq;
+using System.Threading;
 using ObvaRix.Mars.Accounts;
 using ObvaRix.Mars.Models.Meta;
 using ObvaRix.Mars.Models.Skins;
 using ObvaRix.Mars.Net.Tests;
+using ObvaRix.Mars.Scenes.Menu;
+using ObvaRix.Mars.Scenes.Menu.DailyRewards;
+using ObvaRix.Mars.Scenes.Menu.DailyRewards.WheelOfFortune;
+using ObvaRix.Mars.Scenes.Menu.Friends.FriendPopups;
 using ObvaRix.Mars.Scenes.Menu.Quests;
 using ObvaRix.Mars.Settings.Meta;
 using ObvaRix.Mars.Settings.Shop;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using UnityEngine.UI;
 using Xunit;
 
 namespace ObvaRix.Mars.Tests.Menu
@@ -42,10 +48,19 @@ namespace ObvaRix.Mars.Tests.Menu
             return value;
         }
 
+        /// <summary>
+        /// Frames of 50 ms every 2 ms of real time, so the menu's animations pass quickly while the
+        /// server answers.
+        /// </summary>
         private static void RunUntil(Func<bool> done)
         {
             var until = DateTime.UtcNow.AddSeconds(10);
-            PlayerLoop.Run(() => done() || DateTime.UtcNow > until);
+            while (!done() && DateTime.UtcNow < until)
+            {
+                Thread.Sleep(2);
+                PlayerLoop.Step(0.05f);
+            }
+
             Assert.True(done());
         }
 
@@ -133,18 +148,53 @@ namespace ObvaRix.Mars.Tests.Menu
             {
                 Boot();
                 var quests = new GameObject("quests").AddComponent<QuestManagerBehaviour>();
-
                 // The claim is taken once the quests have loaded.
-                RunUntil(() => Meta.Soft == 1010 || Claim(quests));
+                RunUntil(() => MenuScene.Get<IDisposable>(quests, "workingDisposable") == null);
 
+                quests.GetQuestRevard();
+
+                RunUntil(() => Meta.Soft == 1010);
                 UnityEngine.Object.Destroy(quests.gameObject);
             }
         }
 
-        private static bool Claim(QuestManagerBehaviour quests)
+        [Fact]
+        public void The_daily_gift_is_claimed_and_the_wheel_spun_into_the_meta_data()
         {
-            quests.GetQuestRevard();
-            return false;
+            using (new GameServerFixture())
+            {
+                Boot();
+                var icons = MenuScene.Make<MenuItemStorageBehaviour>();
+                var daily = MenuScene.Make<DailyRewardsManager>();
+                RunUntil(() => Meta.Soft == 1010 || !daily.GetRevardIfPosible());
+
+                var wheel = MenuScene.Get<WheelFortuneBehaviour>(daily, "wheelFortuneBehaviour");
+                MenuScene.Get<Button>(wheel, "tapToSpinButton").onClick.Invoke();
+                RunUntil(() => MenuScene.Get<GameObject>(wheel, "youWonLayout").activeSelf);
+                MenuScene.Get<Button>(wheel, "continueButton").onClick.Invoke();
+                RunUntil(() => Meta.Soft == 1020);
+
+                UnityEngine.Object.Destroy(daily.gameObject);
+                UnityEngine.Object.Destroy(icons.gameObject);
+            }
+        }
+
+        [Fact]
+        public void A_friend_is_invited_by_the_code()
+        {
+            using (new GameServerFixture())
+            {
+                Boot();
+                var popup = MenuScene.Make<FriendAddPopupBehaviour>();
+                popup.Open();
+
+                MenuScene.Get<InputField>(popup, "codeInputField").text = "FRIEND01";
+                MenuScene.Get<Button>(popup, "addedButton").onClick.Invoke();
+
+                RunUntil(() => MenuScene.Get<GameObject>(popup, "invitedLayout").activeSelf);
+                Assert.Contains("Friend", MenuScene.Get<Text>(popup, "invitedText").text);
+                UnityEngine.Object.Destroy(popup.gameObject);
+            }
         }
     }
 }
