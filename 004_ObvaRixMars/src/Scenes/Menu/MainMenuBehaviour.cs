@@ -26,6 +26,7 @@ using ObvaRix.Mars.Settings.Meta;
 using ObvaRix.Mars.Settings.Shop;
 using ObvaRix.Mars.Storage;
 using ObvaRix.Mars.Util;
+using ObvaRix.Mars.Scenes.SharedElements;
 
 namespace ObvaRix.Mars.Scenes.Menu
 {

@@ -1,5 +1,4 @@
 using JetBrains.Annotations;
-using Newtonsoft.Json.Utilities;
 using System;
 using System.Linq;
 using UnityEngine;
@@ -61,7 +60,7 @@ namespace ObvaRix.Mars.Scenes.SharedElements
         {
             // The current state is read from which object is active, so activating one elsewhere
             // changes what comes next; if none is active the click is ignored.
-            var index = stateObjects.IndexOf(x => x.GameObject.activeSelf);
+            var index = Array.FindIndex(stateObjects, x => x.GameObject.activeSelf);
 
             if (index < 0 || index >= stateObjects.Length)
             {

@@ -75,7 +75,7 @@ namespace ObvaRix.Mars.Scenes.Menu.Customization
 			}
 			// When the owned skin list changes, only the active tab refills the grid, and it uses
 			// only the available skins of its type.
-			Init<Skin[]>(pref => pref.Skins, pref =>
+			Init<Skin[]>(pref => pref.Skins, pref => pref.Skins, pref =>
 			{
 				if (selected)
 				{

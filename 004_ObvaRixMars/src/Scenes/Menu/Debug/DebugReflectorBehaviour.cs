@@ -17,7 +17,7 @@ namespace ObvaRix.Mars.Scenes.Menu.Debug
 
         private void Start()
         {
-            WxDebug.Apply(() => gameObject.Active());
+            WxDebug.Apply(() => GameObjects.Active(gameObject));
             // Each Init pairs a selector for the value with a handler that writes it into its Text
             // field.
             Init(x => x.PowerLevel, x => x.PowerLevel, ChangePowerLevel);

@@ -10,6 +10,7 @@ using ObvaRix.Mars.Navigation;
 using ObvaRix.Mars.Net.Http;
 using ObvaRix.Mars.Net.Http.Requests.Players.Leaderboard;
 using ObvaRix.Mars.Util;
+using ObvaRix.Mars.Scenes.SharedElements;
 
 namespace ObvaRix.Mars.Scenes.Menu.Leaderboard
 {

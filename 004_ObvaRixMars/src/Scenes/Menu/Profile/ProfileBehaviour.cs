@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using ObvaRix.Mars.Models.Meta;
 using ObvaRix.Mars.Settings.Meta.MetaBehaviours;
+using ObvaRix.Mars.Util;
 
 namespace ObvaRix.Mars.Scenes.Menu.Profile {
     public class ProfileBehaviour : MetaReflectorBehaviour {

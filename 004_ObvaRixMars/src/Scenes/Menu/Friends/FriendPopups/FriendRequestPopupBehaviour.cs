@@ -8,6 +8,7 @@ using ObvaRix.Mars.Net.Http;
 using ObvaRix.Mars.Net.Http.Requests.Friends;
 using ObvaRix.Mars.Scenes.Menu.Messages;
 using ObvaRix.Mars.Util;
+using ObvaRix.Mars.Scenes.SharedElements;
 
 namespace ObvaRix.Mars.Scenes.Menu.Friends.FriendPopups
 {

@@ -16,6 +16,7 @@ using ObvaRix.Mars.Scenes.Menu.Messages;
 using ObvaRix.Mars.Scenes.SharedElements.Sounds;
 using ObvaRix.Mars.Settings;
 using ObvaRix.Mars.Util;
+using ObvaRix.Mars.Scenes.SharedElements;
 using _ = ObvaRix.Mars.Util._;
 
 namespace ObvaRix.Mars.Scenes.Menu.Friends.FriendsInformation

@@ -22,6 +22,7 @@ using ObvaRix.Mars.Scenes.Menu.Matching;
 using ObvaRix.Mars.Models.Friends.PartyModel;
 using ObvaRix.Mars.Settings.Meta;
 using ObvaRix.Mars.Models.Meta;
+using ObvaRix.Mars.Scenes.SharedElements;
 
 
 

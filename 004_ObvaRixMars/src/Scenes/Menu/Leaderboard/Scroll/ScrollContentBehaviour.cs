@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Newtonsoft.Json.Utilities;
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
@@ -129,7 +128,7 @@ namespace ObvaRix.Mars.Scenes.Menu.Leaderboard.Scroll
 			var sizeOfContains = CountItems * heightOfItem + (CountItems > 0 ? CountItems - 1 : 0) * spacing;
 			if (content.sizeDelta.y > ViewPortHeight)
 			{
-				var middleIndexOfPinned = Items.IndexOf(x => x != null && x.PlayerId.Equals(PinnedItem.PlayerId));
+				var middleIndexOfPinned = Array.FindIndex(Items, x => x != null && x.PlayerId.Equals(PinnedItem.PlayerId));
 				var positionOfMiddleItem = (middleIndexOfPinned + 1) * heightOfItem + middleIndexOfPinned * spacing;
 				// Centres the pinned row, clamped between the top (0) and the last full page;
 				// requires PinnedItem to be set.
@@ -246,7 +245,7 @@ namespace ObvaRix.Mars.Scenes.Menu.Leaderboard.Scroll
 				return;
 			}
 
-			var middleIndexOfPinned = Items.IndexOf(x => x != null && x.PlayerId.Equals(PinnedItem.PlayerId));
+			var middleIndexOfPinned = Array.FindIndex(Items, x => x != null && x.PlayerId.Equals(PinnedItem.PlayerId));
 			if (middleIndexOfPinned == -1)
 			{
 				HideAllPinned();
