@@ -31,6 +31,12 @@ namespace ObvaRix.Mars.Tests.Menu
         /// </summary>
         private static void Boot()
         {
+            // A menu of its own: what earlier tests left in the scene goes.
+            foreach (var root in UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.root.gameObject).Distinct())
+            {
+                UnityEngine.Object.Destroy(root);
+            }
+
             AuthorizationManager.Instance.CurrentAccount = null;
             var account = Ok(AuthorizationManager.Instance.Authorize());
             Ok(MetaSettings.InitDataAsync(account));
@@ -147,14 +153,16 @@ namespace ObvaRix.Mars.Tests.Menu
             using (new GameServerFixture())
             {
                 Boot();
-                var quests = new GameObject("quests").AddComponent<QuestManagerBehaviour>();
-                // The claim is taken once the quests have loaded.
-                RunUntil(() => MenuScene.Get<IDisposable>(quests, "workingDisposable") == null);
+                MenuScene.Make<MenuItemStorageBehaviour>();
+                var quests = MenuScene.Make<QuestManagerBehaviour>();
+                var quest = MenuScene.Get<QuestBehaviour>(quests, "questBehaviour");
+                // The reward is offered, and taken, once the quests have loaded.
+                RunUntil(() => MenuScene.Get<GameObject>(quest, "enableObject").activeSelf &&
+                               MenuScene.Get<IDisposable>(quests, "workingDisposable") == null);
 
-                quests.GetQuestRevard();
+                MenuScene.Get<Button>(quest, "getRewardButton").onClick.Invoke();
 
                 RunUntil(() => Meta.Soft == 1010);
-                UnityEngine.Object.Destroy(quests.gameObject);
             }
         }
 
@@ -164,7 +172,7 @@ namespace ObvaRix.Mars.Tests.Menu
             using (new GameServerFixture())
             {
                 Boot();
-                var icons = MenuScene.Make<MenuItemStorageBehaviour>();
+                MenuScene.Make<MenuItemStorageBehaviour>();
                 var daily = MenuScene.Make<DailyRewardsManager>();
                 RunUntil(() => Meta.Soft == 1010 || !daily.GetRevardIfPosible());
 
@@ -174,8 +182,6 @@ namespace ObvaRix.Mars.Tests.Menu
                 MenuScene.Get<Button>(wheel, "continueButton").onClick.Invoke();
                 RunUntil(() => Meta.Soft == 1020);
 
-                UnityEngine.Object.Destroy(daily.gameObject);
-                UnityEngine.Object.Destroy(icons.gameObject);
             }
         }
 
@@ -193,7 +199,6 @@ namespace ObvaRix.Mars.Tests.Menu
 
                 RunUntil(() => MenuScene.Get<GameObject>(popup, "invitedLayout").activeSelf);
                 Assert.Contains("Friend", MenuScene.Get<Text>(popup, "invitedText").text);
-                UnityEngine.Object.Destroy(popup.gameObject);
             }
         }
     }
