@@ -3,15 +3,23 @@ using System.Linq;
 using System.Threading;
 using ObvaRix.Mars.Accounts;
 using ObvaRix.Mars.Models.Meta;
+using ObvaRix.Mars.Models.Players.Leaderboard;
 using ObvaRix.Mars.Models.Skins;
 using ObvaRix.Mars.Net.Tests;
 using ObvaRix.Mars.Scenes.Menu;
 using ObvaRix.Mars.Scenes.Menu.DailyRewards;
 using ObvaRix.Mars.Scenes.Menu.DailyRewards.WheelOfFortune;
+using ObvaRix.Mars.Scenes.Menu.Friends;
 using ObvaRix.Mars.Scenes.Menu.Friends.FriendPopups;
+using ObvaRix.Mars.Scenes.Menu.Leaderboard;
+using ObvaRix.Mars.Scenes.Menu.Matching;
+using ObvaRix.Mars.Scenes.Menu.Messages;
+using ObvaRix.Mars.Scenes.Menu.Profile;
 using ObvaRix.Mars.Scenes.Menu.Quests;
 using ObvaRix.Mars.Settings.Meta;
 using ObvaRix.Mars.Settings.Shop;
+using ObvaRix.Mars.Storage;
+using UniRx;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -199,6 +207,84 @@ namespace ObvaRix.Mars.Tests.Menu
 
                 RunUntil(() => MenuScene.Get<GameObject>(popup, "invitedLayout").activeSelf);
                 Assert.Contains("Friend", MenuScene.Get<Text>(popup, "invitedText").text);
+            }
+        }
+    
+        [Fact]
+        public void The_nickname_is_changed_from_the_profile()
+        {
+            using (new GameServerFixture())
+            {
+                Boot();
+                var profile = MenuScene.Make<ProfileSettingsBehaviour>(p =>
+                {
+                    var text = new GameObject("text", typeof(RectTransform), typeof(Text), typeof(ContentSizeFitter));
+                    MenuScene.Get<InputField>(p, "userNameInputField").textComponent = text.GetComponent<Text>();
+                });
+
+                MenuScene.Get<Button>(profile, "editButton").onClick.Invoke();
+                MenuScene.Get<InputField>(profile, "userNameInputField").text = "Newcomer";
+                MenuScene.Get<Button>(profile, "saveNameButton").onClick.Invoke();
+
+                RunUntil(() => Meta.UserName == "Newcomer");
+                Assert.Equal(1, Meta.NicknameChangeCount);
+                Assert.Equal("Newcomer", MenuScene.Get<Text>(profile, "userNameText").text);
+            }
+        }
+
+        [Fact]
+        public void A_friend_request_is_accepted_and_its_sender_becomes_a_friend()
+        {
+            using (new GameServerFixture())
+            {
+                Boot();
+                MenuScene.Make<MessageControllerBehaviour>();
+                MenuScene.Make<FriendMonitorBehaviour>();
+                var friends = FriendMonitorBehaviour.FriendsData;
+                RunUntil(() => friends.Friends != null && friends.GetInvites?.Length == 1);
+                var popup = MenuScene.Make<FriendRequestPopupBehaviour>();
+                popup.OpenInvite(friends.GetInvites.Single());
+
+                MenuScene.Get<Button>(popup, "confirmButton").onClick.Invoke();
+
+                RunUntil(() => friends.Friends.Any(x => x.UserName == "Buddy"));
+            }
+        }
+
+        [Fact]
+        public void The_leaderboard_is_read_with_the_player_in_it()
+        {
+            using (new GameServerFixture())
+            {
+                Boot();
+                var leaderboard = MenuScene.Make<LeaderboardFilterBehaviour>();
+                LeaderboardPlayerDef[] rows = null;
+                leaderboard.LeaderboardItems.Subscribe(x => rows = x);
+
+                MenuScene.Get<LeaderBoardFilterToggleBehaviour[]>(leaderboard, "toggles")[0].FiterTogle.isOn = true;
+
+                RunUntil(() => rows != null && rows.Length > 0);
+                Assert.Equal(AuthorizationManager.Instance.CurrentAccount.Id, rows.Single().PlayerId);
+            }
+        }
+
+        [Fact]
+        public void A_searched_match_lands_in_SimpleStorage_with_the_player_in_it()
+        {
+            using (new GameServerFixture())
+            {
+                Boot();
+                SimpleStorage.Instance.Db = null;
+                PrefsStorage.Instance.DidShowTutorial = true;
+                PrefsStorage.Instance.AutoSearchGame = true;
+                MenuScene.Make<FriendMonitorBehaviour>();
+
+                MenuScene.Make<SearchMatchBehaviour>();
+
+                RunUntil(() => SimpleStorage.Instance.Db != null);
+                Assert.Equal("match-1", SimpleStorage.Instance.Db.Hive.Id);
+                Assert.Equal(1, SimpleStorage.Instance.LocalIdentity);
+                Assert.Equal(SearchMatchManager.SearchState.None, SearchMatchManager.Instance.SearchingState);
             }
         }
     }
