@@ -17,6 +17,7 @@ using ObvaRix.Mars.Scenes.Menu.Messages;
 using ObvaRix.Mars.Scenes.Menu.Profile;
 using ObvaRix.Mars.Scenes.Menu.Quests;
 using ObvaRix.Mars.Settings.Meta;
+using ObvaRix.Mars.Settings.Player;
 using ObvaRix.Mars.Settings.Shop;
 using ObvaRix.Mars.Storage;
 using UniRx;
@@ -285,6 +286,25 @@ namespace ObvaRix.Mars.Tests.Menu
                 Assert.Equal("match-1", SimpleStorage.Instance.Db.Hive.Id);
                 Assert.Equal(1, SimpleStorage.Instance.LocalIdentity);
                 Assert.Equal(SearchMatchManager.SearchState.None, SearchMatchManager.Instance.SearchingState);
+            }
+        }
+    
+        [Fact]
+        public void The_skins_and_slots_chosen_are_saved_when_the_menu_closes_and_load_again()
+        {
+            using (new GameServerFixture())
+            {
+                Boot();
+                var save = MenuScene.Make<SaveUserPreferencesBehaviour>();
+                Meta.Spray = "Spray-Spray2";
+                PlayerPreferencesManager.Instance.PlayerPreferences.SlotsIds = new[] {"100101", null, null, null};
+
+                save.gameObject.SetActive(false);
+
+                var account = AuthorizationManager.Instance.CurrentAccount;
+                RunUntil(() => Ok(MetaManager.Instance.InitDataAsync(account)).Player.Spray == "Spray-Spray2");
+                Assert.Equal("Spray-Spray2", Meta.Spray);
+                Assert.Equal(new[] {"100101", null, null, null}, PlayerPreferencesManager.Instance.PlayerPreferences.SlotsIds);
             }
         }
     }
