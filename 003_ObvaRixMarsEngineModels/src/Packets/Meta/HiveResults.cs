@@ -16,6 +16,7 @@ namespace ObvaRix.Mars.Engine.Models.Packets.Meta
         [UsedImplicitly]
         public HiveResults()
         {
+            ConsumableReduces = new List<ConsumableResults>();
         }
         
         [ProtoMember(1), JsonProperty("player_id")]
