@@ -22,7 +22,9 @@ using ObvaRix.Mars.Engine.Models.World.Hive;
 using ObvaRix.Mars.Engine.Wire;
 using ObvaRix.Mars.Models.Match;
 using ObvaRix.Mars.Models.Meta.RequestModels.Settings;
+using ObvaRix.Mars.Navigation;
 using ObvaRix.Mars.Scenes.Hive;
+using ObvaRix.Mars.Scenes.Menu;
 using ObvaRix.Mars.Scenes.Menu.Matching.MatchSetting;
 using ObvaRix.Mars.Settings.Meta;
 using ObvaRix.Mars.Scenes.Hive.Buffers;
@@ -31,6 +33,7 @@ using ObvaRix.Mars.Sources.Behaviours.Items;
 using ObvaRix.Mars.Storage;
 using UniRx;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 using Wire = ObvaRix.Mars.Engine.Wire.Wire;
@@ -56,11 +59,15 @@ namespace ObvaRix.Mars.Tests.Hive
         public readonly Wire Room;
         public readonly List<EventData> AtRoom = new List<EventData>();
 
-        public HiveScene()
+        public HiveScene() : this(new Db(Read<Mars.Engine.Models.Hive>("HiveMatch.json"), Read<SettingsDef>("HiveMatchSettings.json")), Local)
         {
-            Db = new Db(Read<Mars.Engine.Models.Hive>("HiveMatch.json"), Read<SettingsDef>("HiveMatchSettings.json"));
+        }
+
+        private HiveScene(Db db, byte local)
+        {
+            Db = db;
             SimpleStorage.Instance.Db = Db;
-            SimpleStorage.Instance.LocalIdentity = Local;
+            SimpleStorage.Instance.LocalIdentity = local;
             typeof(MetaSettings).GetField("settings", BindingFlags.Static | BindingFlags.NonPublic)
                 .SetValue(null, Mars.Models.Json.FromJson<MetaSettingsDef>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "HiveMeta.json"))));
             var matchSettings = Made(new GameObject("match settings"));
@@ -77,6 +84,8 @@ namespace ObvaRix.Mars.Tests.Hive
             camera.gameObject.tag = "MainCamera";
             Made(new GameObject("noise")).AddComponent<NoiseRepositoryBehaviour>();
             Fill(Made(new GameObject("buffers")).AddComponent<SharedBuffersBehaviour>(), 1);
+            Fill(Made(new GameObject("menu items")).AddComponent<MenuItemStorageBehaviour>(), 1);
+            Fill(Made(new GameObject("menu styling")).AddComponent<MenuStylingBehaviour>(), 1);
 
             Root = Made(new GameObject("hive", typeof(RectTransform)));
             Root.SetActive(false);
@@ -92,13 +101,15 @@ namespace ObvaRix.Mars.Tests.Hive
             }
 
             var render = Root.GetComponent<HiveRenderBehaviour>();
-            Set(render, "renderActorPrefab", Prefab("actor", 3,
+            var actor = Prefab("actor", 3,
                 typeof(Animator), typeof(CharacterController), typeof(AudioSource), typeof(ActorBehaviour),
                 typeof(ActorTransformBehaviour), typeof(ActorWeaponBehaviour), typeof(ActorInventoryBehaviour),
                 typeof(ActorVisibilityBehaviour), typeof(ActorCrouchBehaviour), typeof(ActorMeleeBehaviour),
                 typeof(ActorThrowBehaviour), typeof(ActorTrapBehaviour), typeof(NoiseInputBehaviour),
                 typeof(NoiseOutputBehaviour), typeof(ActorSkinBehaviour), typeof(ActorUiBehaviour),
-                typeof(ActorTakeQueueBehaviour)));
+                typeof(ActorTakeQueueBehaviour));
+            Set(actor.GetComponent<ActorTakeQueueBehaviour>(), "itemPrefab", Prefab("take", 1, typeof(TakeQueueItemBehaviour)));
+            Set(render, "renderActorPrefab", actor);
             Set(render, "ragdollActorPrefab", Prefab("ragdoll", 2, typeof(AudioSource), typeof(ActorRagdollBehaviour), typeof(ActorSkinBehaviour)));
             Set(render, "dropBoxPrefab", Prefab("box", 2, typeof(DropBoxBehaviour)));
             var zone = new GameObject("zone", typeof(RectTransform));
@@ -126,6 +137,9 @@ namespace ObvaRix.Mars.Tests.Hive
             Get<GameObject>(position, "tutorial2Object").SetActive(false);
             Get<GameObject>(position, "mapTriggerObject").AddComponent<Image>();
             Get<Text>(position, "noticeText").gameObject.AddComponent<Animator>();
+            Get<GameObject>(Root.GetComponent<HiveUiBehaviour>().NotifyLayout, "rootLayout").AddComponent<Animator>();
+            Set(position, "playersCellPrefab", Prefab("player", 2, typeof(PlayerListItemBehaviour)));
+            Get<ResultsLayoutBehaviour>(Root.GetComponent<HiveUiBehaviour>(), "resultsLayout").Layout.SetActive(false);
             Set(Get<BoxInventoryBehaviour>(Root.GetComponent<HiveUiBehaviour>(), "boxInventoryBehaviour"), "cellPrefab",
                 Prefab("loot", 2, typeof(BoxInventoryListItemBehaviour)));
             var dollLayout = Get<GameObject>(Root.GetComponent<InventoryBehaviour>(), "dollOverlayLayout");
@@ -141,6 +155,26 @@ namespace ObvaRix.Mars.Tests.Hive
             Room = new Wire(false, "room", "room");
             Room.EventListener.Subscribe(AtRoom.Add);
             PlayerLoop.Frame += StepRoom;
+        }
+
+        /// <summary>
+        /// The scene that the Hive scene's registered builder made last.
+        /// </summary>
+        public static HiveScene Loaded { get; private set; }
+
+        /// <summary>
+        /// Registers the Hive scene's builder with the SceneManager, as the scene file: loading the scene
+        /// builds it, awake, on the match that the search stored. Disposing it makes the scene load empty again.
+        /// </summary>
+        public static IDisposable Register()
+        {
+            var name = WxScene.Hive.GetNameScene();
+            SceneManager.Register(name, () =>
+            {
+                Loaded = new HiveScene(SimpleStorage.Instance.Db, SimpleStorage.Instance.LocalIdentity);
+                Loaded.Root.SetActive(true);
+            });
+            return Disposable.Create(() => SceneManager.Register(name, () => { }));
         }
 
         public HiveWireBehaviour Wire => Root.GetComponent<HiveWireBehaviour>();
@@ -311,7 +345,9 @@ namespace ObvaRix.Mars.Tests.Hive
 
             if (typeof(Object).IsAssignableFrom(type) && !Unity(type) && !type.IsAbstract)
             {
-                return Activator.CreateInstance(type, true);
+                var asset = (Object) Activator.CreateInstance(type, true);
+                asset.name = name;
+                return asset;
             }
 
             if (!Unity(type))

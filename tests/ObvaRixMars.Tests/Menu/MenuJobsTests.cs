@@ -38,7 +38,7 @@ namespace ObvaRix.Mars.Tests.Menu
         /// <summary>
         /// The boot's data steps, as RootBehaviour chains them, for a new player.
         /// </summary>
-        private static void Boot()
+        internal static void Boot()
         {
             // A menu of its own: what earlier tests left in the scene goes.
             foreach (var root in UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.root.gameObject).Distinct())
@@ -67,7 +67,7 @@ namespace ObvaRix.Mars.Tests.Menu
         /// Frames of 50 ms every 2 ms of real time, so the menu's animations pass quickly while the
         /// server answers.
         /// </summary>
-        private static void RunUntil(Func<bool> done)
+        internal static void RunUntil(Func<bool> done)
         {
             var until = DateTime.UtcNow.AddSeconds(10);
             while (!done() && DateTime.UtcNow < until)
