@@ -37,6 +37,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 using Wire = ObvaRix.Mars.Engine.Wire.Wire;
+using static ObvaRix.Mars.Tests.Menu.MenuScene;
 
 namespace ObvaRix.Mars.Tests.Hive
 {
@@ -232,16 +233,6 @@ namespace ObvaRix.Mars.Tests.Hive
                 .ToList();
         }
 
-        public static T Get<T>(object target, string field)
-        {
-            return (T) FieldOf(target.GetType(), field).GetValue(target);
-        }
-
-        public static void Set(object target, string field, object value)
-        {
-            FieldOf(target.GetType(), field).SetValue(target, value);
-        }
-
         public void Dispose()
         {
             PlayerLoop.Frame -= StepRoom;
@@ -397,20 +388,6 @@ namespace ObvaRix.Mars.Tests.Hive
         private static bool Unity(Type type)
         {
             return type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) && !type.IsAbstract;
-        }
-
-        private static FieldInfo FieldOf(Type type, string name)
-        {
-            for (; type != null; type = type.BaseType)
-            {
-                var field = type.GetField(name, Fields);
-                if (field != null)
-                {
-                    return field;
-                }
-            }
-
-            throw new MissingFieldException(name);
         }
 
         private static T Read<T>(string name) where T : Mars.Engine.Models.IJsonSerializable

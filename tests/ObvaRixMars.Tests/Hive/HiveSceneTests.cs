@@ -10,6 +10,7 @@ using ObvaRix.Mars.Engine.Models.World;
 using ObvaRix.Mars.Engine.Models.World.Hive;
 using ObvaRix.Mars.Models.World;
 using ObvaRix.Mars.Scenes.Hive.Ui;
+using ObvaRix.Mars.Tests.Menu;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
@@ -56,7 +57,7 @@ namespace ObvaRix.Mars.Tests.Hive
             {
                 scene.SendFrame(scene.World());
 
-                HiveScene.Get<Button>(scene.Ui.PositionLayout, "readyButton").onClick.Invoke();
+                MenuScene.Get<Button>(scene.Ui.PositionLayout, "readyButton").onClick.Invoke();
                 PlayerLoop.StepFor(0.5f, 0.05f);
 
                 // Ready before touching the map picks the actor's own spot.
@@ -82,19 +83,19 @@ namespace ObvaRix.Mars.Tests.Hive
                 scene.SendFrame(world);
                 PlayerLoop.StepFor(0.5f, 0.05f);
 
-                var box = HiveScene.Get<BoxInventoryBehaviour>(scene.Ui, "boxInventoryBehaviour");
-                HiveScene.Get<Button>(box.GetComponentInChildren<BoxInventoryListItemBehaviour>(), "layoutButton").onClick.Invoke();
+                var box = MenuScene.Get<BoxInventoryBehaviour>(scene.Ui, "boxInventoryBehaviour");
+                MenuScene.Get<Button>(box.GetComponentInChildren<BoxInventoryListItemBehaviour>(), "layoutButton").onClick.Invoke();
                 PlayerLoop.StepFor(0.5f, 0.05f);
                 Assert.Equal("i2", scene.Received<ItemPackets.Take>(Codes.Take).Single().ItemId);
 
-                HiveScene.Get<Button>(scene.Ui, "inventoryButton").onClick.Invoke();
+                MenuScene.Get<Button>(scene.Ui, "inventoryButton").onClick.Invoke();
                 var cell = scene.Root.GetComponentsInChildren<InventoryListItemBehaviour>().First();
-                HiveScene.Get<Button>(cell, "actionButton").onClick.Invoke();
+                MenuScene.Get<Button>(cell, "actionButton").onClick.Invoke();
                 var doll = scene.Root.GetComponentInChildren<InventoryDollBehaviour>();
-                HiveScene.Get<Button>(doll, "weaponButton").onClick.Invoke();
-                HiveScene.Get<Button>(cell, "dropButton").onClick.Invoke();
+                MenuScene.Get<Button>(doll, "weaponButton").onClick.Invoke();
+                MenuScene.Get<Button>(cell, "dropButton").onClick.Invoke();
                 var consumable = scene.Root.GetComponentsInChildren<OverlayDollListItemBehaviour>(true).Single(i => i.DollType == OverlayDollListItemBehaviour.Consumable);
-                HiveScene.Get<Button>(consumable, "layoutButton").onClick.Invoke();
+                MenuScene.Get<Button>(consumable, "layoutButton").onClick.Invoke();
                 PlayerLoop.StepFor(0.5f, 0.05f);
 
                 var equip = scene.Received<ItemPackets.Equip>(Codes.Equip).Single();
@@ -117,10 +118,10 @@ namespace ObvaRix.Mars.Tests.Hive
                 scene.Send(Codes.DeathTrigger, new Death(HiveScene.Local, new HiveResults {Identity = HiveScene.Local, Place = 2, Kills = 3, Killer = 2}));
                 PlayerLoop.StepFor(2f, 0.05f);
 
-                var results = HiveScene.Get<ResultsLayoutBehaviour>(scene.Ui, "resultsLayout");
+                var results = MenuScene.Get<ResultsLayoutBehaviour>(scene.Ui, "resultsLayout");
                 Assert.True(results.Layout.activeSelf);
-                Assert.Equal("2/2", HiveScene.Get<Text>(results, "placeText").text);
-                Assert.Equal("3", HiveScene.Get<Text>(results, "killsText").text);
+                Assert.Equal("2/2", MenuScene.Get<Text>(results, "placeText").text);
+                Assert.Equal("3", MenuScene.Get<Text>(results, "killsText").text);
             }
         }
     }

@@ -48,15 +48,15 @@ namespace ObvaRix.Mars.Tests.Hive
                             scene.Wire.SendMelee(2);
                         }
 
-                        var results = HiveScene.Get<ResultsLayoutBehaviour>(scene.Ui, "resultsLayout");
+                        var results = MenuScene.Get<ResultsLayoutBehaviour>(scene.Ui, "resultsLayout");
                         for (var frame = 0; frame < 400 && !results.Layout.activeSelf; frame++)
                         {
                             PlayerLoop.Step(0.05f);
                         }
 
                         Assert.True(results.Layout.activeSelf);
-                        Assert.Equal("1/2", HiveScene.Get<Text>(results, "placeText").text);
-                        Assert.Equal("1", HiveScene.Get<Text>(results, "killsText").text);
+                        Assert.Equal("1/2", MenuScene.Get<Text>(results, "placeText").text);
+                        Assert.Equal("1", MenuScene.Get<Text>(results, "killsText").text);
                     }
                 }
             }
