@@ -66,11 +66,12 @@ namespace Player
 
         /// <summary>
         /// A popup with a title, a body, a spinner, a close button and a row of buttons made from a
-        /// button prefab.
+        /// button prefab, whose Button calls its PopupButtonBehaviour.OnClick.
         /// </summary>
-        private static GameObject PopupPrefab(Transform prefabs)
+        public static GameObject PopupPrefab(Transform prefabs)
         {
             var button = Child(prefabs, "Button", typeof(Image), typeof(Button)).AddComponent<PopupButtonBehaviour>();
+            button.GetComponent<Button>().onClick.AddPersistentListener(button.OnClick);
             var label = Child(button.transform, "Text", typeof(Text), typeof(Shadow));
             Set(button, "button", button.GetComponent<Button>());
             Set(button, "background", button.GetComponent<Image>());

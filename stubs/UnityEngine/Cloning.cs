@@ -1,7 +1,7 @@
 // Part of the Unity engine stand-in: Instantiate's copy. A GameObject is copied with its children and
 // components; each component is made new (its field initializers run) and then takes the original's
 // serialized fields (public or [SerializeField], not [NonSerialized]), with references into the copied
-// hierarchy pointed at their copies, as Unity does. The copy wakes once it is whole.
+// hierarchy pointed at their copies and serializable plain objects copied too, as Unity does. The copy wakes once it is whole.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -101,9 +101,9 @@ namespace UnityEngine
             return copy;
         }
 
-        private static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
+        private static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
-            for (var type = from.GetType(); type != typeof(Component); type = type.BaseType)
+            for (var type = from.GetType(); type != typeof(Component) && type != typeof(object); type = type.BaseType)
             {
                 var own = type.Assembly == typeof(Object).Assembly;
                 foreach (var field in type.GetFields(Declared))
@@ -157,6 +157,10 @@ namespace UnityEngine
                     }
 
                     return listCopy;
+                case object plain when plain.GetType().IsClass && Serializable(plain.GetType()) && !(plain is string):
+                    var plainCopy = Activator.CreateInstance(plain.GetType(), true);
+                    CopyFields(plain, plainCopy, map);
+                    return plainCopy;
                 default:
                     return value;
             }

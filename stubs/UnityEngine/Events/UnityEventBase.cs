@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
+    [Serializable]
     public abstract class UnityEventBase
     {
         private readonly List<Delegate> listeners = new List<Delegate>();

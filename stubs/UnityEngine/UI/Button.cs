@@ -1,5 +1,5 @@
 // Part of the Unity engine stand-in: UnityEngine.UI.Button. A click on an active, interactable button calls
-// onClick's listeners.
+// onClick's listeners; onClick and its persistent calls are copied by Instantiate.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -7,7 +7,7 @@ namespace UnityEngine.UI
 {
     public class Button : Selectable, IPointerClickHandler
     {
-        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
@@ -17,6 +17,7 @@ namespace UnityEngine.UI
             }
         }
 
+        [System.Serializable]
         public class ButtonClickedEvent : UnityEvent
         {
         }

@@ -15,40 +15,22 @@ namespace ObvaRix.Mars.Scenes.SharedElements.Tests
     {
         public RxSharedUIPresenterTests()
         {
-            // The Menu scene's shared UI as the scene holds it: a presenter with a popup prefab.
+            // The Menu scene's shared UI as the scene holds it: a presenter with the player's popup prefab.
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
-            var button = Make<PopupButtonBehaviour>(prefabs.transform, "Button");
-            Set(button, "buttonText", Make<Text>(button.transform, "Text"));
-            Set(button, "button", button.gameObject.AddComponent<Button>());
-            Set(button, "background", button.gameObject.AddComponent<Image>());
-            Set(button, "textShadow", Make<Shadow>(button.transform, "Shadow"));
-            var popup = Make<PopupBehaviour>(prefabs.transform, "Popup");
-            var buttons = Make<PopupButtonsBehaviour>(popup.transform, "Buttons");
-            Set(buttons, "buttonPrefab", button.gameObject);
-            Set(popup, "buttonsBehaviour", buttons);
-            Set(popup, "spiner", Make<Image>(popup.transform, "Spiner"));
-            Set(popup, "titleText", Make<Text>(popup.transform, "Title"));
-            Set(popup, "bodyText", Make<Text>(popup.transform, "Body"));
-            Set(popup, "closeButton", Make<Button>(popup.transform, "Close"));
             var presenter = new GameObject("SharedUi").AddComponent<SharedUiPresenterBehaviour>();
             Set(presenter, "currentCanvasTransform", new GameObject("Canvas").transform);
             Set(presenter, "scene", WxScene.Menu);
-            Set(presenter, "popupPrefab", popup.gameObject);
-        }
-
-        private static T Make<T>(Transform parent, string name) where T : Component
-        {
-            var go = new GameObject(name, typeof(RectTransform));
-            go.transform.SetParent(parent);
-            return go.AddComponent<T>();
+            Set(presenter, "popupPrefab", global::Player.Program.PopupPrefab(prefabs.transform));
         }
 
         private static void Set(object target, string field, object value) =>
             target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 
-        private static void Press(string buttonText) =>
-            Object.FindObjectsOfType<PopupButtonBehaviour>().First(b => b.ButtonText == buttonText).OnClick();
+        /// <summary>Presses the button of a popup on the screen, as a tap does.</summary>
+        public static void Press(string buttonText) =>
+            Object.FindObjectsOfType<PopupButtonBehaviour>().First(b => b.ButtonText == buttonText)
+                .GetComponent<Button>().onClick.Invoke();
 
         [Fact]
         public void A_make_sure_popup_hands_the_chosen_button_back_and_closes()

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using GameServer;
 using ObvaRix.Mars.Accounts;
@@ -23,6 +24,8 @@ namespace ObvaRix.Mars.Scenes.Root.Tests
     {
         private static void Start(Func<bool> until)
         {
+            // A new player process: its first initialization loads the menu.
+            typeof(RootBehaviour).GetField("firstInitialization", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
             global::Player.Program.Setup();
             SceneManager.LoadScene("Root");
             var deadline = DateTime.UtcNow.AddSeconds(15);
@@ -50,6 +53,26 @@ namespace ObvaRix.Mars.Scenes.Root.Tests
             Assert.Equal(1000, meta.Soft);
             Assert.Equal("Player", meta.UserName);
             Assert.Equal(1f, NavigationManager.Instance.ProgressShower.Progress);
+        }
+
+        [Fact]
+        public void With_the_server_down_the_connection_popup_shows_and_its_Retry_reaches_the_menu_once_the_server_is_up()
+        {
+            GameServerFixture.PointAt("http://127.0.0.1:" + GameServerFixture.FreePort());
+            AuthorizationManager.Instance.CurrentAccount = null;
+            PopupBehaviour popup = null;
+            Start(() => (popup = Object.FindObjectsOfType<PopupBehaviour>()
+                            .FirstOrDefault(p => p.transform.parent.GetComponent<Canvas>() != null)) != null);
+            Assert.Equal("CONNECTION PROBLEM", popup.TitleText);
+
+            using (new GameServerFixture())
+            {
+                SharedElements.Tests.RxSharedUIPresenterTests.Press("Retry");
+
+                var deadline = DateTime.UtcNow.AddSeconds(15);
+                PlayerLoop.Run(() => SceneManager.GetActiveScene().name == "Menu" || DateTime.UtcNow > deadline);
+                Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+            }
         }
 
         [Fact]
