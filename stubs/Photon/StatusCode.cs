@@ -6,6 +6,7 @@ namespace ExitGames.Client.Photon
     {
         Connect,
         Disconnect,
-        DisconnectByServer
+        DisconnectByServer,
+        ExceptionOnConnect
     }
 }

@@ -1,6 +1,6 @@
 // Part of the UniRx stand-in: Unity's main thread as a System.Reactive scheduler. Work runs in the
 // frames of the Unity stand-in's PlayerLoop, and time is that loop's Time.time, so a test that steps
-// the loop steps the timers too.
+// the loop steps the timers too. Periodic work (Interval) keeps its own period.
 using System;
 using System.Reactive.Concurrency;
 using System.Reactive.Disposables;
@@ -9,7 +9,7 @@ using Time = UnityEngine.Time;
 
 namespace UniRx
 {
-    internal sealed class MainThreadScheduler : IScheduler, ISchedulerPeriodic
+    internal sealed class MainThreadScheduler : IScheduler, ISchedulerPeriodic, IServiceProvider
     {
         public static readonly MainThreadScheduler Instance = new MainThreadScheduler();
 
@@ -47,6 +47,9 @@ namespace UniRx
         {
             return Schedule(state, dueTime - Now, action);
         }
+
+        /// <summary>System.Reactive asks for the periodic scheduling here; without it, it reschedules after each tick.</summary>
+        public object GetService(Type serviceType) => serviceType == typeof(ISchedulerPeriodic) ? this : null;
 
         /// <summary>
         /// Fires at most once a frame; a frame longer than the period does not queue up ticks.

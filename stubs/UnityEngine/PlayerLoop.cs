@@ -1,7 +1,8 @@
 // Part of the Unity engine stand-in: runs the frames that the Unity player would run. A program
 // calls Run (real time); a test calls Step with the frame's length. Work posted from any thread runs
 // on the next frame on the thread that steps the loop, which stands for Unity's main thread. After the
-// posted work, the timers and the Frame event, each frame runs the scripts (see Lifecycle).
+// posted work, the timers and the Frame event, each frame runs the scripts (see Lifecycle). Pause sends
+// the pause and resume that the player gets from the OS.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -92,6 +93,12 @@ namespace UnityEngine
                 last = now;
             }
         }
+
+        /// <summary>
+        /// The OS's part: the app goes into the background (true) or comes back (false); the awake
+        /// behaviours get OnApplicationPause.
+        /// </summary>
+        public static void Pause(bool paused) => Lifecycle.Broadcast("OnApplicationPause", paused);
 
         private static void Invoke(Action action)
         {

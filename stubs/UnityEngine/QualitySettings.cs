@@ -1,12 +1,16 @@
-// Part of the Unity engine stand-in: UnityEngine.QualitySettings, the player's quality levels by name and
-// the one in use.
+// Part of the Unity engine stand-in: UnityEngine.QualitySettings, the project's quality levels by name (as
+// its quality settings file holds them: Fast, Normal and Improved for Android and for Apple) and the one in
+// use, Normal (Android) at the start.
 namespace UnityEngine
 {
     public static class QualitySettings
     {
-        private static int level = names.Length - 1;
+        private static int level = 1;
 
-        public static string[] names => new[] { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
+        public static string[] names => new[]
+        {
+            "Fast (Android)", "Normal (Android)", "Improved (Android)", "Fast (Apple)", "Normal (Apple)", "Improved (Apple)"
+        };
 
         public static int GetQualityLevel() => level;
 

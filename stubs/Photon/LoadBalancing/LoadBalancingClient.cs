@@ -112,7 +112,8 @@ namespace ExitGames.Client.Photon.LoadBalancing
                 return;
             }
 
-            DisconnectedCause = statusCode == StatusCode.DisconnectByServer ? DisconnectCause.DisconnectByServer : DisconnectCause.None;
+            DisconnectedCause = statusCode == StatusCode.DisconnectByServer ? DisconnectCause.DisconnectByServer
+                : statusCode == StatusCode.ExceptionOnConnect ? DisconnectCause.ExceptionOnConnect : DisconnectCause.None;
             CurrentRoom = null;
             LocalPlayer = null;
             State = ClientState.Disconnected;

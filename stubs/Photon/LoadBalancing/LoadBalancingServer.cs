@@ -14,25 +14,36 @@ namespace ExitGames.Client.Photon.LoadBalancing
         private static readonly object Sync = new object();
         private static readonly Dictionary<string, Room> Rooms = new Dictionary<string, Room>();
         private static readonly List<LoadBalancingPeer> Peers = new List<LoadBalancingPeer>();
+        private static readonly Dictionary<string, long> DownUntil = new Dictionary<string, long>();
 
         /// <summary>The name of a room that a client has just opened.</summary>
         public static event Action<string> RoomOpened;
 
         /// <summary>
         /// Closes every connection of the user as a failing network would; each client learns it on
-        /// its next Service(), and its place in a room waits for the room's PlayerTtl.
+        /// its next Service(), and its place in a room waits for the room's PlayerTtl. For the time
+        /// given, the network stays down: the user's new connections are refused.
         /// </summary>
-        public static void Drop(string userId)
+        public static void Drop(string userId, TimeSpan down = default)
         {
             lock (Sync)
+            {
+                DownUntil[userId] = Environment.TickCount64 + (long) down.TotalMilliseconds;
                 foreach (var peer in Peers.FindAll(p => p.Client.UserId == userId))
                     Close(peer, StatusCode.DisconnectByServer);
+            }
         }
 
         internal static void Open(LoadBalancingPeer peer)
         {
             lock (Sync)
             {
+                if (DownUntil.TryGetValue(peer.Client.UserId ?? "", out var until) && Environment.TickCount64 < until)
+                {
+                    peer.Receive(StatusCode.ExceptionOnConnect);
+                    return;
+                }
+
                 peer.IsOpen = true;
                 Peers.Add(peer);
                 peer.Receive(StatusCode.Connect);

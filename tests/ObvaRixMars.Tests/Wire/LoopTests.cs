@@ -8,7 +8,7 @@ namespace ObvaRix.Mars.Engine.Wire.Tests
     public class LoopTests
     {
         [Fact]
-        public void Loop_runs_its_actions_in_order_on_every_tick_until_stopped()
+        public void Loop_runs_its_actions_in_order_on_every_tick_of_its_period_until_stopped()
         {
             var loop = new Loop(50);
             var order = "";
@@ -16,12 +16,13 @@ namespace ObvaRix.Mars.Engine.Wire.Tests
             loop.Insert(() => order += "b");
 
             loop.Run();
-            PlayerLoop.StepFor(0.5f, 0.025f);
+            // Frames of 16 ms, as the player runs them: a second holds 20 ticks of 50 ms.
+            PlayerLoop.StepFor(1f, 0.016f);
             loop.Stop();
             var ran = order.Length;
             PlayerLoop.StepFor(0.5f, 0.025f);
 
-            Assert.True(ran >= 10, order);
+            Assert.InRange(ran / 2, 19, 20);
             Assert.Equal(ran, order.Length);
             Assert.Equal("", order.Replace("ab", ""));
         }
