@@ -1,10 +1,12 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using ObvaRix.Mars.Accounts;
 using ObvaRix.Mars.Models.Meta;
 using ObvaRix.Mars.Models.Players.Leaderboard;
 using ObvaRix.Mars.Models.Skins;
+using ObvaRix.Mars.Navigation;
 using ObvaRix.Mars.Net.Tests;
 using ObvaRix.Mars.Scenes.Menu;
 using ObvaRix.Mars.Scenes.Menu.DailyRewards;
@@ -13,9 +15,11 @@ using ObvaRix.Mars.Scenes.Menu.Friends;
 using ObvaRix.Mars.Scenes.Menu.Friends.FriendPopups;
 using ObvaRix.Mars.Scenes.Menu.Leaderboard;
 using ObvaRix.Mars.Scenes.Menu.Matching;
+using ObvaRix.Mars.Scenes.Menu.Matching.MatchSetting;
 using ObvaRix.Mars.Scenes.Menu.Messages;
 using ObvaRix.Mars.Scenes.Menu.Profile;
 using ObvaRix.Mars.Scenes.Menu.Quests;
+using ObvaRix.Mars.Scenes.SharedElements;
 using ObvaRix.Mars.Settings.Meta;
 using ObvaRix.Mars.Settings.Player;
 using ObvaRix.Mars.Settings.Shop;
@@ -289,6 +293,52 @@ namespace ObvaRix.Mars.Tests.Menu
             }
         }
     
+        [Fact]
+        public void Play_shows_the_find_game_view_with_its_waiting_time_and_its_cancel_leaves_the_match()
+        {
+            var log = new StringWriter();
+            using (new GameServerFixture(log: TextWriter.Synchronized(log)))
+            {
+                Boot();
+                SimpleStorage.Instance.Db = null;
+                PrefsStorage.Instance.DidShowTutorial = true;
+                var settings = MenuScene.Make<MatchSettingsManagerBehaviour>();
+                RunUntil(() => settings.LastValue != null);
+                var prefabs = new GameObject("prefabs");
+                prefabs.SetActive(false);
+                var findGame = MenuScene.Make<FindGameViewBehaviour>(v => v.transform.SetParent(prefabs.transform));
+                var presenter = MenuScene.Make<SharedUiPresenterBehaviour>(p =>
+                {
+                    MenuScene.Set(p, "scene", WxScene.Menu);
+                    MenuScene.Set(p, "findGamePrefab", findGame.gameObject);
+                });
+                MenuScene.Make<FriendMonitorBehaviour>();
+                var search = MenuScene.Make<SearchMatchBehaviour>();
+                try
+                {
+                    MenuScene.Get<Button>(search, "playGameButton").onClick.Invoke();
+
+                    var view = UnityEngine.Object.FindObjectsOfType<FindGameViewBehaviour>().Single(v => v.gameObject.activeInHierarchy);
+                    var waiting = MenuScene.Get<Text>(MenuScene.Get<TimerBehaviour>(view, "timerBehaviour"), "timerText");
+                    Assert.StartsWith("WAITING FOR OTHER PLAYERS: ", waiting.text);
+                    // The stand-in has the match ready at once: the cancel comes right after the frame that hands
+                    // on the match id, before its ready state is handed on.
+                    RunUntil(() => MenuScene.Get<string>(SearchMatchManager.Instance, "matchId") != null);
+                    MenuScene.Get<Button>(view, "cancelButton").onClick.Invoke();
+                    RunUntil(() => SearchMatchManager.Instance.SearchingState == SearchMatchManager.SearchState.None);
+
+                    Assert.Contains("DELETE /match/leave?matchId=", log.ToString());
+                    Assert.False(view.gameObject.activeSelf);
+                    Assert.Null(SimpleStorage.Instance.Db);
+                }
+                finally
+                {
+                    // The Menu's presenter goes, so the next scene's presenter shows its views.
+                    UnityEngine.Object.DestroyImmediate(presenter.gameObject);
+                }
+            }
+        }
+
         [Fact]
         public void The_skins_and_slots_chosen_are_saved_when_the_menu_closes_and_load_again()
         {

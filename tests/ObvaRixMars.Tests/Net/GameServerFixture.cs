@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -13,9 +14,9 @@ namespace ObvaRix.Mars.Net.Tests
     /// </summary>
     public sealed class GameServerFixture : IDisposable
     {
-        public GameServerFixture(string minVersion = "1.0")
+        public GameServerFixture(string minVersion = "1.0", TextWriter log = null)
         {
-            Server = Server.Start(FreePort(), minVersion);
+            Server = Server.Start(FreePort(), minVersion, log);
             PointAt(Server.Url);
         }
 

@@ -12,12 +12,13 @@ namespace ObvaRix.Mars.Scenes.SharedElements
     public static partial class RxSharedUIPresenter
     {
         /// <summary>
-        /// Shows the scene's process view while the source runs (see ShowProcessObservable).
+        /// Shows the scene's process view while the source runs (see ShowProcessObservable); a caller
+        /// that fills the view (the match search) gets the find-game view.
         /// </summary>
         public static IObservable<T> AsProcessView<T>(this IObservable<T> source, WxScene scene,
-            Action<GameObject> processViewAction = null, bool isFindGame = false)
+            Action<GameObject> processViewAction = null)
         {
-            return new ShowProcessObservable<T>(source, scene, processViewAction, isFindGame);
+            return new ShowProcessObservable<T>(source, scene, processViewAction, null != processViewAction);
         }
 
         /// <summary>
