@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ExitGames.Client.Photon;
 using ObvaRix.Mars.Accounts;
+using ObvaRix.Mars.Engine.Analytics;
 using ObvaRix.Mars.Engine.Models;
 using ObvaRix.Mars.Engine.Models.Contracts;
 using ObvaRix.Mars.Engine.Models.Packets;
@@ -70,6 +71,21 @@ namespace ObvaRix.Mars.Hive.Tests
             Assert.Equal(("p2", 2, 1, 2, 0), (results.PlayerId, results.Place, results.Killer, results.Identity, results.Kills));
             // Second of two: 10 exp and 3 soft, honor 0 for no move, take or damage, rating -10.
             Assert.Equal((10, 3, 0, -10), (results.Exp, results.Soft, results.Honor, results.Rating));
+        }
+
+        [Fact]
+        public void A_landing_pick_is_tracked_and_counts_in_the_honor_of_the_results()
+        {
+            Join(PlayerId);
+            var frames = Join("p2");
+
+            Send(2, Codes.Position, new Position(-5, 0, 3));
+            Kill();
+            var results = Await<Death>(frames, Codes.DeathTrigger).packet.Results;
+
+            Assert.Equal(1, host.Engine.Tracker.Get(2, Keys.Position));
+            // Second of two with no move, take or damage, but landed where it picked: honor 1, not 0.
+            Assert.Equal(1, results.Honor);
         }
 
         [Fact]

@@ -120,8 +120,8 @@ namespace ObvaRix.Mars.Scenes.Hive
         }
 
         /// <summary>
-        /// The triggers become the packets the players' clients read, kills are tracked, and each
-        /// announced wave is loaded.
+        /// The triggers become the packets the players' clients read, kills and landing picks are
+        /// tracked, and each announced wave is loaded.
         /// </summary>
         private void Listen()
         {
@@ -130,6 +130,7 @@ namespace ObvaRix.Mars.Scenes.Hive
             engine.GetTrigger<StartTrigger>().Listener.Subscribe(_ => wire.Reliable(Codes.StartTrigger));
             engine.GetTrigger<EndTrigger>().Listener.Subscribe(_ => OnEnd());
             engine.GetTrigger<DeathTrigger>().Listener.Subscribe(OnDeath);
+            engine.GetTrigger<PositionTrigger>().Listener.Subscribe(identity => engine.Tracker.Increment(identity, Keys.Position));
             engine.GetTrigger<WaveTrigger>().Listener.Subscribe(wave => engine.Dispatch(new WaveAction(wave)));
             engine.GetTrigger<StageTrigger>().Listener.Subscribe(a => Share(Codes.StageTrigger,
                 new Mars.Engine.Models.Packets.Triggers.Stage(a.State, a.Stage.Id, engine.World.NextStageDef(engine.CurrentMillis(), a.Stage)?.Id)));
