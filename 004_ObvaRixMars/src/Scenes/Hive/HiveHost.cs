@@ -37,7 +37,8 @@ namespace ObvaRix.Mars.Scenes.Hive
     /// The realtime room's side of a match: for a room it reads the hive and the settings from the
     /// game server, runs the match engine, joins the room, dispatches the players' packets, and
     /// sends each player the frames of its own view with the triggers it is to see, and the
-    /// results after its death or at the end, which it also posts to the game server.
+    /// results after its death or at the end, which it also posts to the game server; after the end
+    /// it stops.
     /// </summary>
     public class HiveHost : IDisposable
     {
@@ -57,6 +58,8 @@ namespace ObvaRix.Mars.Scenes.Hive
         private Wire wire;
         private Loop loop;
         private Room room;
+        private bool ended;
+        private int posting;
 
         /// <summary>
         /// Starts the host of the room with the given name ("v1:wx:hiveId").
@@ -84,6 +87,7 @@ namespace ObvaRix.Mars.Scenes.Hive
             disposables.ForEach(d => d.Dispose());
             Engine?.Dispose();
             loop?.Stop();
+            loop = null;
             if (null != wire && wire.Connected)
             {
                 wire.Disconnect().FireAndForget();
@@ -180,6 +184,8 @@ namespace ObvaRix.Mars.Scenes.Hive
                     Own(actor.Identity, Codes.EndTrigger, new End(actor.Identity, PostResults(actor.Identity)));
                 }
             }
+
+            ended = true;
         }
 
         /// <summary>
@@ -211,7 +217,9 @@ namespace ObvaRix.Mars.Scenes.Hive
                 RewardResults = new RewardResults(),
                 Json = Json.AsJsonStringUnsafe(kills.DetailsOf(identity))
             };
-            disposables.Add(Executor.Execute(new PostMatchResults(Json.AsJson(results))).Subscribe(_ => { }, WxLogger.Err));
+            posting++;
+            disposables.Add(Executor.Execute(new PostMatchResults(Json.AsJson(results)))
+                .Subscribe(_ => { }, e => { posting--; WxLogger.Err(e); }, () => posting--));
             return results;
         }
 
@@ -331,6 +339,11 @@ namespace ObvaRix.Mars.Scenes.Hive
 
             sharedBuffer = EventsBuffer.Empty();
             ownBuffers.Clear();
+            // The match is over for the host once the end's results have gone out and are posted.
+            if (ended && 0 == posting)
+            {
+                Dispose();
+            }
         }
 
         /// <summary>
