@@ -2,16 +2,21 @@
 // the answer file kept for it under answers/ (answers/<path segments>/<METHOD>.json or .txt; a {name} folder
 // matches any segment), fills "$player" and "$playerId" in an answer with the caller's player and its id, and
 // keeps what PUT /player and PUT /player/nickname send, and what an answer's {"$player": {changes}} does to the
-// player (the price taken, the reward given), so that later answers read it back. Errors go out as
-// the game reads them: {"name", "typeError", "failureId"}.
+// player (the price taken, the reward given), so that later answers read it back; a "{name}" string in an answer
+// is the path segment that its {name} folder matched. An answer that would take the player's soft or hard below 0
+// is refused, and so is a purchase of what the shop's own answers price in real money when it comes without the
+// store's receipt. Each anonymous sign-in is a new account, each match search a new match, and the daily gifts
+// that a player took read back as taken. Errors go out as the game reads them: {"name", "typeError", "failureId"}.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json.Nodes;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace GameServer
@@ -29,6 +34,13 @@ namespace GameServer
 
         private readonly HttpListener listener = new HttpListener();
         private readonly ConcurrentDictionary<string, JsonObject> players = new ConcurrentDictionary<string, JsonObject>();
+
+        /// <summary>The daily gifts that each player took: gift id to the day (UTC) it was taken.</summary>
+        private readonly ConcurrentDictionary<string, Dictionary<int, DateTime>> gifts = new ConcurrentDictionary<string, Dictionary<int, DateTime>>();
+
+        /// <summary>The match searches so far: each one is a new match.</summary>
+        private int matches;
+
         private readonly string minVersion;
         private readonly TextWriter log;
 
@@ -113,7 +125,7 @@ namespace GameServer
                         return Error(400, "ValidationError", "DEVICE_ID_REQUIRED");
                     }
 
-                    var id = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(deviceId)), 0, 12).ToLowerInvariant();
+                    var id = RandomNumberGenerator.GetHexString(24, true);
                     return Json(new JsonObject {["player"] = Copy(PlayerOf(id)), ["token"] = TokenPrefix + id});
             }
 
@@ -127,6 +139,21 @@ namespace GameServer
                 }
 
                 player = PlayerOf(authorization.Substring(Bearer.Length + TokenPrefix.Length));
+            }
+
+            switch (path)
+            {
+                case "/auth/facebook":
+                case "/auth/gamecenter":
+                    // The stand-in can't check a sign-in token, so none passes.
+                    return Error(400, "ValidationError", "INVALID_TOKEN");
+                case "/match/find":
+                    return (200, "match-" + Interlocked.Increment(ref matches), "text/plain");
+            }
+
+            if (method == "POST" && !request.HasEntityBody && InApp(path))
+            {
+                return Error(400, "ValidationError", "RECEIPT_REQUIRED");
             }
 
             if (method == "PUT" && (path == "/player" || path == "/player/nickname"))
@@ -164,12 +191,93 @@ namespace GameServer
             }
 
             var node = JsonNode.Parse(answer);
-            if (player != null)
+            if (player == null)
             {
-                Fill(node, player);
+                return Json(node);
+            }
+
+            lock (player)
+            {
+                if (!Affordable(node, player) || path == "/gifts/use" && !TakeGift(node, player))
+                {
+                    return Error(400, "ValidationError", "INVALID_STATE");
+                }
+
+                if (path == "/gifts")
+                {
+                    MarkGifts(node, player);
+                }
+
+                Fill(node, player, Matched(file, path.Split('/', StringSplitOptions.RemoveEmptyEntries)));
             }
 
             return Json(node);
+        }
+
+        /// <summary>The path's segments that the answer file's {name} folders matched, by their {name}.</summary>
+        private static Dictionary<string, string> Matched(string file, string[] segments) =>
+            Path.GetRelativePath(Answers, Path.GetDirectoryName(file)).Split(Path.DirectorySeparatorChar)
+                .Select((folder, i) => (folder, segment: segments[i]))
+                .Where(x => x.folder.StartsWith("{"))
+                .ToDictionary(x => x.folder, x => x.segment);
+
+        /// <summary>Whether the path buys a product that the shop's own answers (its items, its offers) price in real money.</summary>
+        private static bool InApp(string path)
+        {
+            var (catalogue, list, key) = path.StartsWith("/shop/buy/") ? ("shop/items", "items", "id")
+                : path.StartsWith("/offer/") ? ("offer", "offers", "name") : default;
+            var file = catalogue == null ? null : Path.Combine(Answers, catalogue, "GET.json");
+            return file != null && File.Exists(file) && JsonNode.Parse(File.ReadAllText(file))[list] is JsonArray products &&
+                   products.Any(p => (string) p?[key] == path.Split('/')[^1] && (string) p?["currency"] == "real");
+        }
+
+        /// <summary>Whether each {"$player": {changes}} of an answer leaves the player's soft and hard at 0 or more.</summary>
+        private static bool Affordable(JsonNode node, JsonObject player)
+        {
+            long Number(JsonNode n) => n is JsonValue v && v.TryGetValue<long>(out var number) ? number : 0;
+            return Changes(node).All(changes => new[] {"soft", "hard"}.All(key => Number(player[key]) + Number(changes[key]) >= 0));
+        }
+
+        private static IEnumerable<JsonObject> Changes(JsonNode node) => node switch
+        {
+            JsonObject o when o["$player"] is JsonObject changes => new[] {changes},
+            JsonObject o => o.SelectMany(p => Changes(p.Value)),
+            JsonArray a => a.SelectMany(Changes),
+            _ => Enumerable.Empty<JsonObject>()
+        };
+
+        private Dictionary<int, DateTime> GiftsOf(JsonObject player) =>
+            gifts.GetOrAdd(player["id"]!.GetValue<string>(), _ => new Dictionary<int, DateTime>());
+
+        /// <summary>
+        /// The week of gifts as the player took them: the taken ones, and the first of the others can be taken
+        /// unless the player took one today.
+        /// </summary>
+        private void MarkGifts(JsonNode answer, JsonObject player)
+        {
+            var taken = GiftsOf(player);
+            var canTake = !taken.ContainsValue(DateTime.UtcNow.Date);
+            foreach (var gift in answer["gifts"]?.AsArray() ?? new JsonArray())
+            {
+                var isTaken = taken.ContainsKey((int) gift["gift"]["id"]);
+                gift["isTaken"] = isTaken;
+                gift["canTake"] = canTake && !isTaken;
+                canTake &= isTaken;
+            }
+        }
+
+        /// <summary>The gift that the answer gives is taken today, unless it was taken or the player took one today.</summary>
+        private bool TakeGift(JsonNode answer, JsonObject player)
+        {
+            var taken = GiftsOf(player);
+            var id = (int) answer["gift"]["id"];
+            if (taken.ContainsKey(id) || taken.ContainsValue(DateTime.UtcNow.Date))
+            {
+                return false;
+            }
+
+            taken[id] = DateTime.UtcNow.Date;
+            return true;
         }
 
         /// <summary>The answer file of a path: a folder named as the segment first, else a {name} folder.</summary>
@@ -203,7 +311,7 @@ namespace GameServer
             }
         }
 
-        private static void Fill(JsonNode node, JsonObject player)
+        private static void Fill(JsonNode node, JsonObject player, Dictionary<string, string> matched)
         {
             JsonNode Value(JsonNode n)
             {
@@ -214,7 +322,9 @@ namespace GameServer
                 }
 
                 var text = n is JsonValue v && v.TryGetValue<string>(out var t) ? t : null;
-                return text == "$player" ? Copy(player) : text == "$playerId" ? JsonValue.Create(player["id"]?.GetValue<string>()) : null;
+                return text == "$player" ? Copy(player)
+                    : text == "$playerId" ? JsonValue.Create(player["id"]?.GetValue<string>())
+                    : text != null && matched.TryGetValue(text, out var segment) ? JsonValue.Create(segment) : null;
             }
 
             if (node is JsonObject obj)
@@ -223,7 +333,7 @@ namespace GameServer
                 {
                     var value = Value(obj[key]);
                     if (value != null) obj[key] = value;
-                    else Fill(obj[key], player);
+                    else Fill(obj[key], player, matched);
                 }
             }
             else if (node is JsonArray array)
@@ -232,7 +342,7 @@ namespace GameServer
                 {
                     var value = Value(array[i]);
                     if (value != null) array[i] = value;
-                    else Fill(array[i], player);
+                    else Fill(array[i], player, matched);
                 }
             }
         }

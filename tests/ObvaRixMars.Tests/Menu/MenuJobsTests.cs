@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -336,6 +337,29 @@ namespace ObvaRix.Mars.Tests.Menu
                     // The Menu's presenter goes, so the next scene's presenter shows its views.
                     UnityEngine.Object.DestroyImmediate(presenter.gameObject);
                 }
+            }
+        }
+
+        [Fact]
+        public void Playing_again_searches_a_match_of_its_own()
+        {
+            using (new GameServerFixture())
+            {
+                Boot();
+                PrefsStorage.Instance.DidShowTutorial = true;
+                var matches = new List<string>();
+                for (var i = 0; i < 2; i++)
+                {
+                    // "Play again" asks for the automatic search and loads the menu, whose search starts it.
+                    SimpleStorage.Instance.Db = null;
+                    PrefsStorage.Instance.AutoSearchGame = true;
+                    MenuScene.Make<FriendMonitorBehaviour>();
+                    MenuScene.Make<SearchMatchBehaviour>();
+                    RunUntil(() => SimpleStorage.Instance.Db != null);
+                    matches.Add(SimpleStorage.Instance.Db.Hive.Id);
+                }
+
+                Assert.Equal(2, matches.Distinct().Count());
             }
         }
 
