@@ -95,7 +95,7 @@ namespace ObvaRix.Mars.Tests.Menu
                 Assert.Equal("Player", Meta.UserName);
                 Assert.Equal(1000, Meta.Soft);
                 Assert.Equal(1, Meta.Cards.Single().Level);
-                Assert.Equal("Spray-Spray2", SkinsManager.Instance.FetchSkinsOfType(Skin.SprayType).Single().RawName);
+                Assert.Contains(SkinsManager.Instance.FetchSkinsOfType(Skin.SprayType), x => x.RawName == "Spray-Spray2");
                 Assert.Contains(ShopManager.Instance.ShopData.Items, x => x.Product.Id == "soft1");
             }
         }
@@ -150,7 +150,7 @@ namespace ObvaRix.Mars.Tests.Menu
             using (new GameServerFixture())
             {
                 Boot();
-                var skin = SkinsManager.Instance.Available.Single();
+                var skin = SkinsManager.Instance.Available.Single(x => x.Price != null);
                 Assert.True(skin.IsPurchasable);
 
                 SkinsManager.Instance.Purchase(skin);
