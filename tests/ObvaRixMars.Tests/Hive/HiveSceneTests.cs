@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using ObvaRix.Mars.Behaviours.Actor;
 using ObvaRix.Mars.Behaviours.Views.Inventory;
 using ObvaRix.Mars.Engine.Models.Commons;
 using ObvaRix.Mars.Engine.Models.Packets;
@@ -13,6 +14,7 @@ using ObvaRix.Mars.Scenes.Hive.Ui;
 using ObvaRix.Mars.Tests.Menu;
 using UniRx;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using ItemPackets = ObvaRix.Mars.Engine.Models.Packets.Items;
@@ -105,6 +107,27 @@ namespace ObvaRix.Mars.Tests.Hive
                 var consume = scene.Received<ItemPackets.Consume>(Codes.Consume).Single();
                 Assert.Equal(ItemPackets.Consume.Start, consume.State);
                 Assert.Equal(medkit, consume.ItemId);
+            }
+        }
+
+        [Fact]
+        public void A_player_who_stood_still_and_crouched_walks_on_with_the_joystick()
+        {
+            using (var scene = new HiveScene().Start())
+            {
+                scene.SendFrame(scene.World());
+                var actor = scene.Render.FindLocalActor();
+                // Still for more than the 2 s crouch delay.
+                PlayerLoop.StepFor(2.5f, 0.05f);
+                Assert.True(actor.GetComponent<ActorTransformBehaviour>().CrouchEnabled);
+                var from = actor.transform.position;
+
+                var joystick = scene.Ui.TransformJoystick;
+                joystick.OnPointerDown(new PointerEventData {position = Vector2.zero});
+                joystick.OnDrag(new PointerEventData {position = new Vector2(50f, 0f)});
+                PlayerLoop.StepFor(1f, 0.05f);
+
+                Assert.True(actor.transform.position.x > from.x + 1f);
             }
         }
 
