@@ -60,6 +60,64 @@ namespace ObvaRix.Mars.Settings.Meta
                 });
         }
 
+        public IObservable<AuthResult> SpawnBoxAsync()
+        {
+            return Executor.Execute<AuthResult>(new GetBoxSpawnRequest())
+                .Select(result =>
+                {
+                    MetaData.UpdateValueBoxSpawn(result);
+                    return result;
+                });
+        }
+
+        /// <summary>
+        /// Starts unlocking the box; a box is named in the box paths by its position.
+        /// </summary>
+        public IObservable<AuthResult> TapBoxAsync(BoxDef box)
+        {
+            return Executor.Execute<AuthResult>(new GetBoxTapRequest(box.Position.ToString()))
+                .Select(result =>
+                {
+                    MetaData.UpdateValueBoxTap(result);
+                    return result;
+                });
+        }
+
+        public IObservable<SkipCostDef> GetCostForSkipTimeAsync(BoxDef box)
+        {
+            return Executor.Execute<SkipCostDef>(new GetCostForSkipTime(box.Position.ToString()));
+        }
+
+        public IObservable<BoxSkipTimeByHardDef> SkipTimeByHardAsync(BoxDef box)
+        {
+            return Executor.Execute<BoxSkipTimeByHardDef>(new GetBoxSkipTimeByHard(box.Position.ToString()))
+                .Select(result =>
+                {
+                    MetaData.UpdateValue(result, box.Type);
+                    return result;
+                });
+        }
+
+        public IObservable<BoxSkipTimeViaAd> SkipTimeViaAdAsync(BoxDef box)
+        {
+            return Executor.Execute<BoxSkipTimeViaAd>(new GeBoxSkipTimeViaAdRequest(box.Position.ToString()))
+                .Select(result =>
+                {
+                    MetaData.UpdateValue(result, box.Type);
+                    return result;
+                });
+        }
+
+        public IObservable<OpenBoxDef> OpenBoxAsync(BoxDef box)
+        {
+            return Executor.Execute<OpenBoxDef>(new GetOpenBoxRequest(box.Position.ToString()))
+                .Select(result =>
+                {
+                    MetaData.UpdateValue(result, box.Type);
+                    return result;
+                });
+        }
+
         /// <summary>
         /// Debug: saves a won match for the player and counts the save.
         /// </summary>
