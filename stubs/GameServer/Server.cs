@@ -7,6 +7,7 @@
 // is refused, and so is a purchase of what the shop's own answers price in real money when it comes without the
 // store's receipt. Each anonymous sign-in is a new account, each match search a new match, and the daily gifts
 // that a player took read back as taken. Errors go out as the game reads them: {"name", "typeError", "failureId"}.
+// The box paths keep the player's boxes: their slots, unlock times and loot (Box).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -208,6 +209,12 @@ namespace GameServer
                     MarkGifts(node, player);
                 }
 
+                var refused = Box(path, player, node);
+                if (refused != null)
+                {
+                    return refused.Value;
+                }
+
                 Fill(node, player, Matched(file, path.Split('/', StringSplitOptions.RemoveEmptyEntries)));
             }
 
@@ -361,6 +368,83 @@ namespace GameServer
                         : change.Value?.DeepClone();
                 }
             }
+        }
+
+        /// <summary>
+        /// What the box paths (/box/spawn, /box/{position}/...) do to the player's boxes before their answer is
+        /// filled: a spawn puts the next box type in the first free slot, a tap starts its unlocking, a skip by an ad
+        /// takes AdSkip off it, a skip by hard ends it, an open takes the box out and adds its answer's loot cards to
+        /// the player's cards (the soft and the price are the answer's {"$player": changes}). Each box's timeLeft is
+        /// read from the time it unlocks at, for every answer.
+        /// </summary>
+        private static (int, string, string)? Box(string path, JsonObject player, JsonNode answer)
+        {
+            const int slots = 4;
+            const long unlock = 3 * 3600 * 1000;
+            const long adSkip = 30 * 60 * 1000;
+            var now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            var segments = path.Split('/', StringSplitOptions.RemoveEmptyEntries);
+            lock (player)
+            {
+                var boxes = (JsonArray) player["boxes"];
+                var positions = boxes.Select(b => b["position"].GetValue<int>()).ToList();
+                if (path == "/box/spawn")
+                {
+                    var free = Enumerable.Range(0, slots).Except(positions).ToList();
+                    if (free.Count == 0)
+                    {
+                        return Error(400, "ValidationError", "NO_FREE_SLOT");
+                    }
+
+                    boxes.Add(new JsonObject {["id"] = Guid.NewGuid().ToString("N"), ["position"] = free[0], ["type"] = player["nextBoxType"]?.DeepClone()});
+                }
+                else if (segments.Length >= 3 && segments[0] == "box")
+                {
+                    var box = boxes.FirstOrDefault(b => b["position"].GetValue<int>().ToString() == segments[1]);
+                    var action = string.Join("/", segments.Skip(2));
+                    var unlockAt = box?["unlockAt"]?.GetValue<long>();
+                    if (box == null)
+                    {
+                        return Error(404, "NotFound", "BOX_NOT_FOUND");
+                    }
+
+                    if (action != "tap" && (unlockAt == null || action == "open" && unlockAt > now))
+                    {
+                        return Error(400, "ValidationError", "BOX_LOCKED");
+                    }
+
+                    switch (action)
+                    {
+                        case "tap":
+                            box["unlockAt"] = now + unlock;
+                            break;
+                        case "skip/ad":
+                            box["unlockAt"] = unlockAt - adSkip;
+                            break;
+                        case "skip/hard":
+                            box["unlockAt"] = now;
+                            break;
+                        case "open":
+                            boxes.Remove(box);
+                            var cards = (JsonArray) player["cards"];
+                            foreach (var card in answer["loot"]["cards"].AsArray())
+                            {
+                                var held = cards.FirstOrDefault(c => c["id"].GetValue<string>() == card["id"].GetValue<string>());
+                                if (held != null) held["count"] = held["count"].GetValue<long>() + card["count"].GetValue<long>();
+                                else cards.Add(card.DeepClone());
+                            }
+
+                            break;
+                    }
+                }
+
+                foreach (var box in boxes.Where(b => b["unlockAt"] != null))
+                {
+                    box["timeLeft"] = Math.Max(0, box["unlockAt"].GetValue<long>() - now);
+                }
+            }
+
+            return null;
         }
 
         private static (int, string, string) Json(JsonNode node) => (200, node.ToJsonString(), "application/json");
