@@ -374,8 +374,8 @@ namespace GameServer
         /// What the box paths (/box/spawn, /box/{position}/...) do to the player's boxes before their answer is
         /// filled: a spawn puts the next box type in the first free slot, a tap starts its unlocking, a skip by an ad
         /// takes AdSkip off it, a skip by hard ends it, an open takes the box out and adds its answer's loot cards to
-        /// the player's cards (the soft and the price are the answer's {"$player": changes}). Each box's timeLeft is
-        /// read from the time it unlocks at, for every answer.
+        /// the player's cards, as the additional card of an ad (/box/ad) does (the soft and the price are the answer's
+        /// {"$player": changes}). Each box's timeLeft is read from the time it unlocks at, for every answer.
         /// </summary>
         private static (int, string, string)? Box(string path, JsonObject player, JsonNode answer)
         {
@@ -426,16 +426,13 @@ namespace GameServer
                             break;
                         case "open":
                             boxes.Remove(box);
-                            var cards = (JsonArray) player["cards"];
-                            foreach (var card in answer["loot"]["cards"].AsArray())
-                            {
-                                var held = cards.FirstOrDefault(c => c["id"].GetValue<string>() == card["id"].GetValue<string>());
-                                if (held != null) held["count"] = held["count"].GetValue<long>() + card["count"].GetValue<long>();
-                                else cards.Add(card.DeepClone());
-                            }
-
+                            AddLootCards(player, answer);
                             break;
                     }
+                }
+                else if (path == "/box/ad")
+                {
+                    AddLootCards(player, answer);
                 }
 
                 foreach (var box in boxes.Where(b => b["unlockAt"] != null))
@@ -445,6 +442,18 @@ namespace GameServer
             }
 
             return null;
+        }
+
+        /// <summary>The answer's loot cards join the player's cards.</summary>
+        private static void AddLootCards(JsonObject player, JsonNode answer)
+        {
+            var cards = (JsonArray) player["cards"];
+            foreach (var card in answer["loot"]["cards"].AsArray())
+            {
+                var held = cards.FirstOrDefault(c => c["id"].GetValue<string>() == card["id"].GetValue<string>());
+                if (held != null) held["count"] = held["count"].GetValue<long>() + card["count"].GetValue<long>();
+                else cards.Add(card.DeepClone());
+            }
         }
 
         private static (int, string, string) Json(JsonNode node) => (200, node.ToJsonString(), "application/json");

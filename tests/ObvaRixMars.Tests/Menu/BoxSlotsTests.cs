@@ -54,8 +54,12 @@ namespace ObvaRix.Mars.Tests.Menu
                 string Time() => MenuScene.Get<Text>(slot, "timeText").text;
                 void Tap() => MenuScene.Get<Button>(slot, "button").onClick.Invoke();
 
-                MenuScene.Get<Button>(boxes, "spawnButton").onClick.Invoke();
+                var spawn = MenuScene.Get<Button>(boxes, "spawnButton");
+                Assert.Equal("10 / 10", MenuScene.Get<Text>(boxes, "pointsText").text);
+                spawn.onClick.Invoke();
                 RunUntil(() => MenuScene.Get<Text>(slot, "typeText").text == "BRONZE");
+                // The victory points went into the box.
+                Assert.False(spawn.interactable);
                 Tap();
                 RunUntil(() => Time() == "03:00:00" || Time().StartsWith("02:59:"));
 
@@ -74,6 +78,11 @@ namespace ObvaRix.Mars.Tests.Menu
                 Assert.Equal(1050, Meta.Soft);
                 Assert.Equal(8, Meta.Cards.Single().Count);
                 Assert.Equal("", MenuScene.Get<Text>(slot, "typeText").text);
+
+                // An ad on the loot screen adds a card.
+                MenuScene.Get<Button>(loot, "showAdButton").onClick.Invoke();
+                RunUntil(() => Meta.Cards.Single().Count == 9);
+                Assert.Single(MenuScene.Get<Transform>(loot, "adsContentLayout").Cast<Transform>());
             }
         }
     }
