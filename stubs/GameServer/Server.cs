@@ -8,6 +8,7 @@
 // store's receipt. Each anonymous sign-in is a new account, each match search a new match, and the daily gifts
 // that a player took read back as taken. Errors go out as the game reads them: {"name", "typeError", "failureId"}.
 // The box paths keep the player's boxes: their slots, unlock times and loot (Box).
+// What a player deletes under /friends stays out of its friends and invites lists (see Removed).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -41,6 +42,9 @@ namespace GameServer
 
         /// <summary>The match searches so far: each one is a new match.</summary>
         private int matches;
+
+        /// <summary>What each player deleted under /friends, by the player's id and the deleted id.</summary>
+        private readonly ConcurrentDictionary<(string player, string id), bool> removed = new ConcurrentDictionary<(string, string), bool>();
 
         private readonly string minVersion;
         private readonly TextWriter log;
@@ -216,6 +220,7 @@ namespace GameServer
                 }
 
                 Fill(node, player, Matched(file, path.Split('/', StringSplitOptions.RemoveEmptyEntries)));
+                Removed(method, path, player, node);
             }
 
             return Json(node);
@@ -285,6 +290,33 @@ namespace GameServer
 
             taken[id] = DateTime.UtcNow.Date;
             return true;
+        }
+
+        /// <summary>
+        /// What a player deletes under /friends (a friend, an invite that it sent) is kept by its id and left out of
+        /// the lists that the player reads there afterwards.
+        /// </summary>
+        private void Removed(string method, string path, JsonObject player, JsonNode answer)
+        {
+            if (!path.StartsWith("/friends"))
+            {
+                return;
+            }
+
+            var playerId = player["id"].GetValue<string>();
+            if (method == "DELETE")
+            {
+                removed[(playerId, path.Substring(path.LastIndexOf('/') + 1))] = true;
+                return;
+            }
+
+            foreach (var list in answer.AsObject().Select(p => p.Value).OfType<JsonArray>())
+            {
+                foreach (var item in list.Where(i => removed.ContainsKey((playerId, i?["id"]?.GetValue<string>()))).ToList())
+                {
+                    list.Remove(item);
+                }
+            }
         }
 
         /// <summary>The answer file of a path: a folder named as the segment first, else a {name} folder.</summary>
