@@ -82,7 +82,7 @@ namespace ObvaRix.Mars.Scenes.Menu.Friends.FriendsInformation
 			// rejected cards ignore both buttons.
 			if (currentData.GetInvate != null)
 			{
-				UnconfirmInvate(currentData.GetInvate);
+				UnconfirmInvate(currentData.GetInvate, ClearView);
 			}
 			else if (currentData.NewParty != null)
 			{
@@ -99,7 +99,7 @@ namespace ObvaRix.Mars.Scenes.Menu.Friends.FriendsInformation
             
 			if (currentData.GetInvate != null)
 			{
-				ConfirmInvate(currentData.GetInvate);
+				ConfirmInvate(currentData.GetInvate, ClearView);
 			}
 			else if (currentData.NewParty != null)
 			{
@@ -212,15 +212,18 @@ namespace ObvaRix.Mars.Scenes.Menu.Friends.FriendsInformation
 			}
 		}
 
-		private void ConfirmInvate(Invite invite)
+		/// <summary>
+		/// Also the friends list's accept and decline (FriendCellBehaviour).
+		/// </summary>
+		public static void ConfirmInvate(Invite invite, Action completed = null)
 		{
 			new GetFriendsСonfirmRequest(invite.Id)
 				.Execute()
 				.AsProcessView(WxScene.Menu)
 				.Subscribe(x =>
 				{
-					// Local friend data is updated only on success, but the card is cleared in the
-					// completion handler, after success or an empty result.
+					// Local friend data is updated only on success, but completed (the card's clearing)
+					// runs in the completion handler, after success or an empty result.
 					FriendMonitorBehaviour.FriendsData.UpdateConfirmInvate(invite);
 				
 					MessageControllerBehaviour.Instance.ShowDevelopMessage("Confirm " + x.Invite.SenderId);
@@ -228,10 +231,10 @@ namespace ObvaRix.Mars.Scenes.Menu.Friends.FriendsInformation
 				{
 					WxLogger.Err(ex);
 				},
-					() => ClearView());
+					() => completed?.Invoke());
 		}
 
-		private void UnconfirmInvate(Invite invite)
+		public static void UnconfirmInvate(Invite invite, Action completed = null)
 		{
 			new GetFriendsUnconfirmRequest(invite.Id)
 				.Execute(false)
@@ -243,7 +246,7 @@ namespace ObvaRix.Mars.Scenes.Menu.Friends.FriendsInformation
 				{
 					WxLogger.Err(ex);
 				},
-					() => ClearView());
+					() => completed?.Invoke());
 		}
 
 		private void ConfirmGroupInvate(PartyInvite currentDataNewParty)
