@@ -5,8 +5,8 @@
 // player (the price taken, the reward given), so that later answers read it back; a "{name}" string in an answer
 // is the path segment that its {name} folder matched. An answer that would take the player's soft or hard below 0
 // is refused, and so is a purchase of what the shop's own answers price in real money when it comes without the
-// store's receipt. Each anonymous sign-in is a new account, each match search a new match, and the daily gifts
-// that a player took read back as taken. Errors go out as the game reads them: {"name", "typeError", "failureId"}.
+// store's receipt. Each anonymous sign-in is a new account, each match search and each party that a player offers
+// a new match, and the daily gifts that a player took read back as taken. Errors go out as the game reads them: {"name", "typeError", "failureId"}.
 // The box paths keep the player's boxes: their slots, unlock times and loot (Box).
 // What a player deletes under /friends stays out of its friends and invites lists (see Removed).
 using System;
@@ -42,6 +42,9 @@ namespace GameServer
 
         /// <summary>The match searches so far: each one is a new match.</summary>
         private int matches;
+
+        /// <summary>The match of each player's party: a new one for each party that the player offers.</summary>
+        private readonly ConcurrentDictionary<string, string> partyMatches = new ConcurrentDictionary<string, string>();
 
         /// <summary>What each player deleted under /friends, by the player's id and the deleted id.</summary>
         private readonly ConcurrentDictionary<(string player, string id), bool> removed = new ConcurrentDictionary<(string, string), bool>();
@@ -153,7 +156,12 @@ namespace GameServer
                     // The stand-in can't check a sign-in token, so none passes.
                     return Error(400, "ValidationError", "INVALID_TOKEN");
                 case "/match/find":
-                    return (200, "match-" + Interlocked.Increment(ref matches), "text/plain");
+                    return (200, NewMatch(), "text/plain");
+            }
+
+            if (path.StartsWith("/party/invites/offer/"))
+            {
+                partyMatches.TryRemove(player["id"].GetValue<string>(), out _);
             }
 
             if (method == "POST" && !request.HasEntityBody && InApp(path))
@@ -213,6 +221,11 @@ namespace GameServer
                     MarkGifts(node, player);
                 }
 
+                if (method == "GET" && path.Count(c => c == '/') == 2 && path.StartsWith("/party/") && node["party"] is JsonObject party)
+                {
+                    party["matchId"] = partyMatches.GetOrAdd(player["id"].GetValue<string>(), _ => NewMatch());
+                }
+
                 var refused = Box(path, player, node);
                 if (refused != null)
                 {
@@ -225,6 +238,8 @@ namespace GameServer
 
             return Json(node);
         }
+
+        private string NewMatch() => "match-" + Interlocked.Increment(ref matches);
 
         /// <summary>The path's segments that the answer file's {name} folders matched, by their {name}.</summary>
         private static Dictionary<string, string> Matched(string file, string[] segments) =>
