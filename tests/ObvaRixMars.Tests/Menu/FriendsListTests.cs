@@ -6,7 +6,6 @@ using ObvaRix.Mars.Scenes.Menu.Friends.Party;
 using ObvaRix.Mars.Scenes.Menu.Matching;
 using ObvaRix.Mars.Storage;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -47,11 +46,9 @@ namespace ObvaRix.Mars.Tests.Menu
                 MenuScene.Get<Button>(Row("Mate"), "inviteToPartyButton").onClick.Invoke();
                 var waiting = MenuScene.Get<WaitingForFriendBehaviour>(monitor, "partyWaiterBehaviour");
                 MenuJobsTests.RunUntil(() => waiting.IsOpen);
-                MenuJobsTests.RunUntil(() => SimpleStorage.Instance.Db != null);
+                MenuJobsTests.RunUntilTheMatchLoads();
                 Assert.False(waiting.IsOpen);
                 Assert.Equal(MatchMode.Duo, SearchMatchManager.Instance.FindingMatchMode);
-                // The search's match loads the Hive scene; it comes in here, not in the next test.
-                MenuJobsTests.RunUntil(() => SceneManager.GetActiveScene().name == "Hive");
             }
         }
     }

@@ -28,6 +28,7 @@ using ObvaRix.Mars.Storage;
 using UniRx;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -82,6 +83,16 @@ namespace ObvaRix.Mars.Tests.Menu
             }
 
             Assert.True(done());
+        }
+
+        /// <summary>
+        /// Runs until a search's match is in SimpleStorage and the search has loaded its Hive scene, so that the
+        /// scene comes in here and not in a later test.
+        /// </summary>
+        internal static void RunUntilTheMatchLoads()
+        {
+            var menu = SceneManager.GetActiveScene();
+            RunUntil(() => SimpleStorage.Instance.Db != null && SceneManager.GetActiveScene() != menu);
         }
 
         [Fact]
@@ -287,7 +298,7 @@ namespace ObvaRix.Mars.Tests.Menu
 
                 MenuScene.Make<SearchMatchBehaviour>();
 
-                RunUntil(() => SimpleStorage.Instance.Db != null);
+                RunUntilTheMatchLoads();
                 Assert.Equal("match-1", SimpleStorage.Instance.Db.Hive.Id);
                 Assert.Equal(1, SimpleStorage.Instance.LocalIdentity);
                 Assert.Equal(SearchMatchManager.SearchState.None, SearchMatchManager.Instance.SearchingState);
@@ -355,7 +366,7 @@ namespace ObvaRix.Mars.Tests.Menu
                     PrefsStorage.Instance.AutoSearchGame = true;
                     MenuScene.Make<FriendMonitorBehaviour>();
                     MenuScene.Make<SearchMatchBehaviour>();
-                    RunUntil(() => SimpleStorage.Instance.Db != null);
+                    RunUntilTheMatchLoads();
                     matches.Add(SimpleStorage.Instance.Db.Hive.Id);
                 }
 
