@@ -28,7 +28,7 @@ namespace ObvaRix.Mars.Scenes.SharedElements.Tests
             target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 
         /// <summary>Presses the button of a popup on the screen, as a tap does.</summary>
-        public static void Press(string buttonText) =>
+        internal static void Press(string buttonText) =>
             Object.FindObjectsOfType<PopupButtonBehaviour>().First(b => b.ButtonText == buttonText)
                 .GetComponent<Button>().onClick.Invoke();
 
