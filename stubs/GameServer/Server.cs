@@ -422,7 +422,8 @@ namespace GameServer
         /// filled: a spawn puts the next box type in the first free slot, a tap starts its unlocking, a skip by an ad
         /// takes AdSkip off it, a skip by hard ends it, an open takes the box out and adds its answer's loot cards to
         /// the player's cards, as the additional card of an ad (/box/ad) does (the soft and the price are the answer's
-        /// {"$player": changes}). Each box's timeLeft is read from the time it unlocks at, for every answer.
+        /// {"$player": changes}). Each box's timeLeft is read from the time it unlocks at, for every answer. Answer calls it
+        /// under the player's lock.
         /// </summary>
         private static (int, string, string)? Box(string path, JsonObject player, JsonNode answer)
         {
@@ -431,61 +432,58 @@ namespace GameServer
             const long adSkip = 30 * 60 * 1000;
             var now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
             var segments = path.Split('/', StringSplitOptions.RemoveEmptyEntries);
-            lock (player)
+            var boxes = (JsonArray) player["boxes"];
+            var positions = boxes.Select(b => b["position"].GetValue<int>()).ToList();
+            if (path == "/box/spawn")
             {
-                var boxes = (JsonArray) player["boxes"];
-                var positions = boxes.Select(b => b["position"].GetValue<int>()).ToList();
-                if (path == "/box/spawn")
+                var free = Enumerable.Range(0, slots).Except(positions).ToList();
+                if (free.Count == 0)
                 {
-                    var free = Enumerable.Range(0, slots).Except(positions).ToList();
-                    if (free.Count == 0)
-                    {
-                        return Error(400, "ValidationError", "NO_FREE_SLOT");
-                    }
-
-                    boxes.Add(new JsonObject {["id"] = Guid.NewGuid().ToString("N"), ["position"] = free[0], ["type"] = player["nextBoxType"]?.DeepClone()});
-                }
-                else if (segments.Length >= 3 && segments[0] == "box")
-                {
-                    var box = boxes.FirstOrDefault(b => b["position"].GetValue<int>().ToString() == segments[1]);
-                    var action = string.Join("/", segments.Skip(2));
-                    var unlockAt = box?["unlockAt"]?.GetValue<long>();
-                    if (box == null)
-                    {
-                        return Error(404, "NotFound", "BOX_NOT_FOUND");
-                    }
-
-                    if (action != "tap" && (unlockAt == null || action == "open" && unlockAt > now))
-                    {
-                        return Error(400, "ValidationError", "BOX_LOCKED");
-                    }
-
-                    switch (action)
-                    {
-                        case "tap":
-                            box["unlockAt"] = now + unlock;
-                            break;
-                        case "skip/ad":
-                            box["unlockAt"] = unlockAt - adSkip;
-                            break;
-                        case "skip/hard":
-                            box["unlockAt"] = now;
-                            break;
-                        case "open":
-                            boxes.Remove(box);
-                            AddLootCards(player, answer);
-                            break;
-                    }
-                }
-                else if (path == "/box/ad")
-                {
-                    AddLootCards(player, answer);
+                    return Error(400, "ValidationError", "NO_FREE_SLOT");
                 }
 
-                foreach (var box in boxes.Where(b => b["unlockAt"] != null))
+                boxes.Add(new JsonObject {["id"] = Guid.NewGuid().ToString("N"), ["position"] = free[0], ["type"] = player["nextBoxType"]?.DeepClone()});
+            }
+            else if (segments.Length >= 3 && segments[0] == "box")
+            {
+                var box = boxes.FirstOrDefault(b => b["position"].GetValue<int>().ToString() == segments[1]);
+                var action = string.Join("/", segments.Skip(2));
+                var unlockAt = box?["unlockAt"]?.GetValue<long>();
+                if (box == null)
                 {
-                    box["timeLeft"] = Math.Max(0, box["unlockAt"].GetValue<long>() - now);
+                    return Error(404, "NotFound", "BOX_NOT_FOUND");
                 }
+
+                if (action != "tap" && (unlockAt == null || action == "open" && unlockAt > now))
+                {
+                    return Error(400, "ValidationError", "BOX_LOCKED");
+                }
+
+                switch (action)
+                {
+                    case "tap":
+                        box["unlockAt"] = now + unlock;
+                        break;
+                    case "skip/ad":
+                        box["unlockAt"] = unlockAt - adSkip;
+                        break;
+                    case "skip/hard":
+                        box["unlockAt"] = now;
+                        break;
+                    case "open":
+                        boxes.Remove(box);
+                        AddLootCards(player, answer);
+                        break;
+                }
+            }
+            else if (path == "/box/ad")
+            {
+                AddLootCards(player, answer);
+            }
+
+            foreach (var box in boxes.Where(b => b["unlockAt"] != null))
+            {
+                box["timeLeft"] = Math.Max(0, box["unlockAt"].GetValue<long>() - now);
             }
 
             return null;
