@@ -1,12 +1,14 @@
 // Stand-in of the HTTP game server (not a rebuild): answers each method and path of the game's requests with
 // the answer file kept for it under answers/ (answers/<path segments>/<METHOD>.json or .txt; a {name} folder
-// matches any segment), fills "$player" and "$playerId" in an answer with the caller's player and its id, and
-// keeps what PUT /player and PUT /player/nickname send, and what an answer's {"$player": {changes}} does to the
+// matches any segment), fills "$player", "$playerId" and "$player.<field>" in an answer with the caller's player,
+// its id and that field of it, and keeps what PUT /player and PUT /player/nickname send, and what an answer's {"$player": {changes}} does to the
 // player (the price taken, the reward given), so that later answers read it back; a "{name}" string in an answer
 // is the path segment that its {name} folder matched. An answer that would take the player's soft or hard below 0
 // is refused, and so is a purchase of what the shop's own answers price in real money when it comes without the
 // store's receipt. Each anonymous sign-in is a new account, each match search and each party that a player offers
-// a new match, and the daily gifts that a player took read back as taken. Errors go out as the game reads them: {"name", "typeError", "failureId"}.
+// a new match, and the daily gifts that a player took read back as taken, each claim giving the first of the week
+// not yet taken. A rename past the config's free ones costs its hard; xp that reaches a level's min_xp raises the
+// player to it, with its health and rewards. Errors go out as the game reads them: {"name", "typeError", "failureId"}.
 // The box paths keep the player's boxes: their slots, unlock times and loot (Box).
 // What a player deletes under /friends stays out of its friends and invites lists (see Removed).
 using System;
@@ -28,6 +30,9 @@ namespace GameServer
         private const string Bearer = "Bearer ";
         private const string TokenPrefix = "stand-in.";
 
+        /// <summary>The medkit's item id, whose count in the player's equipments the game reads.</summary>
+        private const string MedkitId = "2000";
+
         /// <summary>The answer files that the game asks for without an account.</summary>
         private static readonly string[] Anonymous = {"/settings", "/settings/refresh", "/messages"};
 
@@ -40,8 +45,8 @@ namespace GameServer
         /// <summary>The daily gifts that each player took: gift id to the day (UTC) it was taken.</summary>
         private readonly ConcurrentDictionary<string, Dictionary<int, DateTime>> gifts = new ConcurrentDictionary<string, Dictionary<int, DateTime>>();
 
-        /// <summary>The match searches so far: each one is a new match.</summary>
-        private int matches;
+        /// <summary>The match searches so far, of every server in this process: each one is a new match, with a room of its own.</summary>
+        private static int matches;
 
         /// <summary>The match of each player's party: a new one for each party that the player offers.</summary>
         private readonly ConcurrentDictionary<string, string> partyMatches = new ConcurrentDictionary<string, string>();
@@ -179,14 +184,23 @@ namespace GameServer
 
                 lock (player)
                 {
+                    if (path == "/player/nickname")
+                    {
+                        // Once the free changes are used, a change costs the config's hard.
+                        var common = Config()["common"];
+                        var price = player["nicknameChangeCount"].GetValue<long>() < (long) common["freeNicknameChangesCount"]
+                            ? 0 : (long) common["costForChangeNickname"];
+                        if (player["hard"].GetValue<long>() < price)
+                        {
+                            return Error(400, "ValidationError", "INVALID_STATE");
+                        }
+
+                        Change(player, new JsonObject {["nicknameChangeCount"] = 1L, ["hard"] = -price});
+                    }
+
                     foreach (var field in JsonNode.Parse(text).AsObject())
                     {
                         player[field.Key] = field.Value?.DeepClone();
-                    }
-
-                    if (path == "/player/nickname")
-                    {
-                        player["nicknameChangeCount"] = (player["nicknameChangeCount"]?.GetValue<int>() ?? 0) + 1;
                     }
                 }
             }
@@ -293,17 +307,27 @@ namespace GameServer
             }
         }
 
-        /// <summary>The gift that the answer gives is taken today, unless it was taken or the player took one today.</summary>
+        /// <summary>
+        /// The player's first gift of the week not yet taken is taken today, unless the player took one today: the
+        /// answer gives it, with its soft and hard as {"$player": changes} and reward, and its medkits join the
+        /// player's equipments.
+        /// </summary>
         private bool TakeGift(JsonNode answer, JsonObject player)
         {
             var taken = GiftsOf(player);
-            var id = (int) answer["gift"]["id"];
-            if (taken.ContainsKey(id) || taken.ContainsValue(DateTime.UtcNow.Date))
+            var week = JsonNode.Parse(File.ReadAllText(Path.Combine(Answers, "gifts", "GET.json")))["gifts"].AsArray();
+            var gift = week.Select(g => g["gift"]).FirstOrDefault(g => !taken.ContainsKey((int) g["id"]));
+            if (gift == null || taken.ContainsValue(DateTime.UtcNow.Date))
             {
                 return false;
             }
 
-            taken[id] = DateTime.UtcNow.Date;
+            taken[(int) gift["id"]] = DateTime.UtcNow.Date;
+            long Count(string name) => gift["items"].AsArray().Where(i => (string) i["name"] == name).Sum(i => (long) i["count"]);
+            answer["gift"] = gift.DeepClone();
+            answer["reward"] = new JsonObject {["soft"] = Count("soft"), ["hard"] = Count("hard")};
+            answer["player"] = new JsonObject {["$player"] = answer["reward"].DeepClone()};
+            AddTo((JsonArray) player["equipments"], MedkitId, Count("aidKit"));
             return true;
         }
 
@@ -378,6 +402,7 @@ namespace GameServer
                 var text = n is JsonValue v && v.TryGetValue<string>(out var t) ? t : null;
                 return text == "$player" ? Copy(player)
                     : text == "$playerId" ? JsonValue.Create(player["id"]?.GetValue<string>())
+                    : text != null && text.StartsWith("$player.") ? player[text.Substring("$player.".Length)]?.DeepClone()
                     : text != null && matched.TryGetValue(text, out var segment) ? JsonValue.Create(segment) : null;
             }
 
@@ -413,6 +438,11 @@ namespace GameServer
                                          current is JsonValue was && was.TryGetValue<long>(out var number)
                         ? JsonValue.Create(number + add)
                         : change.Value?.DeepClone();
+                }
+
+                if (changes.ContainsKey("xp"))
+                {
+                    LevelUp(player);
                 }
             }
         }
@@ -492,12 +522,37 @@ namespace GameServer
         /// <summary>The answer's loot cards join the player's cards.</summary>
         private static void AddLootCards(JsonObject player, JsonNode answer)
         {
-            var cards = (JsonArray) player["cards"];
             foreach (var card in answer["loot"]["cards"].AsArray())
             {
-                var held = cards.FirstOrDefault(c => c["id"].GetValue<string>() == card["id"].GetValue<string>());
-                if (held != null) held["count"] = held["count"].GetValue<long>() + card["count"].GetValue<long>();
-                else cards.Add(card.DeepClone());
+                AddTo((JsonArray) player["cards"], card["id"].GetValue<string>(), card["count"].GetValue<long>());
+            }
+        }
+
+        /// <summary>A count of the id joins a list of {"id", "count"}: the entry of that id, or a new one.</summary>
+        private static void AddTo(JsonArray list, string id, long count)
+        {
+            var held = list.FirstOrDefault(c => c["id"].GetValue<string>() == id);
+            if (held != null) held["count"] = held["count"].GetValue<long>() + count;
+            else if (count > 0) list.Add(new JsonObject {["id"] = id, ["count"] = count});
+        }
+
+        /// <summary>The game's player config, as answers/player/config holds it.</summary>
+        private static JsonNode Config() =>
+            JsonNode.Parse(File.ReadAllText(Path.Combine(Answers, "player", "config", "GET.json")))["config"]["data"];
+
+        /// <summary>
+        /// The player rises to each level of the config whose min_xp its xp has reached, and takes its health and
+        /// its rewards of soft, hard and medkits.
+        /// </summary>
+        private static void LevelUp(JsonObject player)
+        {
+            foreach (var level in Config()["powerLevels"].AsArray().OrderBy(l => (long) l["level_id"]).Where(l =>
+                         (long) l["level_id"] > player["level"].GetValue<long>() && (long) l["min_xp"] <= player["xp"].GetValue<long>()))
+            {
+                player["level"] = (long) level["level_id"];
+                player["health"] = (long) level["health"];
+                Change(player, new JsonObject {["soft"] = (long) level["reward_soft"], ["hard"] = (long) level["reward_hard"]});
+                AddTo((JsonArray) player["equipments"], MedkitId, (long) level["reward_medkit"]);
             }
         }
 

@@ -8,7 +8,14 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
 
-        public Material material { get; set; }
+        private Material instance;
+
+        /// <summary>The renderer's own material, made on first use as Unity makes its copy.</summary>
+        public Material material
+        {
+            get => instance ?? (instance = new Material());
+            set => instance = value;
+        }
 
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
 

@@ -115,8 +115,15 @@ namespace ObvaRix.Mars.Tests.Hive
             Set(render, "dropBoxPrefab", Prefab("box", 2, typeof(DropBoxBehaviour)));
             var zone = new GameObject("zone", typeof(RectTransform));
             zone.transform.SetParent(Root.transform);
-            Fill(zone.AddComponent<ZoneBehaviour>(), 2);
+            // The zone's ring and its inner area each draw their line.
+            Fill(zone.AddComponent<ZoneLineRender>(), 1);
+            var zoneBehaviour = zone.AddComponent<ZoneBehaviour>();
+            Fill(zoneBehaviour, 2);
+            Fill(Get<GameObject>(zoneBehaviour, "innerArea").AddComponent<ZoneLineRender>(), 1);
             Set(render, "zoneObject", zone);
+            // The scene's sprays: the base that draws one, and the overlays of the sprays that the game knows.
+            Set(Root.GetComponent<SprayBehaviour>(), "sprayBasePrefab", Prefab("spray", 1, typeof(SprayRenderBehaviour)));
+            Set(Root.GetComponent<SprayBehaviour>(), "sprayIds", new[] {"Spray-Spray1", "Spray-Spray2"});
             var items = Prefab("items", 1, typeof(ItemsStorageBehaviour)).GetComponent<ItemsStorageBehaviour>();
             var pistol = Prefab("pistol", 1, typeof(ItemIdentityBehaviour), typeof(WeaponBehaviour));
             Set(pistol.GetComponent<ItemIdentityBehaviour>(), "definedIds", "100101,1100");
@@ -170,6 +177,7 @@ namespace ObvaRix.Mars.Tests.Hive
         public static IDisposable Register()
         {
             var name = WxScene.Hive.GetNameScene();
+            Loaded = null;
             SceneManager.Register(name, () =>
             {
                 Loaded = new HiveScene(SimpleStorage.Instance.Db, SimpleStorage.Instance.LocalIdentity);

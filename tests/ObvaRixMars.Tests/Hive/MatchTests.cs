@@ -1,12 +1,17 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ExitGames.Client.Photon.LoadBalancing;
+using ObvaRix.Mars.Behaviours.Views.Inventory;
 using ObvaRix.Mars.Engine.Models.Packets;
+using ObvaRix.Mars.Engine.Models.World;
+using ObvaRix.Mars.Models.World;
 using ObvaRix.Mars.Net.Tests;
 using ObvaRix.Mars.Scenes.Hive;
 using ObvaRix.Mars.Scenes.Hive.Ui;
 using ObvaRix.Mars.Scenes.Menu.Friends;
 using ObvaRix.Mars.Scenes.Menu.Matching;
+using ObvaRix.Mars.Sources.Behaviours.Items;
 using ObvaRix.Mars.Storage;
 using ObvaRix.Mars.Tests.Menu;
 using UnityEngine;
@@ -19,12 +24,10 @@ namespace ObvaRix.Mars.Tests.Hive
     {
         /// <summary>
         /// The menu's search lands the match and loads the Hive scene, whose wire opens the match's room;
-        /// a host starts for that room as the player program starts it, and its frames and triggers reach
-        /// the scene: the local player strikes down the other one and, the last one standing, gets the
-        /// results screen.
+        /// a host starts for that room as the player program starts it, and the match is played in the
+        /// scene once the local actor is drawn.
         /// </summary>
-        [Fact]
-        public void A_searched_match_runs_to_the_results_screen()
+        private static void Play(Action<HiveScene> match)
         {
             var hosts = new List<HiveHost>();
             Action<string> open = room => PlayerLoop.Post(() => hosts.Add(new HiveHost(room)));
@@ -42,21 +45,7 @@ namespace ObvaRix.Mars.Tests.Hive
                     MenuJobsTests.RunUntil(() => HiveScene.Loaded?.Render.FindLocalActor() != null);
                     using (var scene = HiveScene.Loaded)
                     {
-                        scene.Wire.SendPosition(new Position(-4, 0, 3));
-                        for (var i = 0; i < 5; i++)
-                        {
-                            scene.Wire.SendMelee(2);
-                        }
-
-                        var results = MenuScene.Get<ResultsLayoutBehaviour>(scene.Ui, "resultsLayout");
-                        for (var frame = 0; frame < 400 && !results.Layout.activeSelf; frame++)
-                        {
-                            PlayerLoop.Step(0.05f);
-                        }
-
-                        Assert.True(results.Layout.activeSelf);
-                        Assert.Equal("1/2", MenuScene.Get<Text>(results, "placeText").text);
-                        Assert.Equal("1", MenuScene.Get<Text>(results, "killsText").text);
+                        match(scene);
                     }
                 }
             }
@@ -66,5 +55,75 @@ namespace ObvaRix.Mars.Tests.Hive
                 hosts.ForEach(h => h.Dispose());
             }
         }
+
+        /// <summary>The local player strikes down the other one and, the last one standing, gets the results screen.</summary>
+        [Fact]
+        public void A_searched_match_runs_to_the_results_screen()
+        {
+            Play(scene =>
+            {
+                scene.Wire.SendPosition(new Position(-4, 0, 3));
+                for (var i = 0; i < 5; i++)
+                {
+                    scene.Wire.SendMelee(2);
+                }
+
+                var results = MenuScene.Get<ResultsLayoutBehaviour>(scene.Ui, "resultsLayout");
+                for (var frame = 0; frame < 400 && !results.Layout.activeSelf; frame++)
+                {
+                    PlayerLoop.Step(0.05f);
+                }
+
+                Assert.True(results.Layout.activeSelf);
+                Assert.Equal("1/2", MenuScene.Get<Text>(results, "placeText").text);
+                Assert.Equal("1", MenuScene.Get<Text>(results, "killsText").text);
+            });
+        }
+
+        /// <summary>
+        /// Outside the zone, once its stage starts, a player loses health; the medkit it took gives health back.
+        /// </summary>
+        [Fact]
+        public void A_player_hurt_outside_the_zone_heals_with_a_medkit()
+        {
+            Play(scene =>
+            {
+                scene.Wire.SendPosition(new Position(120, 0, 0));
+                PlayerLoop.StepFor(5f, 0.05f);
+                scene.Wire.SendTake("i2");
+                for (var frame = 0; frame < 400 && Actor(1).Health == 150; frame++)
+                {
+                    PlayerLoop.Step(0.1f);
+                }
+
+                var hurt = Actor(1).Health;
+                Assert.True(hurt < 150);
+                var consumable = scene.Root.GetComponentsInChildren<OverlayDollListItemBehaviour>(true)
+                    .Single(i => i.DollType == OverlayDollListItemBehaviour.Consumable);
+                MenuScene.Get<Button>(consumable, "layoutButton").onClick.Invoke();
+                PlayerLoop.StepFor(0.3f, 0.05f);
+
+                Assert.True(Actor(1).Health > hurt);
+            });
+        }
+
+        /// <summary>The spray button draws the player's own spray where it stands.</summary>
+        [Fact]
+        public void The_spray_button_draws_the_players_spray()
+        {
+            Play(scene =>
+            {
+                PlayerLoop.StepFor(5f, 0.05f);
+
+                MenuScene.Get<Button>(scene.Ui, "sprayButton").onClick.Invoke();
+                PlayerLoop.StepFor(1.5f, 0.05f);
+
+                // The player's spray is the game's default, the first of the scene's sprays.
+                var spray = UnityEngine.Object.FindObjectsOfType<SprayRenderBehaviour>().Single();
+                Assert.Equal("sprayOverlays0", spray.SpriteRenderer.sprite.name);
+            });
+        }
+
+        private static Actor Actor(byte identity) => WorldProvider.Instance.CurrentWorld.FindActor(identity);
     }
 }

@@ -4,10 +4,14 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using ObvaRix.Mars.Accounts;
+using ObvaRix.Mars.Engine.Models.Packets.Meta;
+using ObvaRix.Mars.Models.Match;
 using ObvaRix.Mars.Models.Meta;
 using ObvaRix.Mars.Models.Players.Leaderboard;
 using ObvaRix.Mars.Models.Skins;
 using ObvaRix.Mars.Navigation;
+using ObvaRix.Mars.Net.Http;
+using ObvaRix.Mars.Net.Http.Requests.Match;
 using ObvaRix.Mars.Net.Tests;
 using ObvaRix.Mars.Scenes.Menu;
 using ObvaRix.Mars.Scenes.Menu.DailyRewards;
@@ -15,12 +19,14 @@ using ObvaRix.Mars.Scenes.Menu.DailyRewards.WheelOfFortune;
 using ObvaRix.Mars.Scenes.Menu.Friends;
 using ObvaRix.Mars.Scenes.Menu.Friends.FriendPopups;
 using ObvaRix.Mars.Scenes.Menu.Leaderboard;
+using ObvaRix.Mars.Scenes.Menu.LevelUp;
 using ObvaRix.Mars.Scenes.Menu.Matching;
 using ObvaRix.Mars.Scenes.Menu.Matching.MatchSetting;
 using ObvaRix.Mars.Scenes.Menu.Messages;
 using ObvaRix.Mars.Scenes.Menu.Profile;
 using ObvaRix.Mars.Scenes.Menu.Quests;
 using ObvaRix.Mars.Scenes.SharedElements;
+using ObvaRix.Mars.Scenes.SharedElements.Tests;
 using ObvaRix.Mars.Settings.Meta;
 using ObvaRix.Mars.Settings.Player;
 using ObvaRix.Mars.Settings.Shop;
@@ -246,6 +252,43 @@ namespace ObvaRix.Mars.Tests.Menu
                 RunUntil(() => Meta.UserName == "Newcomer");
                 Assert.Equal(1, Meta.NicknameChangeCount);
                 Assert.Equal("Newcomer", MenuScene.Get<Text>(profile, "userNameText").text);
+
+                // The free change is used: the next one costs 10 hard, once the player is sure.
+                RxSharedUIPresenterTests.Presenter();
+                MenuScene.Get<Button>(profile, "editButton").onClick.Invoke();
+                MenuScene.Get<InputField>(profile, "userNameInputField").text = "Veteran";
+                MenuScene.Get<Button>(profile, "saveNameButton").onClick.Invoke();
+                RxSharedUIPresenterTests.Press("YES");
+
+                RunUntil(() => Meta.UserName == "Veteran");
+                Assert.Equal(90, Meta.Hard);
+            }
+        }
+
+        [Fact]
+        public void A_player_who_reaches_level_2_sees_its_rewards_and_its_xp_against_level_3()
+        {
+            using (new GameServerFixture())
+            {
+                Boot();
+                PlayerPreferencesManager.Instance.PlayerPreferences.PreviousLevel = 1;
+                var levelUp = MenuScene.Make<InitiatorLevelUpBehaviour>();
+                var experience = MenuScene.Make<ExperienceSliderBehaviour>();
+                levelUp.Initialize();
+
+                // The ad after a match gives 20 xp, level 2's; the menu reads the player as it opens again.
+                var results = new HiveResults {Exp = 10, Soft = 3, HiveId = "match-1"};
+                Ok(Executor.Execute<MatchRewardForAdResult>(new PostMatchResultsAdRequest(MatchRewardForAd.FromHiveResult(results))));
+                Ok(MetaManager.Instance.InitDataAsync(AuthorizationManager.Instance.CurrentAccount));
+
+                var screen = MenuScene.Get<LevelUpScreenBehaviour>(levelUp, "levelUpScreenBehaviour");
+                RunUntil(() => screen.IsOpen);
+                Assert.Equal("LEVEL 2", MenuScene.Get<Text>(screen, "levelText").text);
+                string Reward(string field) => MenuScene.Get<Text>(MenuScene.Get<ReawardBehaviour>(screen, field), "countRevardText").text;
+                Assert.Contains(">50<", Reward("rewardSoft"));
+                Assert.Contains(">10 HP<", Reward("rewardHp"));
+                Assert.Equal((1075, 105, 1), (Meta.Soft, Meta.Hard, Meta.AidKitCount));
+                Assert.Equal("20/60 XP", MenuScene.Get<Text>(experience, "subscriptionProgressText").text);
             }
         }
 
@@ -299,7 +342,7 @@ namespace ObvaRix.Mars.Tests.Menu
                 MenuScene.Make<SearchMatchBehaviour>();
 
                 RunUntilTheMatchLoads();
-                Assert.Equal("match-1", SimpleStorage.Instance.Db.Hive.Id);
+                Assert.StartsWith("match-", SimpleStorage.Instance.Db.Hive.Id);
                 Assert.Equal(1, SimpleStorage.Instance.LocalIdentity);
                 Assert.Equal(SearchMatchManager.SearchState.None, SearchMatchManager.Instance.SearchingState);
             }

@@ -15,7 +15,12 @@ namespace ObvaRix.Mars.Scenes.SharedElements.Tests
     {
         public RxSharedUIPresenterTests()
         {
-            // The Menu scene's shared UI as the scene holds it: a presenter with the player's popup prefab.
+            Presenter();
+        }
+
+        /// <summary>The Menu scene's shared UI as the scene holds it: a presenter with the player's popup prefab.</summary>
+        internal static void Presenter()
+        {
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
             var presenter = new GameObject("SharedUi").AddComponent<SharedUiPresenterBehaviour>();
