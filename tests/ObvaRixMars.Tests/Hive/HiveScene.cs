@@ -110,6 +110,12 @@ namespace ObvaRix.Mars.Tests.Hive
                 typeof(NoiseOutputBehaviour), typeof(ActorSkinBehaviour), typeof(ActorUiBehaviour),
                 typeof(ActorTakeQueueBehaviour));
             Set(actor.GetComponent<ActorTakeQueueBehaviour>(), "itemPrefab", Prefab("take", 1, typeof(TakeQueueItemBehaviour)));
+            // The actor prefab is on the Actor layer, which its gun searches; its gun's bullet draws its flight, and
+            // its damage text shows a hit.
+            actor.layer = LayerMask.NameToLayer("Actor");
+            Set(actor.GetComponent<ActorWeaponBehaviour>(), "actorMask", (LayerMask) (1 << actor.layer));
+            Set(actor.GetComponent<ActorWeaponBehaviour>(), "bulletPrefab", Prefab("bullet", 1, typeof(SimpleBulletBehaviour)));
+            Set(actor.GetComponent<ActorUiBehaviour>(), "damageCountTextObject", Prefab("damage", 1, typeof(Text), typeof(Animator), typeof(DamageUiBehaviour)));
             Set(render, "renderActorPrefab", actor);
             Set(render, "ragdollActorPrefab", Prefab("ragdoll", 2, typeof(AudioSource), typeof(ActorRagdollBehaviour), typeof(ActorSkinBehaviour)));
             Set(render, "dropBoxPrefab", Prefab("box", 2, typeof(DropBoxBehaviour)));

@@ -15,6 +15,7 @@ using ObvaRix.Mars.Sources.Behaviours.Items;
 using ObvaRix.Mars.Storage;
 using ObvaRix.Mars.Tests.Menu;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -77,6 +78,29 @@ namespace ObvaRix.Mars.Tests.Hive
                 Assert.True(results.Layout.activeSelf);
                 Assert.Equal("1/2", MenuScene.Get<Text>(results, "placeText").text);
                 Assert.Equal("1", MenuScene.Get<Text>(results, "killsText").text);
+            });
+        }
+
+        /// <summary>Holding the aim stick with the pistol shoots the player in front of it.</summary>
+        [Fact]
+        public void A_pistol_shot_takes_health_from_the_player_in_front()
+        {
+            Play(scene =>
+            {
+                // Landed behind the other player, facing it, and given the pistol once the match starts.
+                scene.Wire.SendPosition(new Position(-5, 0, -2));
+                PlayerLoop.StepFor(5f, 0.05f);
+                scene.Wire.SendTake("i1");
+                PlayerLoop.StepFor(1f, 0.05f);
+
+                // One shot of 25.
+                scene.Ui.RotateJoystick.OnPointerDown(new PointerEventData {position = Vector2.zero});
+                scene.Ui.RotateJoystick.OnDrag(new PointerEventData {position = new Vector2(0f, 50f)});
+                PlayerLoop.Step(0.05f);
+                scene.Ui.RotateJoystick.OnPointerUp(new PointerEventData());
+                PlayerLoop.StepFor(0.5f, 0.05f);
+
+                Assert.Equal(75, Actor(2).Health);
             });
         }
 

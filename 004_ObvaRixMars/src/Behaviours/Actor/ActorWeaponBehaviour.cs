@@ -205,7 +205,8 @@ namespace ObvaRix.Mars.Behaviours.Actor
         {
             var position = transform.position;
             var halfArc = Mathf.Max(itemDef.FireArcDegrees, 1f) / 2f;
-            return Physics.OverlapSphere(position, itemDef.FireDistance, actorMask)
+            var distance = itemDef.FireDistance > 0f ? itemDef.FireDistance : DefaultFireDistance;
+            return Physics.OverlapSphere(position, distance, actorMask)
                 .Select(c => c.transform.root.gameObject)
                 .Where(o =>
                 {
