@@ -1,7 +1,8 @@
 // Stand-in of the realtime server (Photon stand-in): it lives in this process and holds the rooms. An
 // operation reaches it at once; what it sends back waits in the client's peer until that client's next
 // Service(). Times are this machine's clock. RoomOpened tells the server's own side (the match host) of
-// each room that a client opens.
+// each room that a client opens. A client that connects again with its token goes back into its room: into
+// the place the room kept for it (PlayerTtl), else into the room it last joined or created, as it did then.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,6 +16,9 @@ namespace ExitGames.Client.Photon.LoadBalancing
         private static readonly Dictionary<string, Room> Rooms = new Dictionary<string, Room>();
         private static readonly List<LoadBalancingPeer> Peers = new List<LoadBalancingPeer>();
         private static readonly Dictionary<string, long> DownUntil = new Dictionary<string, long>();
+
+        /// <summary>The room that each token's client last joined or created, and the options it gave then.</summary>
+        private static readonly Dictionary<string, (string name, RoomOptions options)> LastJoined = new Dictionary<string, (string, RoomOptions)>();
 
         /// <summary>The name of a room that a client has just opened.</summary>
         public static event Action<string> RoomOpened;
@@ -71,6 +75,8 @@ namespace ExitGames.Client.Photon.LoadBalancing
                                  ? null
                                  : Rooms.Values.SelectMany(r => r.Members).FirstOrDefault(p => p.Peer == null && p.Token == peer.Token);
                 var token = peer.Token = peer.Token ?? Guid.NewGuid().ToString("N");
+                // Where the room kept no place, the token takes it into the room it last joined or created again.
+                if (player == null && LastJoined.TryGetValue(token, out var last)) player = Place(peer, last.name, last.options);
                 if (player != null) Activate(player, peer);
                 peer.Answer(() => peer.Client.OnAuthenticated(token, player));
             }
@@ -81,14 +87,22 @@ namespace ExitGames.Client.Photon.LoadBalancing
             lock (Sync)
             {
                 Purge();
-                if (!Rooms.TryGetValue(name, out var room))
-                {
-                    Rooms[name] = room = new Room(name, options);
-                    RoomOpened?.Invoke(name);
-                }
-                var full = room.Options.MaxPlayers > 0 && room.Members.Count(p => p.Peer != null) >= room.Options.MaxPlayers;
-                Join(peer, full ? null : room.Add(peer.Client.UserId), $"room {name} is full");
+                Join(peer, Place(peer, name, options), $"room {name} is full");
             }
+        }
+
+        /// <summary>A new place for the peer's user in the room, which is created if it is not there; null when it is full.</summary>
+        private static Player Place(LoadBalancingPeer peer, string name, RoomOptions options)
+        {
+            if (!Rooms.TryGetValue(name, out var room))
+            {
+                Rooms[name] = room = new Room(name, options);
+                RoomOpened?.Invoke(name);
+            }
+            var full = room.Options.MaxPlayers > 0 && room.Members.Count(p => p.Peer != null) >= room.Options.MaxPlayers;
+            if (full) return null;
+            LastJoined[peer.Token] = (name, options);
+            return room.Add(peer.Client.UserId);
         }
 
         internal static void ReJoinRoom(LoadBalancingPeer peer, string name)
@@ -107,6 +121,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
         {
             lock (Sync)
             {
+                LastJoined.Remove(peer.Token ?? "");
                 Deactivate(peer, true);
                 peer.Answer(() => peer.Client.Enter(null));
             }

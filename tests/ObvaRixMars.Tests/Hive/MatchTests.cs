@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ExitGames.Client.Photon.LoadBalancing;
+using ObvaRix.Mars.Accounts;
 using ObvaRix.Mars.Behaviours.Views.Inventory;
 using ObvaRix.Mars.Engine.Models.Packets;
 using ObvaRix.Mars.Engine.Models.World;
@@ -145,6 +146,50 @@ namespace ObvaRix.Mars.Tests.Hive
                 // The player's spray is the game's default, the first of the scene's sprays.
                 var spray = UnityEngine.Object.FindObjectsOfType<SprayRenderBehaviour>().Single();
                 Assert.Equal("sprayOverlays0", spray.SpriteRenderer.sprite.name);
+            });
+        }
+
+        /// <summary>After a drop the wire gets back into the match: the frames come again and the player walks on.</summary>
+        [Fact]
+        public void A_dropped_player_gets_back_into_the_match_and_walks_on()
+        {
+            Play(scene =>
+            {
+                PlayerLoop.StepFor(5f, 0.05f);
+
+                LoadBalancingServer.Drop(AuthorizationManager.Instance.CurrentAccount.Id);
+                PlayerLoop.StepFor(2f, 0.05f);
+                var from = Actor(1).Orientation.Position.ToVector();
+                scene.Ui.TransformJoystick.OnPointerDown(new PointerEventData {position = Vector2.zero});
+                scene.Ui.TransformJoystick.OnDrag(new PointerEventData {position = new Vector2(50f, 0f)});
+                PlayerLoop.StepFor(1f, 0.05f);
+
+                Assert.False(MenuScene.Get<GameObject>(scene.Ui, "connectLayout").activeSelf);
+                Assert.True(Actor(1).Orientation.Position.ToVector().x > from.x + 1f);
+            });
+        }
+
+        /// <summary>With the network kept down, the tries count down and the layout settles on "Disconnected".</summary>
+        [Fact]
+        public void A_network_that_stays_down_ends_in_disconnected()
+        {
+            Play(scene =>
+            {
+                LoadBalancingServer.Drop(AuthorizationManager.Instance.CurrentAccount.Id, TimeSpan.FromMinutes(1));
+                var shown = new List<string>();
+                for (var frame = 0; frame < 200; frame++)
+                {
+                    PlayerLoop.Step(0.05f);
+                    var text = MenuScene.Get<Text>(scene.Ui, "connectText").text;
+                    if (shown.LastOrDefault() != text)
+                    {
+                        shown.Add(text);
+                    }
+                }
+
+                Assert.Equal(new[] {"Disconnect...", "Reconnect... 3", "Reconnect... 2", "Reconnect... 1", "Reconnect... 0", "Reconnect... -1", "Disconnected"},
+                    shown.Skip(1));
+                Assert.True(MenuScene.Get<GameObject>(scene.Ui, "connectLayout").activeSelf);
             });
         }
 

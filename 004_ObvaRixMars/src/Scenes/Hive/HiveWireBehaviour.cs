@@ -138,9 +138,15 @@ namespace ObvaRix.Mars.Scenes.Hive
             // onto Unity's main thread before it touches the interface.
             Observable.Timer(ReconnectDelay).ObserveOnMainThread().Subscribe(t =>
             {
+                // Once a try has reconnected, no further try is made.
+                if (!isReconnect)
+                {
+                    return;
+                }
+
                 // reconnectCount is raised only after this check, so the wire is retried
-                // ReconnectCount + 1 times (counts 0 through 4) before the layout settles on
-                // "Disconnected"; once past the limit no further timer is scheduled.
+                // ReconnectCount + 1 times (counts 0 through 4), a delay apart, before the layout
+                // settles on "Disconnected"; once past the limit no further timer is scheduled.
                 if (ReconnectCount < reconnectCount)
                 {
                     if (null != uiBehaviour)
@@ -167,6 +173,8 @@ namespace ObvaRix.Mars.Scenes.Hive
                     reconnectCount = 0;
                     uiBehaviour.RenderConnectLayout(null);
                 });
+                // A refused try changes no client state, so the next try is scheduled here.
+                TryReconnect();
             });
         }
 
