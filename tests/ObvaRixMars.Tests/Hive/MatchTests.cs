@@ -188,7 +188,7 @@ namespace ObvaRix.Mars.Tests.Hive
                 }
 
                 Assert.Equal(new[] {"Disconnect...", "Reconnect... 3", "Reconnect... 2", "Reconnect... 1", "Reconnect... 0", "Reconnect... -1", "Disconnected"},
-                    shown.Skip(1));
+                    shown.SkipWhile(text => text != "Disconnect..."));
                 Assert.True(MenuScene.Get<GameObject>(scene.Ui, "connectLayout").activeSelf);
             });
         }

@@ -302,6 +302,8 @@ namespace ObvaRix.Mars.Tests.Menu
                 MenuScene.Make<FriendMonitorBehaviour>();
                 var friends = FriendMonitorBehaviour.FriendsData;
                 RunUntil(() => friends.Friends != null && friends.GetInvites?.Length == 1);
+                // The stand-in keeps no acceptance: with the polls on, its friends list could replace the new friend.
+                FriendMonitorBehaviour.Instance.StopLoop();
                 var popup = MenuScene.Make<FriendRequestPopupBehaviour>();
                 popup.OpenInvite(friends.GetInvites.Single());
 
