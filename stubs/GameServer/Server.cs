@@ -1,14 +1,15 @@
-// Stand-in of the HTTP game server (not a rebuild): answers each method and path of the game's requests with
-// the answer file kept for it under answers/ (answers/<path segments>/<METHOD>.json or .txt; a {name} folder
-// matches any segment), fills "$player", "$playerId" and "$player.<field>" in an answer with the caller's player,
-// its id and that field of it, and keeps what PUT /player and PUT /player/nickname send, and what an answer's {"$player": {changes}} does to the
-// player (the price taken, the reward given), so that later answers read it back; a "{name}" string in an answer
-// is the path segment that its {name} folder matched. An answer that would take the player's soft or hard below 0
-// is refused, and so is a purchase of what the shop's own answers price in real money when it comes without the
-// store's receipt. Each anonymous sign-in is a new account, each match search and each party that a player offers
-// a new match, and the daily gifts that a player took read back as taken, each claim giving the first of the week
-// not yet taken. A rename past the config's free ones costs its hard; xp that reaches a level's min_xp raises the
-// player to it, with its health and rewards. Errors go out as the game reads them: {"name", "typeError", "failureId"}.
+// Stand-in of the HTTP game server (not a rebuild): answers each method and path of the game's requests with the
+// answer file kept for it under answers/ (answers/<path segments>/<METHOD>.json or .txt; a {name} folder matches
+// any segment), fills "$player", "$playerId" and "$player.<field>" in an answer with the caller's player, its id
+// and that field of it, and keeps what PUT /player and PUT /player/nickname send, and what an answer's {"$player":
+// {changes}} does to the player (the price taken, the reward given), so that later answers read it back; a
+// "{name}" string in an answer is the path segment that its {name} folder matched. An answer that would take the
+// player's soft or hard below 0 is refused, and so is a purchase of what the shop's own answers price in real
+// money when it comes without the store's receipt. Each anonymous sign-in is a new account, each match search and
+// each party that a player offers a new match, and the daily gifts that a player took read back as taken, each
+// claim giving the first of the week not yet taken. A rename past the config's free ones costs its hard; xp that
+// reaches a level's min_xp raises the player to it, with its health and rewards. Errors go out as the game reads
+// them: {"name", "typeError", "failureId"}.
 // The box paths keep the player's boxes: their slots, unlock times and loot (Box).
 // What a player deletes under /friends stays out of its friends and invites lists (see Removed).
 using System;
