@@ -137,9 +137,7 @@ namespace ObvaRix.Mars.Behaviours.Actor
         /// </summary>
         public void FireTrail()
         {
-            var itemDef = SimpleStorage.Instance.Db.FindItemDef(CurrentItem);
-            var distance = null != itemDef && itemDef.FireDistance > 0f ? itemDef.FireDistance : DefaultFireDistance;
-            Fire(Origin + transform.forward * distance, false);
+            Fire(Origin + transform.forward * FireRange(SimpleStorage.Instance.Db.FindItemDef(CurrentItem)), false);
         }
 
         [UsedImplicitly]
@@ -169,7 +167,7 @@ namespace ObvaRix.Mars.Behaviours.Actor
             var target = FindTarget(itemDef);
             var count = Mathf.Max(1, itemDef.ProjectilesCount);
             var critical = Random.value < itemDef.CriticalHitRate;
-            var distance = itemDef.FireDistance > 0f ? itemDef.FireDistance : DefaultFireDistance;
+            var distance = FireRange(itemDef);
             var projectiles = Enumerable.Range(0, count).Select(i =>
             {
                 var angle = count > 1 ? (int) (itemDef.FireArcDegrees * ((float) i / (count - 1) - .5f)) : 0;
@@ -205,8 +203,7 @@ namespace ObvaRix.Mars.Behaviours.Actor
         {
             var position = transform.position;
             var halfArc = Mathf.Max(itemDef.FireArcDegrees, 1f) / 2f;
-            var distance = itemDef.FireDistance > 0f ? itemDef.FireDistance : DefaultFireDistance;
-            return Physics.OverlapSphere(position, distance, actorMask)
+            return Physics.OverlapSphere(position, FireRange(itemDef), actorMask)
                 .Select(c => c.transform.root.gameObject)
                 .Where(o =>
                 {
@@ -219,6 +216,14 @@ namespace ObvaRix.Mars.Behaviours.Actor
                 })
                 .OrderBy(o => Vector3.Distance(o.transform.position, position))
                 .FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The weapon's range: its fire distance, or DefaultFireDistance for an item without one.
+        /// </summary>
+        private static float FireRange([CanBeNull] ItemDef itemDef)
+        {
+            return null != itemDef && itemDef.FireDistance > 0f ? itemDef.FireDistance : DefaultFireDistance;
         }
 
         private Vector3 Origin => null != outputTransform ? outputTransform.position : transform.position;
