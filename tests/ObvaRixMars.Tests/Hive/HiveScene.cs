@@ -367,31 +367,13 @@ namespace ObvaRix.Mars.Tests.Hive
                 return plain;
             }
 
-            var go = new GameObject(name, typeof(RectTransform));
-            go.transform.SetParent(parent);
-            if (type == typeof(GameObject))
+            var made = Placed(type, name, parent);
+            if (depth > 0 && made is MonoBehaviour behaviour)
             {
-                return go;
+                Fill(behaviour, depth - 1);
             }
 
-            if (typeof(Transform).IsAssignableFrom(type))
-            {
-                return go.transform;
-            }
-
-            var component = go.AddComponent(type);
-            if (component is Button)
-            {
-                go.AddComponent<Image>();
-                new GameObject("text", typeof(RectTransform), typeof(Text)).transform.SetParent(go.transform);
-            }
-
-            if (depth > 0 && component is MonoBehaviour)
-            {
-                Fill(component, depth - 1);
-            }
-
-            return component;
+            return made;
         }
 
         private static bool Asset(Type type)

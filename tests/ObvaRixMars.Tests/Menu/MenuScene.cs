@@ -79,6 +79,21 @@ namespace ObvaRix.Mars.Tests.Menu
                 return asset;
             }
 
+            var made = Placed(type, name, parent);
+            if (depth > 0 && made is MonoBehaviour behaviour)
+            {
+                Fill(behaviour, depth - 1);
+            }
+
+            return made;
+        }
+
+        /// <summary>
+        /// A new GameObject of the name under the parent, as a scene file holds one: the object, its Transform, or
+        /// a component of the type on it (a Button with its Image and text).
+        /// </summary>
+        internal static object Placed(Type type, string name, Transform parent)
+        {
             var go = new GameObject(name, typeof(RectTransform));
             go.transform.SetParent(parent);
             if (type == typeof(GameObject) || typeof(Transform).IsAssignableFrom(type))
@@ -91,11 +106,6 @@ namespace ObvaRix.Mars.Tests.Menu
             {
                 go.AddComponent<Image>();
                 new GameObject("text", typeof(RectTransform), typeof(Text)).transform.SetParent(go.transform);
-            }
-
-            if (depth > 0 && component is MonoBehaviour)
-            {
-                Fill(component, depth - 1);
             }
 
             return component;
