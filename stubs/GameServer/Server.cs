@@ -10,6 +10,7 @@
 // claim giving the first of the week not yet taken. A rename past the config's free ones costs its hard; xp that
 // reaches a level's min_xp raises the player to it, with its health and rewards. Errors go out as the game reads
 // them: {"name", "typeError", "failureId"}.
+// "$medkits" in an answer is the count of medkits in the caller's equipments (its actor's consumable in a match).
 // The box paths keep the player's boxes: their slots, unlock times and loot (Box).
 // What a player deletes under /friends stays out of its friends and invites lists (see Removed).
 using System;
@@ -403,6 +404,8 @@ namespace GameServer
                 var text = n is JsonValue v && v.TryGetValue<string>(out var t) ? t : null;
                 return text == "$player" ? Copy(player)
                     : text == "$playerId" ? JsonValue.Create(player["id"]?.GetValue<string>())
+                    : text == "$medkits"
+                        ? JsonValue.Create(player["equipments"].AsArray().Where(e => (string) e["id"] == MedkitId).Sum(e => (long) e["count"]))
                     : text != null && text.StartsWith("$player.") ? player[text.Substring("$player.".Length)]?.DeepClone()
                     : text != null && matched.TryGetValue(text, out var segment) ? JsonValue.Create(segment) : null;
             }

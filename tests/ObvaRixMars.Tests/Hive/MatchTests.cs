@@ -4,9 +4,17 @@ using System.Linq;
 using ExitGames.Client.Photon.LoadBalancing;
 using ObvaRix.Mars.Accounts;
 using ObvaRix.Mars.Behaviours.Views.Inventory;
+using ObvaRix.Mars.Engine.Models;
+using ObvaRix.Mars.Engine.Models.Contracts;
 using ObvaRix.Mars.Engine.Models.Packets;
+using ObvaRix.Mars.Engine.Models.Packets.Meta;
+using ObvaRix.Mars.Engine.Models.Packets.Triggers;
 using ObvaRix.Mars.Engine.Models.World;
+using ObvaRix.Mars.Engine.Wire;
+using ObvaRix.Mars.Models.Match;
 using ObvaRix.Mars.Models.World;
+using ObvaRix.Mars.Net.Http;
+using ObvaRix.Mars.Net.Http.Requests.Match;
 using ObvaRix.Mars.Net.Tests;
 using ObvaRix.Mars.Scenes.Hive;
 using ObvaRix.Mars.Scenes.Hive.Ui;
@@ -15,6 +23,7 @@ using ObvaRix.Mars.Scenes.Menu.Matching;
 using ObvaRix.Mars.Sources.Behaviours.Items;
 using ObvaRix.Mars.Storage;
 using ObvaRix.Mars.Tests.Menu;
+using UniRx;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -29,7 +38,7 @@ namespace ObvaRix.Mars.Tests.Hive
         /// a host starts for that room as the player program starts it, and the match is played in the
         /// scene once the local actor is drawn.
         /// </summary>
-        private static void Play(Action<HiveScene> match)
+        private static void Play(Action<HiveScene> match, Action beforeSearch = null)
         {
             var hosts = new List<HiveHost>();
             Action<string> open = room => PlayerLoop.Post(() => hosts.Add(new HiveHost(room)));
@@ -42,6 +51,7 @@ namespace ObvaRix.Mars.Tests.Hive
                     MenuJobsTests.Boot();
                     PrefsStorage.Instance.DidShowTutorial = true;
                     PrefsStorage.Instance.AutoSearchGame = true;
+                    beforeSearch?.Invoke();
                     MenuScene.Make<FriendMonitorBehaviour>();
                     MenuScene.Make<SearchMatchBehaviour>();
                     MenuJobsTests.RunUntil(() => HiveScene.Loaded?.Render.FindLocalActor() != null);
@@ -129,6 +139,59 @@ namespace ObvaRix.Mars.Tests.Hive
                 PlayerLoop.StepFor(0.3f, 0.05f);
 
                 Assert.True(Actor(1).Health > hurt);
+            });
+        }
+
+        /// <summary>
+        /// The medkit of a level-up comes into the next match: its row in the assemble list shows it, assembling it puts it
+        /// in the consumable slot and counts the row down, and the host's results carry it as used.
+        /// </summary>
+        [Fact]
+        public void A_medkit_of_a_level_up_is_assembled_in_the_next_match_and_counted_as_used()
+        {
+            Play(scene =>
+            {
+                PlayerLoop.StepFor(5f, 0.05f);
+                var ends = new List<End>();
+                MenuScene.Get<Mars.Engine.Wire.Wire>(scene.Wire, "localWire").EventListener
+                    .Where(e => e.Code == Codes.FrameWrapper)
+                    .Select(e => e.GetBytes().FromCompact<FrameWrapper>().Buffer)
+                    .Where(buffer => buffer?.Codes?.Contains(Codes.EndTrigger) == true)
+                    .Subscribe(buffer => ends.Add(buffer.Packets[buffer.Codes.IndexOf(Codes.EndTrigger)].FromCompact<End>()));
+                var inventory = scene.Root.GetComponent<InventoryBehaviour>();
+                AssembleListItemBehaviour Medkit() => MenuScene.Get<GameObject>(inventory, "rootAssembleListLayout")
+                    .GetComponentsInChildren<AssembleListItemBehaviour>(true)
+                    .Single(row => MenuScene.Get<Text>(row, "itemNameText").text == "MEDKIT");
+                string YouHave() => MenuScene.Get<Text>(Medkit(), "consumeCountText").text;
+
+                MenuScene.Get<Button>(scene.Ui, "inventoryButton").onClick.Invoke();
+                PlayerLoop.Step(0.05f);
+                Assert.Contains("YOU HAVE:</size> <b><color=#FFBA00>1<", YouHave());
+                MenuScene.Get<Button>(Medkit(), "actionButton").onClick.Invoke();
+                PlayerLoop.StepFor(2f, 0.05f);
+
+                var slot = Actor(1).Doll.Single(d => d.DollType == 6).Item;
+                Assert.Equal("2000", SimpleStorage.Instance.Db.FindItemDef(slot).Id);
+                Assert.Contains(">0<", YouHave());
+
+                scene.Wire.SendPosition(new Position(-4, 0, 3));
+                for (var i = 0; i < 5; i++)
+                {
+                    scene.Wire.SendMelee(2);
+                }
+
+                for (var frame = 0; frame < 400 && ends.Count == 0; frame++)
+                {
+                    PlayerLoop.Step(0.05f);
+                }
+
+                var used = ends.Single().Results.ConsumableReduces.Single();
+                Assert.Equal(("2000", 1), (used.Id, used.Count));
+            }, () =>
+            {
+                // The ad after an earlier match gives the xp of level 2, whose reward is a medkit.
+                var results = new HiveResults {Exp = 10, Soft = 3, HiveId = "match-1"};
+                GameServerFixture.Await(Executor.Execute<MatchRewardForAdResult>(new PostMatchResultsAdRequest(MatchRewardForAd.FromHiveResult(results))));
             });
         }
 
