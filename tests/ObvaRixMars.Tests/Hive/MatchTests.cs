@@ -74,17 +74,8 @@ namespace ObvaRix.Mars.Tests.Hive
         {
             Play(scene =>
             {
-                scene.Wire.SendPosition(new Position(-4, 0, 3));
-                for (var i = 0; i < 5; i++)
-                {
-                    scene.Wire.SendMelee(2);
-                }
-
                 var results = MenuScene.Get<ResultsLayoutBehaviour>(scene.Ui, "resultsLayout");
-                for (var frame = 0; frame < 400 && !results.Layout.activeSelf; frame++)
-                {
-                    PlayerLoop.Step(0.05f);
-                }
+                StrikeDownTheOther(scene, () => results.Layout.activeSelf);
 
                 Assert.True(results.Layout.activeSelf);
                 Assert.Equal("1/2", MenuScene.Get<Text>(results, "placeText").text);
@@ -174,16 +165,7 @@ namespace ObvaRix.Mars.Tests.Hive
                 Assert.Equal("2000", SimpleStorage.Instance.Db.FindItemDef(slot).Id);
                 Assert.Contains(">0<", YouHave());
 
-                scene.Wire.SendPosition(new Position(-4, 0, 3));
-                for (var i = 0; i < 5; i++)
-                {
-                    scene.Wire.SendMelee(2);
-                }
-
-                for (var frame = 0; frame < 400 && ends.Count == 0; frame++)
-                {
-                    PlayerLoop.Step(0.05f);
-                }
+                StrikeDownTheOther(scene, () => ends.Count > 0);
 
                 var used = ends.Single().Results.ConsumableReduces.Single();
                 Assert.Equal(("2000", 1), (used.Id, used.Count));
@@ -254,6 +236,21 @@ namespace ObvaRix.Mars.Tests.Hive
                     shown.SkipWhile(text => text != "Disconnect..."));
                 Assert.True(MenuScene.Get<GameObject>(scene.Ui, "connectLayout").activeSelf);
             });
+        }
+
+        /// <summary>The local player lands beside the other one and strikes it down; the frames run until the given point.</summary>
+        private static void StrikeDownTheOther(HiveScene scene, Func<bool> until)
+        {
+            scene.Wire.SendPosition(new Position(-4, 0, 3));
+            for (var i = 0; i < 5; i++)
+            {
+                scene.Wire.SendMelee(2);
+            }
+
+            for (var frame = 0; frame < 400 && !until(); frame++)
+            {
+                PlayerLoop.Step(0.05f);
+            }
         }
 
         private static Actor Actor(byte identity) => WorldProvider.Instance.CurrentWorld.FindActor(identity);
