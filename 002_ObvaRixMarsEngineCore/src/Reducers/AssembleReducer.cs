@@ -70,8 +70,8 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
             {
                 if (formula != null)
                 {
-                    // A null inventory gets a new list that is never assigned to the actor, so the
-                    // output item is not kept.
+                    // A null inventory gets a new list, which is assigned to the actor once the
+                    // output item is added.
                     var oldInventory = actor.Inventory ?? new List<Item>();
                     Item frameItem = oldInventory.FirstOrDefault(item =>
                     {
@@ -87,6 +87,7 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
                     }
 
                     oldInventory.Add(outputItem);
+                    actor.Inventory = oldInventory;
                     // Resources are subtracted without a check, so they can go negative.
                     actor.Resource1 -= formula.Resource1;
                     actor.Resource2 -= formula.Resource2;
