@@ -43,7 +43,7 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
                 EquipNext(current, actor, action.ItemIds.First());
             }
 
-            var boxes = current.World.Boxes ?? new List<DropBox>();
+            var boxes = current.World.Boxes ?? (current.World.Boxes = new List<DropBox>());
             // The first box found within 4 units takes the items, not necessarily the nearest one.
             var box = boxes
                 .FirstOrDefault(it =>
@@ -58,10 +58,10 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
             if (null != box)
             {
                 box.Items.AddRange(droppedItems);
-                // Existing resource amounts in the box are overwritten, not added to; without
-                // DropResources they are set to 0.
-                box.Resource1 = action.DropResources ? actor.Resource1 : 0;
-                box.Resource2 = action.DropResources ? actor.Resource2 : 0;
+                // The actor's resource amounts are added to those already in the box; without
+                // DropResources the box amounts are kept as they are.
+                box.Resource1 += action.DropResources ? actor.Resource1 : 0;
+                box.Resource2 += action.DropResources ? actor.Resource2 : 0;
 
                 var itemIds = droppedItems.Select(i => i.Id).ToList();
 
@@ -76,8 +76,7 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
                 var boxPosition = new Position(pos.x + 2, pos.y, pos.z + 2);
                 var itemIds = droppedItems.Select(i => i.Id).ToList();
 
-                // The box is added to this list only, so when World.Boxes is null the new box is
-                // not stored in the world.
+                // The box is added to the world's box list, which is created above when missing.
                 boxes.Add(new DropBox
                 {
                     Id = boxId,
