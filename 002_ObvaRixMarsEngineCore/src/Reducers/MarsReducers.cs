@@ -60,11 +60,11 @@ namespace ObvaRix.Mars.Engine.Core.Reducers {
             }
 
             // Only a successful, non-shallow equip to slot 1, 5 or 8 changes the active weapon. It
-            // uses action.ItemId, so an auto-resolved choice with a different id may not be found.
+            // uses the item id reported in the trigger args, so an auto-resolved choice is found.
             if (actor != null &&
                 actor.Inventory != null &&
                 ActiveWeaponEquip(triggerArgs)) {
-                actor.ActiveWeapon = actor.Inventory.FirstOrDefault(i => i.Id == action.ItemId);
+                actor.ActiveWeapon = actor.Inventory.FirstOrDefault(i => i.Id == triggerArgs.ItemId);
             }
 
             equipTrigger.Next(triggerArgs);
@@ -288,7 +288,7 @@ namespace ObvaRix.Mars.Engine.Core.Reducers {
             // Damage logic.
             foreach (byte targetIdentity in targets) {
                 Actor target = current.World.FindActor(targetIdentity);
-                if (target != null) {
+                if (target != null && !target.Dead()) {
                     int damage = (int)effectDef.Value;
                     target.Damage(damage);
                     
