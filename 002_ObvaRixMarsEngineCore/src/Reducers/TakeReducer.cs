@@ -109,7 +109,7 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
                         var db = current.World.FindBox(action.DropBoxId);
                         if (db != null)
                         {
-                            db.Items.RemoveAll(i => i.Id == action.ItemId);
+                            db.Items.RemoveAll(i => i != null && i.Id == action.ItemId);
                         }
                     }
 
@@ -194,9 +194,8 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
                 // An item already held by id counts as taken without being added again, so the
                 // world copy is still removed.
                 if (HasItem(actor, item)) return ResultApply;
-                // When the inventory is null, the item is added to a throwaway list that is not
-                // kept.
-                var actorInventory = actor.Inventory ?? new List<Item>();
+                // When the inventory is null, the actor gets a new list that holds the item.
+                var actorInventory = actor.Inventory ?? (actor.Inventory = new List<Item>());
                 actorInventory.Add(item);
                 return ResultApply;
             }
@@ -322,6 +321,7 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
             var hiveActor = db.Hive.Actors.FirstOrDefault(hActor => hActor.Identity == actor.Identity);
             // A hive entry for the actor overrides the base definition's health as the cap.
             var maxHealth = hiveActor != null ? hiveActor.Health : actorDef.Health;
+            if (actor.Health >= maxHealth) return ResultMaxHealth;
             actor.Health = Math.Min(maxHealth, actor.Health + itemDef.Health);
             return ResultApply;
         }
