@@ -61,9 +61,9 @@ namespace ObvaRix.Mars.Engine.Core.Triggers
             Zone nextZone = nextStage != null ? ZoneDefines.Layout(nextStage, engine.World, engine.CurrentMillis()) : null;
 
             float rate1 = currentStage.CalculateScale(engine.World, engine.CurrentMillis());
-            // Scales within 0.0001 of 1 are treated as 0, so the zone stays on the current layout
-            // instead of jumping to the next one.
-            float rate = Math.Abs(rate1 - 1) < 0.0001 ? 0 : rate1;
+            // Before the shrink starts the scale is 1, and the zone stays on the current layout;
+            // from then on it moves toward the next one, which it reaches as the shrink ends.
+            float rate = currentStage.Shrinks(engine.World, engine.CurrentMillis()) ? rate1 : 0;
             float nextRadius = nextZone != null ? nextZone.Radius : 0;
             Position nextCenter = nextZone != null ? nextZone.Center : null;
 
