@@ -225,7 +225,7 @@ namespace ObvaRix.Mars.Engine.Models.World {
             var occludeActors = new List<byte>();
             // Unlike FindActor, this throws if Actors is null.
             var source = world.Actors.FirstOrDefault(a => a.Identity == identity);
-            if (source != null) {
+            if (source != null && source.Orientation != null) {
                 var origin = source.Orientation.Position;
                 occludeActors = world.Actors
                     .Where(actor => {
