@@ -558,9 +558,9 @@ namespace ObvaRix.Mars.Behaviours.Actor
             var newPosition = body.transform.position;
             var dist = Vector3.Distance(previousPosition, newPosition);
             
-            // Counts as stuck when input asks to move but the body advanced less than 0.1 units
-            // this frame.
-            if (velocity != Vector3.zero && dist < .1f)
+            // Counts as stuck when input asks to move but the body advanced less than a tenth of
+            // the requested step this frame.
+            if (velocity != Vector3.zero && dist < velocity.magnitude * .1f)
             {
                 timeToStuck += Time.deltaTime;
                 if (timeToStuck > MaxTimeToStuck && isStuckEnamble)
