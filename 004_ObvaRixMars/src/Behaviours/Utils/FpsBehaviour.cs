@@ -41,7 +41,7 @@ namespace ObvaRix.Mars.Behaviours.Utils
             timeLeft -= Time.deltaTime;
             // timeScale/deltaTime scales the figure with game speed; at timeScale 0 every frame
             // adds 0.
-            accumulator += Time.timeScale / Time.deltaTime;
+            accumulator += Time.deltaTime > 0f ? Time.timeScale / Time.deltaTime : 0f;
             ++frames;
 
             if (timeLeft <= 0.0)
