@@ -313,8 +313,8 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
         /// <summary>
         /// Colours outlines by layout constant (0 to 4), not by doll type. Layout 0 or any unknown
         /// value highlights all four listed slots, while layout 2 highlights only the throwable
-        /// one. Deselecting always resets all four to the normal colour. The trap outline is never
-        /// reset here.
+        /// one. Deselecting always resets all five outlines, the trap one included, to the normal
+        /// colour.
         /// </summary>
         public void Select(bool isSelected, int layout = InventoryDollBehaviour.DollNoneLayout)
         {
@@ -349,6 +349,7 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
                 var allBackground = new List<Image>
                 {
                     throwableBackgroundLayout,
+                    trapBackgroundLayout,
                     consumableBackgroundLayout,
                     weaponBackgroundLayout,
                     weapon2BackgroundLayout
@@ -366,7 +367,7 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
         /// </summary>
         private void ShiftSelectLayout(GameObject anchorObject, byte layout = InventoryDollBehaviour.DollNoneLayout, bool isTop = false)
         {
-            var doll = (currentActor.Doll != null)
+            var doll = (currentActor != null && currentActor.Doll != null)
                 ? currentActor.Doll.FirstOrDefault(i => i.DollType == layout)
                 : null;
             
