@@ -91,19 +91,21 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
             var db = storage.Db;
             var itemStorage = ItemsStorageBehaviour.Instance;
             var itemDef = db.FindItemDef(item);
-            // Level, icon and count are only set when levelObject is assigned, so a slot without a
-            // level object keeps its old icon and text.
+            // The level is only set when levelObject is assigned.
             if(null != levelObject)
             {
                 levelObject.SetActive(itemDef != null && itemDef.Level != 0);
                 if (itemDef != null)
                 {
                     levelText.text = itemDef.Level.ToString();
-                    iconImage.sprite = itemStorage.IconByDefId(itemDef.Id);
-                    // Weapons show rounds in the clip; everything else shows how many of that item
-                    // the actor holds in total.
-                    noticeText.text = itemDef.Kind == "weapon" ? item.CurrentClipSize.ToString() : (db.CurrentItemStackSize(itemDef, actor.Inventory)).ToString();
                 }
+            }
+            if (itemDef != null)
+            {
+                iconImage.sprite = itemStorage.IconByDefId(itemDef.Id);
+                // Weapons show rounds in the clip; everything else shows how many of that item
+                // the actor holds in total.
+                noticeText.text = itemDef.Kind == "weapon" ? item.CurrentClipSize.ToString() : (db.CurrentItemStackSize(itemDef, actor.Inventory)).ToString();
             }
             GameObjects.Active(iconImage, noticeText);
             GameObjects.NotActive(typeIcon);
