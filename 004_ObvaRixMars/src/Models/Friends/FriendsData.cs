@@ -142,6 +142,10 @@ namespace ObvaRix.Mars.Models.Friends
         public void UpdateValue( Invites invites ) {
             // Canceled invites are dropped before diffing, so a withdrawn sent invite just
             // vanishes and CheckRejectInvates skips it.
+            var canceledSend = invites.SendInvites.Where( x => x.IsCanceled ).ToArray();
+            if( sendInvites != null && canceledSend.Length > 0 ) {
+                sendInvites = sendInvites.Where( x => x == null || !canceledSend.Any( c => Equals( c.Id, x.Id ) ) ).ToArray();
+            }
             SendInvites = invites.SendInvites.Where( x => !x.IsCanceled ).ToArray();
             GetInvites = invites.GetInvites.Where( x => !x.IsCanceled ).ToArray();
         }
