@@ -112,8 +112,8 @@ namespace ObvaRix.Mars.Models.Meta.RequestModels
             get
             {
                 var nextLevelNumber = Level + 1;
-                // A level missing from CardsSteps leaves countCardNext at 0, so CanUpdate becomes
-                // true whenever Count is at least 0.
+                // A level missing from CardsSteps leaves countCardNext at 0, which CanUpdate treats
+                // as no next level.
                 MetaSettings.Settings.RarityPatterns
                     .GetRarityPatern(Token.Rarity)
                     .CardsSteps.TryGetValue(nextLevelNumber, out var countCardNext);
@@ -123,7 +123,7 @@ namespace ObvaRix.Mars.Models.Meta.RequestModels
         }
 
 
-        [JsonIgnore] public bool CanUpdate => CountCardForNextLevel <= Count;
+        [JsonIgnore] public bool CanUpdate => CountCardForNextLevel > 0 && CountCardForNextLevel <= Count;
 
 
 
@@ -175,12 +175,11 @@ namespace ObvaRix.Mars.Models.Meta.RequestModels
             get
             {
                 // Cards already spent reaching the current level plus those held. Steps {2:10,
-                // 3:20} at Level 3 with Count 5 gives 10 + 20 + 5 = 35, relying on dictionary
-                // order being ascending by level.
+                // 3:20} at Level 3 with Count 5 gives 10 + 20 + 5 = 35.
                 long all = MetaSettings.Settings.RarityPatterns
                     .GetRarityPatern(Token.Rarity)
                     .CardsSteps
-                    .TakeWhile(x => x.Key != Level)
+                    .Where(x => x.Key <= Level)
                     .Sum(x => x.Value);
 
                 all += Count;
