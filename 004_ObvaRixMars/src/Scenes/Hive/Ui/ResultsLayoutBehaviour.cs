@@ -284,8 +284,8 @@ namespace ObvaRix.Mars.Scenes.Hive.Ui
             var delta = Math.Max(0, MetaManager.Instance.MetaData.RatingPoints + results.Rating) - MetaManager.Instance.MetaData.RatingPoints;
             StartCoroutine(ratingText.Recounting(delta, 0, f: Strings.GetFormatedTextForDeltaRating));
            
-            // The rank icon is looked up from the delta, not from the new total rating.
-            var currentRank = RankBehaviour.GetRankLevel(delta);
+            // The rank icon is looked up from the new total rating.
+            var currentRank = RankBehaviour.GetRankLevel(MetaManager.Instance.MetaData.RatingPoints + delta);
             currentRankImage.sprite = itemStorage.GetRankIcon(currentRank);
 
             PrefsStorage.Instance.LastAwerageFps = FpsBehaviour.AwerageFps;
