@@ -67,7 +67,12 @@ namespace ObvaRix.Mars.Scenes.Menu.DailyRewards
                    workingDisposible.DisposeSafe();
                    workingDisposible = null;
                    ShowDaylyPopupIfNeeded(x);
-                }, ex => ex.Err())
+                }, ex =>
+                {
+                   ex.Err();
+                   workingDisposible.DisposeSafe();
+                   workingDisposible = null;
+                })
                 .AddTo(this);            
         }
 
@@ -149,8 +154,9 @@ namespace ObvaRix.Mars.Scenes.Menu.DailyRewards
                 }, ex =>
                 {
                     ex.Err();
-                    // The flag stays set after an error, since only the completion handler clears
-                    // it, so later claims report busy without sending anything.
+                    // The flag is cleared after an error so later claims can send a new request.
+                    workingDisposible.DisposeSafe();
+                    workingDisposible = null;
                     if (dailyPopupBehaviour != null && dailyPopupBehaviour.IsOpen)
                     {
                         dailyPopupBehaviour.Close();
