@@ -158,7 +158,9 @@ namespace ObvaRix.Mars.Scenes.Menu.DailyRewards.WheelOfFortune
         {
             if (currentResult != null)
             {
-                Executor.Execute(new PostWheelReward(currentResult))
+                var result = currentResult;
+                currentResult = null;
+                Executor.Execute(new PostWheelReward(result))
                         .Subscribe(x =>
                         {
                             // Claims the daily gift on the server after the wheel reward is
@@ -174,7 +176,8 @@ namespace ObvaRix.Mars.Scenes.Menu.DailyRewards.WheelOfFortune
                         }, ex =>
                         {
                             ex.Err();
-                            // currentResult is still set at this point, so a failed post returns
+                            currentResult = result;
+                            // currentResult is restored at this point, so a failed post returns
                             // to the reward view for a retry.
                             if (currentResult == null)
                             {
