@@ -113,6 +113,7 @@ namespace ObvaRix.Mars.Scenes.Menu.Friends.FriendsInformation
 		/// </summary>
 		public void SetValue(FriendNewData data)
 		{
+			timer.DisposeSafe();
 			currentData = data;
 			
 			if (data == null)
