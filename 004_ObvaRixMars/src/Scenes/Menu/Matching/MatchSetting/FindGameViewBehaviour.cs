@@ -67,7 +67,7 @@ namespace ObvaRix.Mars.Scenes.Menu.Matching.MatchSetting
 
             // State changes may arrive off the main thread; the cancel button is touched only on
             // the main thread.
-            searchingState.SearchingStateObservable.SubscribeOnMainThread().Subscribe(_ =>
+            searchingState.SearchingStateObservable.ObserveOnMainThread().Subscribe(_ =>
             {
                 UpdateVisibleCancelButtonIfPossible();
             }).AddTo(this);
