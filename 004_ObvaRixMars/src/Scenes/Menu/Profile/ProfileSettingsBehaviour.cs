@@ -59,9 +59,8 @@ namespace ObvaRix.Mars.Scenes.Menu.Profile {
             saveNameButton.onClick.AsObservable().Subscribe(_ => SaveUserNameIfNeeded()).AddTo(this);
             copyUserIdButton.onClick.AsObservable().Subscribe(_ => CopyUserId()).AddTo(this);
             userNameInputField.onValueChanged.AsObservable().Subscribe(EditingText).AddTo(this);
-            // Both the save button and the end of an edit lead here, so a single edit can trigger
-            // this twice; the repeat compares equal to the stored name once the server has
-            // updated, or it simply resends the same name.
+            // Both the save button and the end of an edit lead here; only the first call while the
+            // editor is open takes effect.
             userNameInputField.onEndEdit.AsObservable().Subscribe(_ => SaveUserNameIfNeeded()).AddTo(this);
 
             // The price is read once in Awake, so a later settings change does not update these
@@ -130,8 +129,9 @@ namespace ObvaRix.Mars.Scenes.Menu.Profile {
             userNameText.text = userName;
         }
         private void SaveUserNameIfNeeded() {
-            // MoveToBot runs on every save call, but MoveToTop only runs when editing starts, so
-            // the pair is balanced only when one save follows each edit.
+            // A save only acts while the editor is open, so MoveToBot runs once for each MoveToTop.
+            if (!userNameInputField.gameObject.activeSelf)
+                return;
             MoveToBot();
             SoundsManagerBehaviour.PlaySoundNotDuplicate(WxScene.Menu, Sound.ButtonClick);
 
