@@ -39,7 +39,7 @@ namespace ObvaRix.Mars.Scenes.Menu.Quests {
         /// </summary>
         public void Init() {
             ClearDisposible();
-            workingDisposable = Executor.Execute(new GetQuestsRequest()).Subscribe(UpdateQuests, ex => WxLogger.Err(ex), ClearDisposible)
+            workingDisposable = Executor.Execute(new GetQuestsRequest()).Subscribe(UpdateQuests, ex => { WxLogger.Err(ex); ClearDisposible(); }, ClearDisposible)
                 .AddTo(this);
         }
 
@@ -62,7 +62,7 @@ namespace ObvaRix.Mars.Scenes.Menu.Quests {
                             MetaManager.Instance.MetaData.UpdateValue(x);
                             AnalyticsWrapper.LogGetRewardFromQuest(x);
                         },
-                        ex => WxLogger.Err(ex),
+                        ex => { WxLogger.Err(ex); ClearDisposible(); },
                         Init).AddTo(this);
             }
         }
