@@ -147,12 +147,17 @@ namespace ObvaRix.Mars.Scenes.Menu.Shop
             var list = ChildList;
             var nearest = list.OrderByDescending(x => GetPercentVisible(x.RectTransform.anchoredPosition.x,
                                                                         x.RectTransform.rect.width)).FirstOrDefault();
-            // IndexOf returns -1 when no section is active, and that index then fails in the array
-            // lookup.
+            // IndexOf returns -1 when no section is active, and such an index selects no tab.
             var index = list.IndexOf(nearest);
 
             // Runs every frame, so the highlight follows both tab scrolling and dragging.
-            ActiveSupShopButtons[index].Selected();
+            var activeButtons = ActiveSupShopButtons;
+            if (index < 0 || index >= activeButtons.Length)
+            {
+                return;
+            }
+
+            activeButtons[index].Selected();
         }
 
         public void SetAnchor(ProductType type)
