@@ -53,7 +53,7 @@ namespace ObvaRix.Mars.Scenes.Menu.Slots
         {
             // With a slot waiting and the card not already in the deck, a tap places the card
             // immediately instead of opening its panel.
-            if (MainMenuBehaviour.Instance.HaveSelectedSlot && !Blueprint.IsUsing)
+            if (MainMenuBehaviour.Instance.HaveSelectedSlot && Blueprint != null && !Blueprint.IsUsing)
             {
                 this.SelectClick();
             }
