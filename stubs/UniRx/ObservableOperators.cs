@@ -24,6 +24,9 @@ namespace UniRx
         public static IObservable<T> DoOnError<T>(this IObservable<T> source, Action<Exception> onError) =>
             Rx.Do(source, _ => { }, onError);
 
+        public static IObservable<T> DoOnTerminate<T>(this IObservable<T> source, Action onTerminate) =>
+            Rx.Do(source, _ => { }, _ => onTerminate(), onTerminate);
+
         /// <summary>Runs the action each time the stream is subscribed, before the source is.</summary>
         public static IObservable<T> DoOnSubscribe<T>(this IObservable<T> source, Action onSubscribe) =>
             Rx.Defer(() =>

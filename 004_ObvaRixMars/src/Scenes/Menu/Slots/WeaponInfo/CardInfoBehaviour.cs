@@ -87,10 +87,10 @@ namespace ObvaRix.Mars.Scenes.Menu.Slots.WeaponInfo
             if (currentInfoBlueprint.CountSoftForNextLevel <= Data.Soft)
             {
                 // Disabled until the request completes so a second tap can't send a duplicate
-                // upgrade; it is re-enabled only on completion, not on error.
+                // upgrade; it is re-enabled when the request completes or fails.
                 upgradeButton.enabled = false;
                 Manager.UpdateCardAsync(currentInfoBlueprint)
-                    .DoOnCompleted(() => upgradeButton.enabled = true)
+                    .DoOnTerminate(() => upgradeButton.enabled = true)
                     .Subscribe(
                         x => SoundsManagerBehaviour.PlaySound(WxScene.Menu, Sound.UpgradeDraft),
                         ex => WxLogger.Err(ex)
