@@ -41,7 +41,7 @@ namespace ObvaRix.Mars.Scenes.Menu
 			
 			// When timeLeft is zero or negative no timer starts and the caller gets a sequence
 			// that emits once at once.
-			return timerEnd ?? Observable.Return(Unit.Default);
+			return timeLeft > 0 ? timerEnd : Observable.Return(Unit.Default);
 		}
 		
 		private void TimerTick(long timeLeft, Func<long, string> formatTime)
