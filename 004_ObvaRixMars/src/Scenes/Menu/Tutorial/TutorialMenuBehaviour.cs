@@ -42,6 +42,7 @@ namespace ObvaRix.Mars.Scenes.Menu.Tutorial
 
         private void OnEnable()
         {
+            currentPageId = 0;
             gotItButton.SetActive(false);
             SetPage(0);
         }
