@@ -41,8 +41,11 @@ namespace ObvaRix.Mars.Scenes.Menu.Tutorial
             // Closing by button emits once before completing; Close() from outside only completes,
             // so subscribers can tell the two apart.
             base.Close();
-            closedSubject?.OnNext(Unit.Default);
-            ClearSubject();
+            var subject = closedSubject;
+            closedSubject = null;
+            subject?.OnNext(Unit.Default);
+            subject?.OnCompleted();
+            subject?.Dispose();
             AnalyticsWrapper.LogCloseTutorial();
         }
 
