@@ -72,11 +72,16 @@ namespace ObvaRix.Mars.Scenes.SharedElements
 
             public override void OnError(Exception error)
             {
-                // The popup is closed before the error is forwarded; OnCompleted then disposes the
-                // observer.
+                // The popup is closed before the error is forwarded; the observer is then disposed.
                 ClosePopupIfNeeded();
-                observer.OnError(error);
-                OnCompleted();
+                try
+                {
+                    observer.OnError(error);
+                }
+                finally
+                {
+                    Dispose();
+                }
             }
 
             public override void OnCompleted()
