@@ -59,10 +59,16 @@ namespace ObvaRix.Mars.Scenes.SharedElements
 
 			public override void OnError(Exception error)
 			{
-				// Hide runs here and again in OnCompleted, so HideProcess sees two calls on error.
+				// Hide runs once here; the error ends the sequence without a completion.
 				Hide();
-				observer.OnError(error);
-				OnCompleted();
+				try
+				{
+					observer.OnError(error);
+				}
+				finally
+				{
+					Dispose();
+				}
 			}
 
 			public override void OnCompleted()
