@@ -290,8 +290,11 @@ namespace ObvaRix.Mars.Scenes.SharedElements.Sounds
 			
 			if (soundManager != null)
 			{
-				// This throws when the clip is not found, since the lookup returns null.
-				audioSource = soundManager.GetFreeSource(isMusic, srorageAudio.Clip);
+				// No source is taken when the clip is not found, since the lookup returns null.
+				if (srorageAudio != null)
+				{
+					audioSource = soundManager.GetFreeSource(isMusic, srorageAudio.Clip);
+				}
 			}
 			else
 			{
