@@ -85,7 +85,7 @@ namespace ObvaRix.Mars.Tracking
         /// </summary>
         private bool twoPoints(byte identity, Tracker tracker, Kills kills)
         {
-            var posValue = kills.PositionOf(identity)/ kills.ActorsCount >= 0.5f ? 1 : 0;
+            var posValue = (float)kills.PositionOf(identity)/ kills.ActorsCount >= 0.5f ? 1 : 0;
             var kills1 = kills.KillsOf(identity) > 0 ? 1 : 0;
             var damage = tracker.Get(identity, 1) < 1000 ? 0 : 1;
             var limitedDamage = tracker.Get(identity, 4) < 200 ? 0 : 1;
@@ -111,7 +111,7 @@ namespace ObvaRix.Mars.Tracking
         /// </summary>
         private bool threePoints(byte identity, Tracker tracker, Kills kills)
         { 
-            var posValue = kills.PositionOf(identity)/ kills.ActorsCount >= 0.25f ? 1 : 0 ;
+            var posValue = (float)kills.PositionOf(identity)/ kills.ActorsCount >= 0.25f ? 1 : 0 ;
             var kills1 = kills.KillsOf(identity) < 1 ? 0 : 1;
             var damage = tracker.Get(identity, 1) < 3000 ? 0 : 1;
             var limitedDamage = tracker.Get(identity, 4) < 500 ? 0 : 1;
