@@ -45,14 +45,18 @@ namespace ObvaRix.Mars.Tracking
         }
 
         /// <summary>
-        /// Replaces the player's whole locked map, so only the most recently locked key is kept per
+        /// Adds the key to the player's locked map, keeping any keys locked earlier for that
         /// player.
         /// </summary>
         public void IncrementAndLock(byte identity, int key, int value = 1)
         {
             if (!Locked(identity, key))
             {
-                locked[identity] = new Dictionary<int, int> {{key, value}};
+                if (locked.GetSafe(identity) == null)
+                {
+                    locked[identity] = new Dictionary<int, int>();
+                }
+                locked[identity][key] = value;
             }
         }
 
@@ -72,9 +76,12 @@ namespace ObvaRix.Mars.Tracking
 
         public int Get(byte identity, int key)
         {
-            // Reads the unlocked counters first. Locked values are read only when the player has
-            // no unlocked counters at all.
-            var dict = keys.GetSafe(identity) ?? locked.GetSafe(identity);
+            // Reads the locked value when the key is locked, otherwise the unlocked counters.
+            if (Locked(identity, key))
+            {
+                return locked[identity][key];
+            }
+            var dict = keys.GetSafe(identity);
             if (null != dict)
             {
                 return dict.ContainsKey(key) ? dict[key] : 0;
@@ -90,8 +97,8 @@ namespace ObvaRix.Mars.Tracking
         }
 
         /// <summary>
-        /// Builds a new merged map on every read. Dictionary.Add throws when a player appears in
-        /// both maps.
+        /// Builds a new merged map on every read. A player in both maps gets one combined map,
+        /// with locked values taking precedence.
         /// </summary>
         public Dictionary<byte, Dictionary<int, int>> Values
         {
@@ -100,7 +107,22 @@ namespace ObvaRix.Mars.Tracking
                 var values = new Dictionary<byte, Dictionary<int, int>>();
 
                 keys.ToList().ForEach(pair => { values.Add(pair.Key, pair.Value); });
-                locked.ToList().ForEach(pair => { values.Add(pair.Key, pair.Value); });
+                locked.ToList().ForEach(pair =>
+                {
+                    if (values.ContainsKey(pair.Key))
+                    {
+                        var merged = new Dictionary<int, int>(values[pair.Key]);
+                        foreach (var entry in pair.Value)
+                        {
+                            merged[entry.Key] = entry.Value;
+                        }
+                        values[pair.Key] = merged;
+                    }
+                    else
+                    {
+                        values.Add(pair.Key, pair.Value);
+                    }
+                });
 
                 return values;
             }
