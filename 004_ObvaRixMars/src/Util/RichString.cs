@@ -11,7 +11,7 @@ namespace ObvaRix.Mars.Util
         {
             return inputString.Split(new[] { "_" }, StringSplitOptions.RemoveEmptyEntries)
                 .Select(s => char.ToUpperInvariant(s[0]) + s.Substring(1, s.Length - 1))
-                .Aggregate(string.Empty, (s1, s2) => s1 + s2).FirstToUpper();
+                .Aggregate(string.Empty, (s1, s2) => s1 + s2);
         }
         public static string CamelCaseToUnderscore(this string inputString)
         {
