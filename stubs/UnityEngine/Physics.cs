@@ -7,10 +7,18 @@ namespace UnityEngine
 {
     public static class Physics
     {
-        /// <summary>Bodies do not collide here (there is no physics step), so there is nothing to ignore.</summary>
+        private static readonly HashSet<(int, int)> IgnoredLayers = new HashSet<(int, int)>();
+
+        /// <summary>Bodies do not collide here (there is no physics step): the pairs of layers set to ignore each other are only kept.</summary>
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
         {
+            var pair = (Mathf.Min(layer1, layer2), Mathf.Max(layer1, layer2));
+            if (ignore) IgnoredLayers.Add(pair);
+            else IgnoredLayers.Remove(pair);
         }
+
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) =>
+            IgnoredLayers.Contains((Mathf.Min(layer1, layer2), Mathf.Max(layer1, layer2)));
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) =>
             Colliders(layerMask).Where(c => Vector3.Distance(c.transform.position, position) <= radius + c.radius).ToArray();

@@ -132,6 +132,23 @@ namespace ObvaRix.Mars.Tests.Hive
         }
 
         [Fact]
+        public void A_player_walking_in_the_open_at_60_frames_a_second_keeps_its_collisions()
+        {
+            using (var scene = new HiveScene().Start())
+            {
+                scene.SendFrame(scene.World());
+
+                var joystick = scene.Ui.TransformJoystick;
+                joystick.OnPointerDown(new PointerEventData {position = Vector2.zero});
+                joystick.OnDrag(new PointerEventData {position = new Vector2(50f, 0f)});
+                // Past the 2 s after which a player that does not get on is pushed free of what holds it.
+                PlayerLoop.StepFor(2.3f, 0.016f);
+
+                Assert.False(Physics.GetIgnoreLayerCollision(10, 0));
+            }
+        }
+
+        [Fact]
         public void A_death_of_the_local_player_opens_the_results_it_carries()
         {
             using (var scene = new HiveScene().Start())
