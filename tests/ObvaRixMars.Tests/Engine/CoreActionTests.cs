@@ -142,6 +142,20 @@ namespace ObvaRix.Mars.Tests.Engine
         }
 
         [Fact]
+        public void ExplodeOverATargetAlreadyKilledCountsNoSecondKill()
+        {
+            var engine = Build();
+            engine.World.Traps.Add(new TrapHook("hook", "trap1", 1, new Position(1, 0, 0)));
+            engine.Dispatch(new KillAction(2, 3));
+            var kills = Listen(engine.GetTrigger<KillTrigger>().Listener);
+
+            engine.Dispatch(new ExplodeAction(1, "hook", new Position(1, 0, 0), new byte[] { 2 }));
+
+            Assert.Empty(kills);
+            Assert.Equal(0, engine.Tracker.Get(1, Keys.Kill));
+        }
+
+        [Fact]
         public void AssembleOfTheConsumableSpendsResourcesAndItsCount()
         {
             var engine = Build();
