@@ -27,6 +27,9 @@ namespace ObvaRix.Mars.Scenes.SharedElements.Tests
             Set(presenter, "currentCanvasTransform", new GameObject("Canvas").transform);
             Set(presenter, "scene", WxScene.Menu);
             Set(presenter, "popupPrefab", global::Player.Program.PopupPrefab(prefabs.transform));
+            var process = new GameObject("Process");
+            process.transform.SetParent(prefabs.transform, false);
+            Set(presenter, "processingViwerPrefab", process);
         }
 
         private static void Set(object target, string field, object value) =>
@@ -63,6 +66,22 @@ namespace ObvaRix.Mars.Scenes.SharedElements.Tests
 
             Assert.Equal("RETRY", pressed);
             Assert.IsType<InvalidOperationException>(error);
+        }
+
+        [Fact]
+        public void A_failed_request_leaves_the_process_view_up_for_another_that_still_runs()
+        {
+            // The view that each request through AsProcessView shows while it runs.
+            var view = SharedUiPresenterBehaviour.ShowProcess(WxScene.Menu);
+            SharedUiPresenterBehaviour.HideProcess(WxScene.Menu, false);
+            var running = new Subject<int>();
+            running.AsProcessView(WxScene.Menu).Subscribe(_ => { });
+
+            Observable.Throw<int>(new InvalidOperationException()).AsProcessView(WxScene.Menu).Subscribe(_ => { }, _ => { });
+
+            Assert.True(view.activeSelf);
+            running.OnCompleted();
+            Assert.False(view.activeSelf);
         }
     }
 }
