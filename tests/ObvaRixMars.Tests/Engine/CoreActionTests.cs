@@ -36,6 +36,18 @@ namespace ObvaRix.Mars.Tests.Engine
         }
 
         [Fact]
+        public void TakeOfHealthAtFullHealthIsRefusedAndLeavesItOnTheGround()
+        {
+            var engine = Build();
+            var taken = Listen(engine.GetTrigger<TakeTrigger>().Listener);
+
+            engine.Take(1, "hp");
+
+            Assert.Equal(TakeReducer.ResultMaxHealth, Assert.Single(taken).Result);
+            Assert.Contains(engine.World.Items, i => i.Id == "hp");
+        }
+
+        [Fact]
         public void EquipFillsTheSlotAndTheActiveWeapon()
         {
             var engine = Build();

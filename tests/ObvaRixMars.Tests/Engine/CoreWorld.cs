@@ -23,6 +23,7 @@ namespace ObvaRix.Mars.Tests.Engine
                       {"id":"10","type":"weapon","effects":[1],"damage_multiplier":1,"start_clip":5,"max_clip":12},
                       {"id":"30","type":"equipable","armor":30},
                       {"id":"2000","type":"consumable","subtype":"medkit","effects":[2],"consume_time":1},
+                      {"id":"40","type":"consumable","subtype":"health","health":25},
                       {"id":"50","type":"throwable","effects":[3],"detonation_delay":1,"blast_radius":5},
                       {"id":"60","type":"trap","effects":[3],"setup_delay":1,"trigger_radius":2,"detonation_delay":0.5}],
              "formulas":[],
@@ -47,7 +48,7 @@ namespace ObvaRix.Mars.Tests.Engine
              "stages":[{{{Stage(1, 20, 0, 1, 3)}}},{{{Stage(2, 10, 3, 4, 6)}}}],
              "actors":[{{{Actor(1, 0, 0)}}},{{{Actor(2, 1, 0)}}},{{{Actor(3, 30, 30)}}}],
              "items":{"w1":[{{{string.Join(",", Item("rifle", "10"), Item("rifle2", "10"), Item("med1", "2000"), Item("med2", "2000"),
-                 Item("gren", "50"), Item("trap1", "60"), Item("trap2", "60"))}}}],
+                 Item("gren", "50"), Item("trap1", "60"), Item("trap2", "60"), Item("hp", "40"))}}}],
                       "w2":[{{{Item("armor2", "30")}}}]}}
             """;
 
