@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ObvaRix.Mars.Engine.Analytics;
 using ObvaRix.Mars.Engine.Core.Actions;
 using ObvaRix.Mars.Engine.Core.Triggers;
 using ObvaRix.Mars.Engine.Models.Commons;
@@ -91,10 +92,10 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
                     // Resources are subtracted without a check, so they can go negative.
                     actor.Resource1 -= formula.Resource1;
                     actor.Resource2 -= formula.Resource2;
-                    current.Tracker.Increment(action.Identity, 3, 1);
+                    current.Tracker.Increment(action.Identity, Keys.Assemble, 1);
                     if (outputItemDef.Kind == "weapon")
                     {
-                        current.Tracker.Increment(action.Identity, 33, 1);
+                        current.Tracker.Increment(action.Identity, Keys.AssembleWeapon, 1);
                     }
 
                     if (outputItemDef.Id == "2000")
@@ -108,7 +109,7 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
                                 // which the formula is fetched from anew on every call.
                                 var consumable = current.Db.Hive.Actors.First(a => a.Identity == action.Identity).Consumables.First(c => c.Id == f.Id);
                                 consumable.Count = Math.Max(f.Count - 1, 0);
-                                current.Tracker.Increment(action.Identity, 34, 1);
+                                current.Tracker.Increment(action.Identity, Keys.AssembleConsumable, 1);
                             }
                         });
                     }
@@ -134,10 +135,10 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
                         {
                             // Consumables are equipped to doll slot 6 only when that slot is
                             // empty.
-                            bool free = oldDoll.FirstOrDefault(i => i.DollType == 6) == null;
+                            bool free = oldDoll.FirstOrDefault(i => i.DollType == ActorDefines.DollConsumable) == null;
                             if (free)
                             {
-                                current.Dispatch(new EquipAction(action.Identity, 6,
+                                current.Dispatch(new EquipAction(action.Identity, ActorDefines.DollConsumable,
                                     outputItem.Id, false, false));
                             }
                         }

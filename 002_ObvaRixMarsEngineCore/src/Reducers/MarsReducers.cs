@@ -35,7 +35,7 @@ namespace ObvaRix.Mars.Engine.Core.Reducers {
                 List<DollItem> doll = (actor.Doll ?? new List<DollItem>());
                 Item equipedItem = actor.Inventory.First(i => i.Id == action.ItemId);
                 // Doll 0 means unequip: the slot that holds this item is cleared.
-                if (action.Doll == 0) {
+                if (action.Doll == ActorDefines.DollNone) {
                     DollItem currentDoll = doll.FirstOrDefault(e => e.Item != null && e.Item.Id == action.ItemId);
                     if (currentDoll != null) {
                         doll.RemoveAll(i => i.DollType == currentDoll.DollType);
@@ -84,10 +84,10 @@ namespace ObvaRix.Mars.Engine.Core.Reducers {
             List<DollItem> doll = (actor.Doll ?? new List<DollItem>());
             // Slot 1 cycles weapons. Items are ordered by id, and the first one found that is not
             // the current item, not already in the doll and has ammo is equipped.
-            if (action.Doll == 1) { // Weapons
+            if (action.Doll == ActorDefines.DollWeapon) { // Weapons
                 // Primary weapon
                 Db db = current.Db;
-                DollItem eq = doll.FirstOrDefault(i => i.DollType == 1);
+                DollItem eq = doll.FirstOrDefault(i => i.DollType == ActorDefines.DollWeapon);
                 string currentId = (eq != null && eq.Item != null ? eq.Item.Id : string.Empty);
                 IOrderedEnumerable<Item> items = inventory.OrderBy(i => i.Id);
                 Item item = items.FirstOrDefault(i => NextWeapon(db, actor, i, currentId));
@@ -106,12 +106,12 @@ namespace ObvaRix.Mars.Engine.Core.Reducers {
                     actor.ActiveWeapon = null;
                     
                     triggerArgs = (
-                        new EquipTrigger.EquipTriggerArgs(true, action.Identity, (byte) 0, equipedItemId, 
+                        new EquipTrigger.EquipTriggerArgs(true, action.Identity, ActorDefines.DollNone, equipedItemId, 
                             action.Shallow, action.AutoResolve)
                     );
                 }
-            } else if (action.Doll == 5) { // Throwable
-                DollItem eq = doll.FirstOrDefault(i => i.DollType == 5);
+            } else if (action.Doll == ActorDefines.DollThrowable) { // Throwable
+                DollItem eq = doll.FirstOrDefault(i => i.DollType == ActorDefines.DollThrowable);
                 string currentId = (eq != null && eq.Item != null ? eq.Item.Id : string.Empty);
                 IOrderedEnumerable<Item> items = inventory.OrderBy(i => i.Id);
                 Item item = items.FirstOrDefault(i => NextThrowable(current.Db, i, currentId));
@@ -128,9 +128,9 @@ namespace ObvaRix.Mars.Engine.Core.Reducers {
                     // With no throwable at all, the actor is sent to the next weapon slot through
                     // a new, non-auto equip action. In that path the args stay failed.
                     byte nextDollTypeOpt = TakeReducer.NextWeapon(actor);
-                    if (nextDollTypeOpt != (byte) 0) {
-                        DollItem o2 = doll.FirstOrDefault(i => i.DollType == nextDollTypeOpt);
-                        string nextItemIdOpt = (o2 != null && o2.Item != null ? o2.Item.Id : null);
+                    if (nextDollTypeOpt != ActorDefines.DollNone) {
+                        DollItem nextEquipped = doll.FirstOrDefault(i => i.DollType == nextDollTypeOpt);
+                        string nextItemIdOpt = (nextEquipped != null && nextEquipped.Item != null ? nextEquipped.Item.Id : null);
 
                         if (nextItemIdOpt != null) {
                             current.Dispatch(
@@ -144,23 +144,23 @@ namespace ObvaRix.Mars.Engine.Core.Reducers {
                         string equipedItemId = (actor.ActiveWeapon != null ? actor.ActiveWeapon.Id : action.ItemId);
                         actor.ActiveWeapon = null;
                         triggerArgs = (
-                            new EquipTrigger.EquipTriggerArgs(true, action.Identity, (byte) 0, equipedItemId, 
+                            new EquipTrigger.EquipTriggerArgs(true, action.Identity, ActorDefines.DollNone, equipedItemId, 
                                 action.Shallow, action.AutoResolve)
                         );
                     }
                 }
-            } else if (action.Doll == 6 || action.Doll == 7) {
-                DollItem o3 = doll.FirstOrDefault(i => i.DollType == action.Doll);
+            } else if (action.Doll == ActorDefines.DollConsumable || action.Doll == ActorDefines.DollTrap) {
+                DollItem equipped = doll.FirstOrDefault(i => i.DollType == action.Doll);
                 Item found = inventory
                     .FirstOrDefault(item => {
                         ItemDef itemDef = current.Db.FindItemDef(item);
-                        string targetKind = (action.Doll == 6 ? "consumable" : "trap");
+                        string targetKind = (action.Doll == ActorDefines.DollConsumable ? "consumable" : "trap");
                         return (itemDef != null && itemDef.Kind == targetKind);
                     });
                 
                 // Consumable and trap slots are filled only when they are empty. An occupied slot
                 // is never replaced.
-                if (o3 == null && found != null) {
+                if (equipped == null && found != null) {
                     DollAdd(doll, action.Doll, found);
                     triggerArgs = (
                         new EquipTrigger.EquipTriggerArgs(true, action.Identity, action.Doll, found.Id, 
@@ -210,8 +210,8 @@ namespace ObvaRix.Mars.Engine.Core.Reducers {
         static bool ActiveWeaponEquip(EquipTrigger.EquipTriggerArgs args) {
             bool done = (args.Success && !args.Shallow);
             bool weaponEquip = (
-                (1 == args.Doll || 8 == args.Doll) ||
-                (5 == args.Doll)
+                (ActorDefines.DollWeapon == args.Doll || ActorDefines.DollWeapon2 == args.Doll) ||
+                (ActorDefines.DollThrowable == args.Doll)
             );
 
             return (weaponEquip && done);

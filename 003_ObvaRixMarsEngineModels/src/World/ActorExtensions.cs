@@ -35,12 +35,12 @@ namespace ObvaRix.Mars.Engine.Models.World
 		public static IEnumerable<KeyValuePair<byte, Item>> DollWeaponList(this Actor actor)
 		{
 			var doll = actor.Doll ?? new List<DollItem>();
-			var phDoll = doll.FirstOrDefault(i => i.DollType == 1);
-			var shDoll = doll.FirstOrDefault(i => i.DollType == 8);
+			var phDoll = doll.FirstOrDefault(i => i.DollType == ActorDefines.DollWeapon);
+			var shDoll = doll.FirstOrDefault(i => i.DollType == ActorDefines.DollWeapon2);
 			var dollWeapons = new List<KeyValuePair<byte, Item>>
 			{
-				new KeyValuePair<byte, Item>(1, phDoll?.Item),
-				new KeyValuePair<byte, Item>(8, shDoll?.Item)
+				new KeyValuePair<byte, Item>(ActorDefines.DollWeapon, phDoll?.Item),
+				new KeyValuePair<byte, Item>(ActorDefines.DollWeapon2, shDoll?.Item)
 			};
 			
 			return dollWeapons
