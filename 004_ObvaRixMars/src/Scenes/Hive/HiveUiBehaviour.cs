@@ -838,13 +838,13 @@ namespace ObvaRix.Mars.Scenes.Hive
 
                     SoundsManagerBehaviour.PlaySound(WxScene.Hive, Sound.ButtonClick, false);
 
-                    // UI doll slot 2 consumes the item, slot 4 places a trap at the player's
-                    // position, and other slots equip it.
-                    if (uiDollType == 2)
+                    // The consumable slot consumes the item, the trap slot places a trap at the
+                    // player's position, and other slots equip it.
+                    if (uiDollType == OverlayDollListItemBehaviour.Consumable)
                     {
                         wireBehaviour.SendConsume(Engine.Models.Packets.Items.Consume.Start, itemId);
                     }
-                    else if (uiDollType == 4)
+                    else if (uiDollType == OverlayDollListItemBehaviour.Trap)
                     {
                         wireBehaviour.SendTrap(Engine.Models.Packets.Items.Trap.Start, itemId, position);
                     }

@@ -51,21 +51,21 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
         {
             if(uiDollType == Weapon)
             {
-                return 1;
+                return ActorDefines.DollWeapon;
             } else if(uiDollType == Weapon2)
             {
-                return 8;
+                return ActorDefines.DollWeapon2;
             } else if(uiDollType == Throwable)
             {
-                return 5;
+                return ActorDefines.DollThrowable;
             } else if(uiDollType == Consumable)
             {
-                return 6;
+                return ActorDefines.DollConsumable;
             } else if(uiDollType == Trap)
             {
-                return 7;
+                return ActorDefines.DollTrap;
             }
-            return 0x00;
+            return ActorDefines.DollNone;
         }
 
         [UsedImplicitly]
