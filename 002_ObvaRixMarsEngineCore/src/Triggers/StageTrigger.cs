@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using ObvaRix.Mars.Engine.Models;
@@ -60,20 +59,18 @@ namespace ObvaRix.Mars.Engine.Core.Triggers
             Stage nextStage = engine.World.NextStageDef(engine.CurrentMillis(), currentStage);
             Zone nextZone = nextStage != null ? ZoneDefines.Layout(nextStage, engine.World, engine.CurrentMillis()) : null;
 
-            float rate1 = currentStage.CalculateScale(engine.World, engine.CurrentMillis());
+            float scale = currentStage.CalculateScale(engine.World, engine.CurrentMillis());
             // Before the shrink starts the scale is 1, and the zone stays on the current layout;
             // from then on it moves toward the next one, which it reaches as the shrink ends.
-            float rate = currentStage.Shrinks(engine.World, engine.CurrentMillis()) ? rate1 : 0;
+            float rate = currentStage.Shrinks(engine.World, engine.CurrentMillis()) ? scale : 0;
             float nextRadius = nextZone != null ? nextZone.Radius : 0;
             Position nextCenter = nextZone != null ? nextZone.Center : null;
 
-            float nextRate = rate;
             // With no next zone the radius lerps toward 0, while the center stays on the current
             // zone.
-            float radius = MathExtensions.Lerp(zone.Radius, nextRadius, nextRate);
-            Position center = nextCenter != null ? Position.Lerp(zone.Center, nextCenter, nextRate) : zone.Center;
-            var damage1 = currentStage.Damage;
-            int damage = (int)damage1;
+            float radius = MathExtensions.Lerp(zone.Radius, nextRadius, rate);
+            Position center = nextCenter != null ? Position.Lerp(zone.Center, nextCenter, rate) : zone.Center;
+            int damage = (int)currentStage.Damage;
             // Damage is applied at most once per DamageDelay seconds; lastSqueezeAt starts at 0,
             // so the first squeeze damages at once.
             if (lastSqueezeAt + (long)currentStage.DamageDelay * 1000 <= engine.CurrentMillis())
