@@ -47,19 +47,19 @@ namespace ObvaRix.Mars.Tracking
         };
 
         /// <summary>
-        /// Needs all four: key 4 under 50, nothing on key 5, no items, and one of the last two
+        /// Needs all four: Distance under 50, no Land, no items, and one of the last two
         /// places.
         /// </summary>
         private bool zeroPoints(byte identity, Tracker tracker, Kills kills)
         {
-            var limitedDamage = tracker.Get(identity, 4) < 50;
-            var noDamage = tracker.Get(identity, 5) <= 0;
-            var noItem = tracker.Get(identity, 2) <= 0;
+            var shortDistance = tracker.Get(identity, Keys.Distance) < 50;
+            var notLanded = tracker.Get(identity, Keys.Land) <= 0;
+            var noItem = tracker.Get(identity, Keys.Take) <= 0;
             // Last or second-to-last finishing place.
             var lastPositions = kills.PositionOf(identity) == kills.ActorsCount ||
                                 kills.PositionOf(identity) == kills.ActorsCount - 1;
 
-            return limitedDamage && noDamage && noItem && lastPositions;
+            return shortDistance && notLanded && noItem && lastPositions;
         }
 
         /// <summary>
@@ -69,35 +69,36 @@ namespace ObvaRix.Mars.Tracking
         {
             var sum = new List<int>
             {
-                tracker.Get(identity, 4) > 50 ? 1 : 0,
-                tracker.Get(identity, 5) == 0 ? 0 : 1,
-                tracker.Get(identity, 1) > 0 ? 1 : 0,
+                tracker.Get(identity, Keys.Distance) > 50 ? 1 : 0,
+                tracker.Get(identity, Keys.Land) == 0 ? 0 : 1,
+                tracker.Get(identity, Keys.Damage) > 0 ? 1 : 0,
                 kills.PositionOf(identity) == kills.ActorsCount || kills.PositionOf(identity) == kills.ActorsCount - 1 ? 0 : 1
             }.Sum();
             
-            // For example, key 4 above 50 plus any damage dealt gives a sum of 2, which is enough.
+            // For example, Distance above 50 plus any damage dealt gives a sum of 2, which is
+            // enough.
             return sum >= 2;
         }
 
         /// <summary>
-        /// Four of six criteria: position ratio, a kill, 1000 damage, 200 on key 4, one on key 33,
-        /// and 90 seconds alive.
+        /// Four of six criteria: position ratio, a kill, 1000 damage, 200 Distance, one
+        /// AssembleWeapon, and 90 seconds alive.
         /// </summary>
         private bool twoPoints(byte identity, Tracker tracker, Kills kills)
         {
             var posValue = (float)kills.PositionOf(identity)/ kills.ActorsCount >= 0.5f ? 1 : 0;
-            var kills1 = kills.KillsOf(identity) > 0 ? 1 : 0;
-            var damage = tracker.Get(identity, 1) < 1000 ? 0 : 1;
-            var limitedDamage = tracker.Get(identity, 4) < 200 ? 0 : 1;
-            var noItem = tracker.Get(identity, 33) < 1 ? 0 : 1;
+            var killsValue = kills.KillsOf(identity) > 0 ? 1 : 0;
+            var damage = tracker.Get(identity, Keys.Damage) < 1000 ? 0 : 1;
+            var distance = tracker.Get(identity, Keys.Distance) < 200 ? 0 : 1;
+            var assembledWeapons = tracker.Get(identity, Keys.AssembleWeapon) < 1 ? 0 : 1;
             var lifetime = kills.LifeTimeOf(identity)/1000 < 90 ? 0 : 1;
             
             var sum = new List<int>
             {
                 posValue,
-                kills1,
-                limitedDamage,
-                noItem,
+                killsValue,
+                distance,
+                assembledWeapons,
                 damage,
                 lifetime
             }.Sum();
@@ -106,24 +107,24 @@ namespace ObvaRix.Mars.Tracking
         }
 
         /// <summary>
-        /// Five of six criteria, with thresholds of 3000 damage, 500 on key 4, two on key 33, and
-        /// 180 seconds alive.
+        /// Five of six criteria, with thresholds of 3000 damage, 500 Distance, two AssembleWeapon,
+        /// and 180 seconds alive.
         /// </summary>
         private bool threePoints(byte identity, Tracker tracker, Kills kills)
         { 
             var posValue = (float)kills.PositionOf(identity)/ kills.ActorsCount >= 0.25f ? 1 : 0 ;
-            var kills1 = kills.KillsOf(identity) < 1 ? 0 : 1;
-            var damage = tracker.Get(identity, 1) < 3000 ? 0 : 1;
-            var limitedDamage = tracker.Get(identity, 4) < 500 ? 0 : 1;
-            var noItem = tracker.Get(identity, 33) < 2 ? 0 : 1;
+            var killsValue = kills.KillsOf(identity) < 1 ? 0 : 1;
+            var damage = tracker.Get(identity, Keys.Damage) < 3000 ? 0 : 1;
+            var distance = tracker.Get(identity, Keys.Distance) < 500 ? 0 : 1;
+            var assembledWeapons = tracker.Get(identity, Keys.AssembleWeapon) < 2 ? 0 : 1;
             var lifetime = kills.LifeTimeOf(identity)/1000 < 180 ? 0 : 1;
             
             var sum = new List<int>
             {
                 posValue,
-                kills1,
-                limitedDamage,
-                noItem,
+                killsValue,
+                distance,
+                assembledWeapons,
                 damage,
                 lifetime
             }.Sum();
@@ -132,24 +133,24 @@ namespace ObvaRix.Mars.Tracking
         }
 
         /// <summary>
-        /// Five of six criteria: top three, two kills, 4000 damage, 500 on key 4, two on key 33,
-        /// and 280 seconds alive.
+        /// Five of six criteria: top three, two kills, 4000 damage, 500 Distance, two
+        /// AssembleWeapon, and 280 seconds alive.
         /// </summary>
         private bool fourPoints(byte identity, Tracker tracker, Kills kills)
         {
             var posValue = kills.PositionOf(identity) > 3 ? 0 : 1;
-            var kills1 = kills.KillsOf(identity) < 2 ? 0 : 1;
-            var damage = tracker.Get(identity, 1) < 4000 ? 0 : 1;
-            var limitedDamage = tracker.Get(identity, 4) < 500 ? 0 : 1;
-            var noItem = tracker.Get(identity, 33) < 2 ? 0 : 1;
+            var killsValue = kills.KillsOf(identity) < 2 ? 0 : 1;
+            var damage = tracker.Get(identity, Keys.Damage) < 4000 ? 0 : 1;
+            var distance = tracker.Get(identity, Keys.Distance) < 500 ? 0 : 1;
+            var assembledWeapons = tracker.Get(identity, Keys.AssembleWeapon) < 2 ? 0 : 1;
             var lifetime = kills.LifeTimeOf(identity)/1000 < 280 ? 0 : 1;
 
             var sum = new List<int>
             {
                 posValue,
-                kills1,
-                limitedDamage,
-                noItem,
+                killsValue,
+                distance,
+                assembledWeapons,
                 damage,
                 lifetime
             }.Sum();
