@@ -89,7 +89,7 @@ namespace ObvaRix.Mars.Engine.Core.Triggers
                     actor.Damage(damage, true);
                     if (actor.Health <= 0)
                     {
-                        kill.Next(new KillTrigger.KillTriggerArgs(54, actor.Identity, null));
+                        kill.Next(new KillTrigger.KillTriggerArgs(KillTrigger.KillTriggerArgs.KillerSqueeze, actor.Identity, null));
                     }
                     return actor.Identity;
                 }).ToList();
