@@ -1,5 +1,5 @@
 // Stand-in of the Play Games status codes (Google Play Games stand-in): an empty declaration;
-// 004's GooglePlayGames and Com files name it and call nothing of it.
+// ObvaRixMars' GooglePlayGames and Com files name it and call nothing of it.
 namespace GooglePlayGames.BasicApi
 {
     public enum CommonStatusCodes

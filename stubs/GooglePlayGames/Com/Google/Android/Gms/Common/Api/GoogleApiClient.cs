@@ -1,5 +1,5 @@
 // Stand-in of Google Play services' API client (Google Play Games stand-in): an empty declaration;
-// 004's GooglePlayGames and Com files name it and call nothing of it.
+// ObvaRixMars' GooglePlayGames and Com files name it and call nothing of it.
 namespace Com.Google.Android.Gms.Common.Api
 {
     public class GoogleApiClient

@@ -189,7 +189,7 @@ namespace ObvaRix.Mars.Scenes.Hive
         }
 
         /// <summary>
-        /// The player's results by 001's rules, posted to the game server.
+        /// The player's results by ObvaRixMarsEngineAnalytics' rules, posted to the game server.
         /// </summary>
         private HiveResults PostResults(byte identity)
         {
