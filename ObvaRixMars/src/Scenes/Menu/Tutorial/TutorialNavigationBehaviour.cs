@@ -41,11 +41,14 @@ namespace ObvaRix.Mars.Scenes.Menu.Tutorial
             // Closing by button emits once before completing; Close() from outside only completes,
             // so subscribers can tell the two apart.
             base.Close();
+            // A subscriber that shows the tutorial again has already cleared this subject and
+            // holds a new one, which stays open.
             var subject = closedSubject;
-            closedSubject = null;
             subject?.OnNext(Unit.Default);
-            subject?.OnCompleted();
-            subject?.Dispose();
+            if (closedSubject == subject)
+            {
+                ClearSubject();
+            }
             AnalyticsWrapper.LogCloseTutorial();
         }
 
