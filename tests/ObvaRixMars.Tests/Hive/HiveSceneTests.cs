@@ -86,12 +86,15 @@ namespace ObvaRix.Mars.Tests.Hive
                 PlayerLoop.StepFor(0.5f, 0.05f);
 
                 var box = MenuScene.Get<BoxInventoryBehaviour>(scene.Ui, "boxInventoryBehaviour");
+                // Each cell names its item's type.
+                Assert.Equal("CONSUMABLE", MenuScene.Get<Text>(box.GetComponentInChildren<BoxInventoryListItemBehaviour>(), "typeText").text);
                 MenuScene.Get<Button>(box.GetComponentInChildren<BoxInventoryListItemBehaviour>(), "layoutButton").onClick.Invoke();
                 PlayerLoop.StepFor(0.5f, 0.05f);
                 Assert.Equal("i2", scene.Received<ItemPackets.Take>(Codes.Take).Single().ItemId);
 
                 MenuScene.Get<Button>(scene.Ui, "inventoryButton").onClick.Invoke();
                 var cell = scene.Root.GetComponentsInChildren<InventoryListItemBehaviour>().First();
+                Assert.Equal("PISTOL", MenuScene.Get<Text>(cell, "typeText").text);
                 MenuScene.Get<Button>(cell, "actionButton").onClick.Invoke();
                 var doll = scene.Root.GetComponentInChildren<InventoryDollBehaviour>();
                 MenuScene.Get<Button>(doll, "weaponButton").onClick.Invoke();

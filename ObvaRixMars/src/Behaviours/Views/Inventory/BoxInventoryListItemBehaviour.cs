@@ -114,8 +114,7 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
             }
 
             noticeText.text = ItemsNamesStorage.GetItemName(itemDef.RootId).ToUpper();
-            // Type name is looked up from the def's AudioClip value.
-            typeText.text = ItemsNamesStorage.GetTypeName(itemDef.AudioClip).ToUpper();
+            typeText.text = ItemsNamesStorage.GetTypeName(itemDef.Subkind).ToUpper();
             
             currentDropBoxId = dropBoxId;
             currentItem = item;

@@ -109,7 +109,7 @@ namespace ObvaRix.Mars.Behaviours.Views.Inventory
             projectilesCountText.text = item.Stackable(settings) ? settings.CurrentItemStackSize(itemDef, actor.Inventory).ToString() : item.CurrentClipSize.ToString();
             iconImage.sprite = itemsStorage.IconByDefId(itemDef.Id);
             noticeText.text = ItemsNamesStorage.GetItemName(itemDef.RootId).ToUpper();
-            typeText.text = ItemsNamesStorage.GetTypeName(itemDef.AudioClip).ToUpper();
+            typeText.text = ItemsNamesStorage.GetTypeName(itemDef.Subkind).ToUpper();
             var level = itemDef.Level;
             if (level != 0)
             {
