@@ -15,6 +15,7 @@ using ObvaRix.Mars.Net.Http.Requests.Match;
 using ObvaRix.Mars.Net.Tests;
 using ObvaRix.Mars.Scenes.Menu;
 using ObvaRix.Mars.Scenes.Menu.DailyRewards;
+using ObvaRix.Mars.Scenes.Menu.Debug;
 using ObvaRix.Mars.Scenes.Menu.DailyRewards.WheelOfFortune;
 using ObvaRix.Mars.Scenes.Menu.Friends;
 using ObvaRix.Mars.Scenes.Menu.Friends.FriendPopups;
@@ -262,6 +263,33 @@ namespace ObvaRix.Mars.Tests.Menu
 
                 RunUntil(() => Meta.UserName == "Veteran");
                 Assert.Equal(90, Meta.Hard);
+            }
+        }
+
+        [Fact]
+        public void The_debug_menu_makes_a_new_account_only_once_the_player_is_sure()
+        {
+            using (new GameServerFixture())
+            {
+                Boot();
+                RxSharedUIPresenterTests.Presenter();
+                var debug = MenuScene.Make<DebugBehaviour>();
+                var account = AuthorizationManager.Instance.CurrentAccount;
+
+                debug.Relogin();
+                RxSharedUIPresenterTests.Press("No thanks");
+                Assert.True(PlayerPrefs.HasKey(nameof(PrefsStorage.Account)));
+
+                // The login chain ends in the shop's setup.
+                ShopManager.Instance.ShopData.Items = null;
+                debug.Relogin();
+                RxSharedUIPresenterTests.Press("Sure");
+                RunUntil(() => ShopManager.Instance.ShopData.Items != null);
+                Assert.NotEqual(account.Id, AuthorizationManager.Instance.CurrentAccount.Id);
+                Assert.True(PlayerPrefs.HasKey(nameof(PrefsStorage.Account)));
+                // The wipe leaves the previous level that PlayerPreferences last wrote in its field; the next
+                // test's write of it must reach the prefs again.
+                PlayerPreferencesManager.Instance.PlayerPreferences.PreviousLevel = 0;
             }
         }
 

@@ -23,12 +23,10 @@ namespace ObvaRix.Mars.Scenes.Menu.Debug
         }
 
         /// <summary>
-        /// Clears every PlayerPrefs key before asking for confirmation, so the stored data is gone
-        /// even when the player answers "No thanks".
+        /// Once the player is sure, clears every PlayerPrefs key; "No thanks" keeps the stored data.
         /// </summary>
         public void Relogin()
         {
-            PlayerPrefs.DeleteAll();
             RxSharedUIPresenter.PopupObservable.MakeSure(WxScene.Menu, popup =>
             {
                 popup.InitButtons("Sure", "No thanks");
@@ -36,6 +34,7 @@ namespace ObvaRix.Mars.Scenes.Menu.Debug
                 popup.TitleText = "Are you sure";
             }, "Sure", () =>
             {
+                PlayerPrefs.DeleteAll();
                 // Dropping the current account makes the login chain create or authorize a fresh
                 // one.
                 AuthorizationManager.Instance.CurrentAccount = null;
@@ -46,7 +45,7 @@ namespace ObvaRix.Mars.Scenes.Menu.Debug
         private void RunLoginChain()
         {
             // Authorizes, then loads meta data for the result; on error shows a Retry popup, and
-            // Retry runs the whole Relogin flow again, clearing prefs and asking once more.
+            // Retry runs the whole Relogin flow again, asking once more before clearing prefs.
             AuthorizationManager.Instance.Authorize(true)
                 .SelectMany(x => MetaManager.Instance.InitDataAsync(x, true)).DoOnCompleted(() => WxLogger.Info("InitDataAsync end"))
                 .OnErrorRetryWithPopup(WxScene.Menu, (popup, ex) =>
