@@ -52,17 +52,16 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
             }
             var weaponDef = current.Db.FindItemDef(weapon);
             var weaponEffect = current.World.SettingsDef.FindEffect(weaponDef.Effects.First());
-            // Clip never goes below zero; when ReduceClips is false the count is left unchanged
-            // but the empty check below still runs.
-            weapon.CurrentClipSize = action.ReduceClips ? Math.Max(weapon.CurrentClipSize - 1, 0) : weapon.CurrentClipSize;
-            // An empty clip raises the noclip trigger and deals no damage, so the shot that
-            // empties the clip hits nothing.
+            // An empty clip raises the noclip trigger and deals no damage; the shot that empties
+            // the clip still hits.
             if (0 >= weapon.CurrentClipSize)
             {
                 var noclipTrigger = current.GetTrigger<NoclipTrigger>();
                 noclipTrigger.Next(new NoclipTrigger.NoclipTriggerArgs(action.Emitter, weapon.Id));
                 return;
             }
+            // Clip never goes below zero; when ReduceClips is false the count is left unchanged.
+            weapon.CurrentClipSize = action.ReduceClips ? Math.Max(weapon.CurrentClipSize - 1, 0) : weapon.CurrentClipSize;
             // Example: effect value 10 and multiplier 1.5 give 15; a critical factor of 0.5 adds 7
             // (truncated) for 22; a reduction rate of 0.5 then gives 11.
             var damage = (int)Math.Round(weaponEffect.Value * weaponDef.DamageMultiplier);
@@ -108,13 +107,13 @@ namespace ObvaRix.Mars.Engine.Core.Reducers
             {
                 return;
             }
-            weapon.CurrentClipSize = action.ReduceClips ? Math.Max(weapon.CurrentClipSize - 1, 0) : weapon.CurrentClipSize;
             if (0 >= weapon.CurrentClipSize)
             {
                 var noclipTrigger = current.GetTrigger<NoclipTrigger>();
                 noclipTrigger.Next(new NoclipTrigger.NoclipTriggerArgs(action.Emitter, weapon.Id));
                 return;
             }
+            weapon.CurrentClipSize = action.ReduceClips ? Math.Max(weapon.CurrentClipSize - 1, 0) : weapon.CurrentClipSize;
             var trigger = current.GetTrigger<ProjectileTrigger>();
             trigger.Next(new ProjectileTrigger.ProjectileTriggerArgs(action.Emitter, action.Target, 0, false));
         }

@@ -245,6 +245,25 @@ namespace ObvaRix.Mars.Tests.Engine
         }
 
         [Fact]
+        public void TheLastRoundOfAClipHitsAndAnEmptyClipRaisesNoclip()
+        {
+            var engine = Build();
+            engine.Take(1, "rifle");
+            engine.World.FindActor(1).ActiveWeapon.CurrentClipSize = 1;
+            var noclips = Listen(engine.GetTrigger<NoclipTrigger>().Listener);
+            var shot = new Projectile(Projectile.Actor, 2, new Position(1, 0, 0));
+
+            engine.Dispatch(new ProjectileBufferAction(1, new ProjectilesBuffer(new[] { shot })));
+            Assert.Equal(80, engine.World.FindActor(2).Health);
+            Assert.Empty(noclips);
+
+            engine.Dispatch(new ProjectileBufferAction(1, new ProjectilesBuffer(new[] { shot })));
+            Assert.Equal(80, engine.World.FindActor(2).Health);
+            Assert.Equal(0, engine.World.FindActor(1).ActiveWeapon.CurrentClipSize);
+            Assert.Single(noclips);
+        }
+
+        [Fact]
         public void OrientationMovesTheActorAndTracksTheDistance()
         {
             var engine = Build();
