@@ -46,8 +46,8 @@ namespace ObvaRix.Mars.Util
 
                 if (isScaling)
                 {
-                    text.gameObject.GetComponent<Animator>().SetTrigger("IsScale");
                     text.gameObject.GetComponent<Animator>().ResetTrigger("IsScale"); // это если кто-то гепнет анимку, то она не ассертнет
+                    text.gameObject.GetComponent<Animator>().SetTrigger("IsScale");
                 }
 
                 yield return new WaitForSeconds(SpeedRecount);
