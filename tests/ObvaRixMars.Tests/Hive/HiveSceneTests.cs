@@ -86,9 +86,10 @@ namespace ObvaRix.Mars.Tests.Hive
                 PlayerLoop.StepFor(0.5f, 0.05f);
 
                 var box = MenuScene.Get<BoxInventoryBehaviour>(scene.Ui, "boxInventoryBehaviour");
+                var loot = box.GetComponentInChildren<BoxInventoryListItemBehaviour>();
                 // Each cell names its item's type.
-                Assert.Equal("CONSUMABLE", MenuScene.Get<Text>(box.GetComponentInChildren<BoxInventoryListItemBehaviour>(), "typeText").text);
-                MenuScene.Get<Button>(box.GetComponentInChildren<BoxInventoryListItemBehaviour>(), "layoutButton").onClick.Invoke();
+                Assert.Equal("CONSUMABLE", MenuScene.Get<Text>(loot, "typeText").text);
+                MenuScene.Get<Button>(loot, "layoutButton").onClick.Invoke();
                 PlayerLoop.StepFor(0.5f, 0.05f);
                 Assert.Equal("i2", scene.Received<ItemPackets.Take>(Codes.Take).Single().ItemId);
 
